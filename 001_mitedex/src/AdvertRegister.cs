@@ -8,7 +8,7 @@ namespace mitedex
 {
     public delegate void AccountsSaveCompleteHandler(string Message);
 
-    public enum ActionType { Warning, Enquiry }
+    public enum ActionType { Warning, Enquiry, Supervision, Appeal }
 
     /// <summary>
     /// Each value is the character code of its letter, so casting to char gives 'G', 'D' or 'C'.

@@ -325,29 +325,29 @@ namespace mitedex
         public override string ToString()
         {
             System.Text.StringBuilder strConditions = new System.Text.StringBuilder();
-            strConditions.Append((char)StdMessageHeader.STX);
+            strConditions.Append(Converter.Start);
             strConditions.Append(this.LinkID);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.ContraventionID);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.DocumentID);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.Phase);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.Details);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.LinkDate);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.LinkDateFrom);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.LinkDateTo);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.ContraventionCollection);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.DocumentCollection);
             // Values must not contain the STX, US or ETX characters themselves, since nothing here
             // escapes them and the fields would no longer line up.
-            strConditions.Append((char)StdMessageHeader.ETX);
+            strConditions.Append(Converter.End);
             return strConditions.ToString();
         } 
         #endregion

@@ -189,25 +189,25 @@ namespace mitedex
         public override string ToString()
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append((char)Keys.STX);
+            sb.Append(Converter.Start);
             sb.Append(this.DebitID);
-            sb.Append((char)Keys.US);
+            sb.Append(Converter.Delimiter);
             sb.Append(this.EmployerID);
-            sb.Append((char)Keys.US);
+            sb.Append(Converter.Delimiter);
             sb.Append(this.DebitDate);
-            sb.Append((char)Keys.US);
+            sb.Append(Converter.Delimiter);
             sb.Append(this.Description);
-            sb.Append((char)Keys.US);
+            sb.Append(Converter.Delimiter);
             // Decimal is formatted with the current culture, so the decimal separator in this text
             // can differ between machines.
             sb.Append(this.Amount);
-            sb.Append((char)Keys.US);
+            sb.Append(Converter.Delimiter);
             sb.Append(this.EntryType);
-            sb.Append((char)Keys.US);
+            sb.Append(Converter.Delimiter);
             sb.Append(this.DebitDateFrom);
-            sb.Append((char)Keys.US);
+            sb.Append(Converter.Delimiter);
             sb.Append(this.DebitDateTo);
-            sb.Append((char)Keys.ETX);
+            sb.Append(Converter.End);
             return sb.ToString();
         }
     }

@@ -665,56 +665,56 @@ namespace mitedex
         public override string ToString()
         {
             StringBuilder Result = new StringBuilder();
-            Result.Append((char)Common.Constants.STX);
+            Result.Append(Converter.Start);
             // A null ulong? or char? appends nothing, so an unset value becomes an empty field
             // between two separators rather than a literal "null". With EmployeeID 7 and
             // EmployerID unset, the frame starts with STX, "7", UnitSep, UnitSep.
             Result.Append(this.EmployeeID);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.EmployerID);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.DepartmentID);
             // Any of these string fields that contains the STX, UnitSep or ETX character would
             // break the framing, because nothing here escapes them.
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.PositionID);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             // Strings that start as "" and dates that start as null both serialise as an empty
             // field. A reader cannot tell "never set" from "set to empty".
             Result.Append(this.EmployeeNumber);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.NatureOfPerson);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.IDNumber);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.PassportNumber);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.Names);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.Surname);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.Title);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.Gender);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.Status);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.DateOfBirth);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.DateEmployed);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.DateResigned);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.DateOfBirthFrom);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.DateOfBirthTo);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.DateEmployedFrom);
-            Result.Append((char)Common.Constants.UnitSep);
+            Result.Append(Converter.Delimiter);
             Result.Append(this.DateEmployedTo);
-            Result.Append((char)Common.Constants.UnitSep);
-            Result.Append((char)Common.Constants.UnitSep);
-            Result.Append((char)Common.Constants.ETX);
+            Result.Append(Converter.Delimiter);
+            Result.Append(Converter.Delimiter);
+            Result.Append(Converter.End);
             return Result.ToString();
         } // end ToString
     } // end class Employee

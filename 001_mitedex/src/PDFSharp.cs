@@ -1,10 +1,10 @@
 using System;
 using System.IO;
 using System.Windows;
-using PdfSharp;
-using PdfSharp.Pdf;
-using PdfSharp.Drawing;
-using PdfSharp.Drawing.Layout;
+using PdfSharpCore;
+using PdfSharpCore.Pdf;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Drawing.Layout;
 using System.Collections.Generic;
 using System.Text;
 

@@ -18,13 +18,13 @@ namespace mitedex
         public string faxNr;
         public string email;
         public string companyName;
-        public PdfSharp.Drawing.XImage companyLogo;
+        public PdfSharpCore.Drawing.XImage companyLogo;
         public string fontName;
         /// <summary>
         /// Each number is joined to its name with a space. ComplexNr 4 and ComplexName "Oak Court"
         /// give "4 Oak Court".
         /// </summary>
-        public PageHeader(int ComplexNr, string ComplexName, int StreetNr, string StreetName, string Suburb, string City, string PostalCode, string RegisterNr, string PayeNr, string CellNr, string TelNr, string FaxNr, string Email, string CompanyName, PdfSharp.Drawing.XImage CompanyLogo, string FontName)
+        public PageHeader(int ComplexNr, string ComplexName, int StreetNr, string StreetName, string Suburb, string City, string PostalCode, string RegisterNr, string PayeNr, string CellNr, string TelNr, string FaxNr, string Email, string CompanyName, PdfSharpCore.Drawing.XImage CompanyLogo, string FontName)
         {
             this.complex = ComplexNr + " " + ComplexName;
             this.street = StreetNr + " " + StreetName;
@@ -116,7 +116,7 @@ namespace mitedex
             // The logo is replaced only if the file exists; otherwise the earlier image is kept.
             if (System.IO.File.Exists(ImagePath))
             {
-                this.companyLogo = PdfSharp.Drawing.XImage.FromFile(ImagePath);
+                this.companyLogo = PdfSharpCore.Drawing.XImage.FromFile(ImagePath);
             }
 
         }

@@ -295,30 +295,30 @@ namespace mitedex
         public override string ToString()
         {
             System.Text.StringBuilder strConditions = new System.Text.StringBuilder();
-            strConditions.Append((char)StdMessageHeader.STX);
+            strConditions.Append(Converter.Start);
             strConditions.Append(this.SessionID);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.UserID);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             // SessionKey travels in the message just as it is held here, in the third field.
             strConditions.Append(this.SessionKey);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.Username);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.ChangeDate);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.LastActive);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.TimeOut);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.MessageInterval);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.EnquiryInterval);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.ContraventionInterval);
-            strConditions.Append((char)StdMessageHeader.US);
+            strConditions.Append(Converter.Delimiter);
             strConditions.Append(this.RemainingLogins);
-            strConditions.Append((char)StdMessageHeader.ETX);
+            strConditions.Append(Converter.End);
             return strConditions.ToString();
         } 
         #endregion

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Net;
+using System.Threading;
+
+namespace mitedex
+{
+    /// <summary>
+    /// Category record that runs its own load, save and delete requests and raises RequestCompleted
+    /// when one finishes. Results land in Result (save/delete, or any error) and Categories (load).
+    /// </summary>
+    public class Category
+    {
+        // Fields
+        private ulong? categoryid = null;
+        private string description = "";
+        private OperationResult operationresult = new OperationResult();
+        private List<Category> categories = new List<Category>();
+        private DataConnection dataconnection;
+        private UploadStringCompletedEventHandler cp;
+
+        // Properties
+        public ulong? CategoryID
+        {
+            get { return categoryid; }
+            set { categoryid = value; }
+        }
+        public string Description
+        {
+            get { return description; }
+            set { description = value; }
+        }
+        public OperationResult Result
+        {
+            get { return operationresult; }
+        }
+        public List<Category> Categories
+        {
+            get { return categories; }
+        }
+
+        // Public
+        public Category() { }
+        public Category(ulong? CategoryID)
+        {
+            this.categoryid = CategoryID;
+        }
+        public Category(ulong? CategoryID, string Description)
+        {
+            this.categoryid = CategoryID;
+            this.description = Description;
+        }
+
+        public event UploadStringCompletedEventHandler RequestCompleted
+        {
+            add
+            {
+                UploadStringCompletedEventHandler eh = cp;
+                UploadStringCompletedEventHandler eh_prev;
+
+                do
+                {
+                    eh_prev = eh;
+                    UploadStringCompletedEventHandler eh_new = (UploadStringCompletedEventHandler)Delegate.Combine(eh_prev, value);
+
+                    eh = Interlocked.CompareExchange(ref cp, eh_new, eh_prev);
+                }
+                while (eh != eh_prev);
+            }
+            remove
+            {
+                UploadStringCompletedEventHandler eh = cp;
+                UploadStringCompletedEventHandler eh_prev;
+
+                do
+                {
+                    eh_prev = eh;
+                    UploadStringCompletedEventHandler eh_new = (UploadStringCompletedEventHandler)Delegate.Remove(eh_prev, value);
+
+                    eh = Interlocked.CompareExchange(ref cp, eh_new, eh_prev);
+                }
+                while (eh != eh_prev);
+            }
+        }
+
+        public void Select()
+        {
+            dataconnection = new DataConnection();
+            dataconnection.UploadStringCompleted += new UploadStringCompletedEventHandler(SelectCategoryCompleted);
+            dataconnection.RequestCategories(this);
+        }
+
+        public void Save()
+        {
+            dataconnection = new DataConnection();
+            dataconnection.UploadStringCompleted += new UploadStringCompletedEventHandler(ResultCategoryCompleted);
+            dataconnection.SaveCategories(this);
+        }
+
+        public void Delete()
+        {
+            dataconnection = new DataConnection();
+            dataconnection.UploadStringCompleted += new UploadStringCompletedEventHandler(ResultCategoryCompleted);
+            dataconnection.DeleteCategories(this);
+        }
+
+        private void SelectCategoryCompleted(object sender, UploadStringCompletedEventArgs e)
+        {
+            if (e.Error == null)
+            {
+                categories = Converter.ParseToCategory(e.Result);
+                cp(sender, null);
+            }
+            else
+            {
+                operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
+                cp(sender, null);
+            }
+        }
+        private void ResultCategoryCompleted(object sender, UploadStringCompletedEventArgs e)
+        {
+            if (e.Error == null)
+            {
+                operationresult = Converter.ParseToOperationResult(e.Result);
+                cp(sender, null);
+            }
+            else
+            {
+                operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
+                cp(sender, null);
+            }
+        }
+
+        /// <summary>
+        /// Builds one record framed by char 02 and char 03, with char 31 between fields, in the
+        /// order Converter.ParseToCategory reads them. A null ID is written as an empty field.
+        /// </summary>
+        public override string ToString()
+        {
+            StringBuilder format = new StringBuilder();
+            format.Append('\u0002');
+            format.Append(this.CategoryID);
+            format.Append('\u001F');
+            format.Append(this.Description);
+            format.Append('\u0003');
+            return format.ToString();
+        }
+    }
+}

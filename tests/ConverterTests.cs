@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using mitedex;
+using Xunit;
+
+namespace Tests
+{
+    // Framed replies (STX fields US-separated ETX) parsed into the records that the jobs show,
+    // and the records' ToString giving back the frame that the server stores.
+    public class ConverterTests
+    {
+        private static string Frame(params string[] fields)
+        {
+            return Converter.Start + string.Join(Converter.Delimiter.ToString(), fields) + Converter.End;
+        }
+
+        [Fact]
+        public void DepartmentReplyParsesAndFormatsBack()
+        {
+            string reply = Frame("4", "2", "Sales") + Frame("5", "2", "Stores");
+            List<Department> departments = Converter.ParseToDepartment(reply);
+            Assert.Equal(2, departments.Count);
+            Assert.Equal(5UL, departments[1].DepartmentID);
+            Assert.Equal("Stores", departments[1].DepartmentName);
+            Assert.Equal(Frame("4", "2", "Sales"), departments[0].ToString());
+        }
+
+        [Fact]
+        public void PositionReplyParsesAndFormatsBack()
+        {
+            List<Position> positions = Converter.ParseToPosition(Frame("7", "3", "Clerk"));
+            Assert.Single(positions);
+            Assert.Equal(3UL, positions[0].EmployerID);
+            Assert.Equal(Frame("7", "3", "Clerk"), positions[0].ToString());
+        }
+
+        [Fact]
+        public void RecordWithNonNumericIdIsDropped()
+        {
+            List<Category> categories = Converter.ParseToCategory(Frame("x", "Bad") + Frame("1", "Time Keeping Offences"));
+            Assert.Single(categories);
+            Assert.Equal("Time Keeping Offences", categories[0].Description);
+        }
+
+        [Fact]
+        public void OperationResultReadsCountsAndInsertId()
+        {
+            OperationResult result = Converter.ParseToOperationResult(Frame("2", "1", "0", "17", "ok"));
+            Assert.Equal(2, result.RowsInserted);
+            Assert.Equal(1, result.RowsUpdated);
+            Assert.Equal(17UL, result.InsertID);
+        }
+    }
+}
