@@ -37,7 +37,7 @@ sealed class Ent
 static class Db
 {
     public const char STX = (char)2, US = (char)31, ETX = (char)3;
-    public static readonly object Lock = new();
+    public static readonly object Gate = new();
     static readonly Dictionary<string, List<string[]>> tables = new();
 
     static Ent E(string file, string name, int cols, int[]? num = null, int[]? dec = null) =>

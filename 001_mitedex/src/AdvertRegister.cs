@@ -15,7 +15,7 @@ namespace mitedex
     /// </summary>
     public enum ChartOfAccountType : byte { GeneralLedger = (byte)'G', DebitControl = (byte)'D', Creditor = (byte)'C' }
 
-    public enum ContraRequestState { Started, Stopped, TimeOut, Completed }
+    public enum ContraRequestState { Started, Stopped, TimeOut, Completed, OffenceCategory, NewEnquiry, NewContravention }
 
     public delegate void ContraventionRequest(object sender, ContraventionRequestArgs e);
 
@@ -60,7 +60,7 @@ namespace mitedex
     /// </summary>
     public enum BeltaroServer { DevelopmentServer = 1, LocalServer, BeltaroServer, FentelioServer, None }
 
-    public enum MailBox { Inbox, InboxAll, Outbox, Sentbox, Contraventions, Enquiries, Archives, All }
+    public enum MailBox { Inbox, InboxAll, Outbox, Sentbox, Contraventions, Enquiries, Archives, All, NewUserBox, ReplyBox, ToPartnerBox, FromPartnerBox, SaveBox }
 
     public enum MessageNotificationType { Incoming, InformationReport, EmployeeFeedbackOnSuspension }
 
@@ -91,7 +91,7 @@ namespace mitedex
 
     public enum Verdict { NotDecided = 1, NotGuilty, Guilty }
 
-    public enum WizardMode { Create, View, Save }
+    public enum WizardMode { Create, View, Save, Classify, DisplayDocument, CreateAndViewEditDocument, SaveAndDisplayDocument, NextSelected, BackSelected, Upload }
 
 
     public delegate void AdvertDelegate();

@@ -14,9 +14,9 @@ using System.Windows.Threading;
 using System.Net;
 using mitedex;
 using System.Security.Cryptography;
-using PdfSharp.Pdf;
-using PdfSharp.Pdf.IO;
-using PdfSharp.Drawing;
+using PdfSharpCore.Pdf;
+using PdfSharpCore.Pdf.IO;
+using PdfSharpCore.Drawing;
 
 namespace VelmeRen
 {

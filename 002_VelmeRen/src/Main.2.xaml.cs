@@ -17,15 +17,9 @@ using System.Net.Sockets;
 using System.Windows.Input;
 
 
-using VelmeRen.Objects.EmployeeHistory;
-using VelmeRen.Database;
-using VelmeRen.Objects;
-using VelmeRen.Users;
-using VelmeRen.Objects.UserLevels;
-using VelmeRen.Objects.SyncExport;
 
 
-using mitedex.CSVImport;
+using static mitedex.CSVImport;
 using Image = mitedex.Image;
 
 namespace VelmeRen
@@ -402,23 +396,23 @@ namespace VelmeRen
                     Session.CurrentEmployerContact = new EmployerContact();
                     // Six lookups start here and may complete in any order. Each completion
                     // handler fills only its own part of the screen.
-                    getimage = new Image(employerid: saveemployer.EmployerID);
+                    getimage = new Image(null, saveemployer.EmployerID);
                     getimage.RequestCompleted += new UploadStringCompletedEventHandler(getimage_RequestCompleted);
                     getimage.Select();
                     populateEmployerManagement(saveemployer);
-                    getemployee = new Employee(employerid: saveemployer.EmployerID);
+                    getemployee = new Employee(null, saveemployer.EmployerID);
                     getemployee.RequestCompleted += new UploadStringCompletedEventHandler(getemployee_RequestCompleted);
                     getemployee.Select();
-                    getdepartment = new Department(employerid: saveemployer.EmployerID);
+                    getdepartment = new Department(null, saveemployer.EmployerID);
                     getdepartment.RequestCompleted += new UploadStringCompletedEventHandler(getdepartment_RequestCompleted);
                     getdepartment.Select();
-                    getemployeraddress = new EmployerAddress(employerid: Session.CurrentEmployer.EmployerID);
+                    getemployeraddress = new EmployerAddress(null, Session.CurrentEmployer.EmployerID);
                     getemployeraddress.RequestCompleted += new UploadStringCompletedEventHandler(getemployeraddress_RequestCompleted);
                     getemployeraddress.Select();
-                    getemployercontact = new EmployerContact(employerid: Session.CurrentEmployer.EmployerID);
+                    getemployercontact = new EmployerContact(null, Session.CurrentEmployer.EmployerID);
                     getemployercontact.RequestCompleted += new UploadStringCompletedEventHandler(getemployercontact_RequestCompleted);
                     getemployercontact.Select();
-                    getdocument = new Document(employerid: Session.CurrentEmployer.EmployerID);
+                    getdocument = new Document(null, null, Session.CurrentEmployer.EmployerID);
                     getdocument.RequestCompleted += new UploadStringCompletedEventHandler(getdocument_RequestCompleted);
                     getdocument.Select();
                 }
@@ -500,7 +494,7 @@ namespace VelmeRen
             {
                 // With no stored logo, a blank image tied to this employer is prepared so a logo
                 // chosen later has somewhere to be saved.
-                saveimage = new Image(employerid: saveemployer.EmployerID);
+                saveimage = new Image(null, saveemployer.EmployerID);
             }
         }
 
@@ -712,7 +706,7 @@ namespace VelmeRen
                 // It is cleared straight after, so one registration unit (amount 1, type 'B') is
                 // saved per created employer. The date is the short date string of the local
                 // culture.
-                Unit Reg = new Unit(employerid: saveemployer.EmployerID, date: DateTime.Now.ToShortDateString(), description: "Registration - " + saveemployer.TradingName, amount: 1, type: 'B', reference: saveemployer.Reference);
+                Unit Reg = new Unit(null, saveemployer.EmployerID, DateTime.Now.ToShortDateString(), "Registration - " + saveemployer.TradingName, 1, 'B', saveemployer.Reference);
                 Reg.RequestCompleted += new UploadStringCompletedEventHandler(registration_RequestCompleted);
                 Reg.Save();
                 register = false;

@@ -522,7 +522,7 @@ namespace VelmeRen {
 
             foreach (KeyValuePair<ulong, Enquiry> enquiryentry in Session.CurrentEnquiries) {
                 //get the child enquiry of this enquiry
-                if (enquiryentry.Value.Reference == Enquiry.EnquiryID && enquiryentry.Value.TypeReference == (long)Enums.EnquiryReference.Enquiry) {
+                if (enquiryentry.Value.Reference == Enquiry.EnquiryID && enquiryentry.Value.TypeReference == (long)ReferenceType.EnquiryReference) {
                     //return it
                     return getCurrentEnquiryRecursive(enquiryentry.Value);
                 }
@@ -537,7 +537,7 @@ namespace VelmeRen {
             // Session.CurrentEnquiry is left unchanged.
             foreach (KeyValuePair<ulong, Enquiry> enquiryentry in Session.CurrentEnquiries) {
                 //get the link with the corresponding contravention id
-                if (enquiryentry.Value.Reference == Contravention.ContraventionID && enquiryentry.Value.TypeReference == (long)Enums.EnquiryReference.Contravention) {
+                if (enquiryentry.Value.Reference == Contravention.ContraventionID && enquiryentry.Value.TypeReference == (long)ReferenceType.ContraventionReference) {
                     //once found, get the all the enquiries in a row and set the most recent one as the current enquiry
                     Session.CurrentEnquiry = getCurrentEnquiryRecursive(enquiryentry.Value);
 
@@ -556,7 +556,7 @@ namespace VelmeRen {
 
             foreach (KeyValuePair<ulong, Enquiry> enquiryentry in Session.CurrentEnquiries) {
                 //get the link with the corresponding contravention id
-                if (enquiryentry.Value.Reference == Contravention.ContraventionID && enquiryentry.Value.TypeReference == (long)Enums.EnquiryReference.Contravention) {
+                if (enquiryentry.Value.Reference == Contravention.ContraventionID && enquiryentry.Value.TypeReference == (long)ReferenceType.ContraventionReference) {
                     //once found, get the all the enquiries in a row and return the most recent one
                     enquiry = getCurrentEnquiryRecursive(enquiryentry.Value);
                     return enquiry;

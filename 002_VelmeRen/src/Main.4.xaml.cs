@@ -600,5 +600,15 @@ namespace VelmeRen
             this.grdPrecautionOutcome.Visibility = Visibility.Visible;
             this.populateOutcomeSuspension();
         }
+
+        /// <summary>
+        /// Shows the precautionary suspension whose outcome is to be decided; no choice is made yet.
+        /// </summary>
+        private void populateOutcomeSuspension()
+        {
+            PrecautionarySuspension suspension = Session.CurrentPrecautionarySuspension;
+            this.txbprecautionoutcomemessage.Text = "Precautionary suspension from " + suspension.StartDate + " to " + suspension.EndDate + ", report to " + suspension.ReportPerson + " on " + suspension.ReportDate + ". " + suspension.Details;
+            this.cboPrecautionOutcome.SelectedIndex = -1;
+        }
     }
 }

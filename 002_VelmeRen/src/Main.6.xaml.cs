@@ -256,7 +256,7 @@ namespace VelmeRen
             // BeginInvoke queues the text change, so "Loading..." is shown only after this handler
             // returns.
             txbNRefresh.Dispatcher.BeginInvoke(new ChangeText(txbRefreshText), "Loading...");
-            NotificationManager.getMailNow(MailBox.AllMail);
+            NotificationManager.getMailNow(MailBox.All);
         }
 
         private void txbTo_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)

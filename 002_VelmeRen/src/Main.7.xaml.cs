@@ -538,7 +538,7 @@ namespace VelmeRen
         {
             switch (e.RequestState)
             {
-                case ContraRequestState.Downloadoffences:
+                case ContraRequestState.Completed:
 
                         this.stpCWOffences.Dispatcher.BeginInvoke(new AssignToListElementInteger(this.populateCategory), System.Windows.Threading.DispatcherPriority.Inactive); 
                         this.txbCWSelectedCategory.Dispatcher.BeginInvoke(new ChangeText(this.txbCWSelectedCategorychange), "No Category Selected");

@@ -13,7 +13,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using System.Xml.Serialization;
 using mitedex;
-using PdfSharp.Pdf;
+using PdfSharpCore.Pdf;
 
 namespace VelmeRen
 {
@@ -441,7 +441,7 @@ namespace VelmeRen
                     tempb.Click += new RoutedEventHandler(viewadmanage_Click);
 
                     StackPanel stp = new StackPanel();
-                    Image img = new Image();
+                    System.Windows.Controls.Image img = new System.Windows.Controls.Image();
                     img.Source = new BitmapImage(new Uri(new DataConnection().temporaryadvert + advert.AdvertisementID + "_" + advert.Filename + advert.Extension));
                     Label lbl = new Label();
                     lbl.Content = advert.AdName;
@@ -673,7 +673,7 @@ namespace VelmeRen
             ContraventionWizard.Initialize();
 
             //notifications
-            NotificationManager.getMailNow(MailBox.Disciplinary);
+            NotificationManager.getMailNow(MailBox.All);
             // A new UserAccess is created on every load, so the handler is attached only to this
             // instance.
             getuseraccess = new UserAccess();

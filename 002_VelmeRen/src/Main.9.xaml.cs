@@ -10,7 +10,7 @@ using System.Windows.Documents;
 using System.Text;
 using System.Linq;
 using VelmeRen;
-using PdfSharp.Pdf;
+using PdfSharpCore.Pdf;
 using System.Windows.Input;
 using System.Windows.Media;
 namespace VelmeRen
@@ -53,7 +53,7 @@ namespace VelmeRen
                     grdRead.Visibility = Visibility.Visible;
                     stpNotificationOption.Visibility = Visibility.Visible;
                     txbNotification.Style =(Style)FindResource("NotificationExpanderRight");
-                    NotificationManager.MarkMessageAs(m, MessageStatus.read);
+                    NotificationManager.MarkMessageAs(m, MessageStatus.Read);
                     // Removing a handler that isn't attached does nothing. Removing first and then
                     // adding keeps exactly one subscription however often messages are opened, so
                     // the inbox is refetched once per update, not once per past click.
@@ -61,7 +61,7 @@ namespace VelmeRen
                     NotificationManager.UpdateComplete += new RequestCompleteDelegate(NotificationManager_UpdateComplete);
                     // The message is marked read and then deleted, so it does not return to the
                     // inbox on the next refetch.
-                    NotificationManager.MarkMessageAs(m, MessageStatus.deleted);
+                    NotificationManager.MarkMessageAs(m, MessageStatus.Deleted);
                     CurrentMessage = m;
                 }
             }
@@ -79,7 +79,7 @@ namespace VelmeRen
             {
                 if ((m.NotificationID).ToString() == b.Name.Replace("btnNot_", ""))
                 {
-                    NotificationManager.MarkMessageAs(m, MessageStatus.read);
+                    NotificationManager.MarkMessageAs(m, MessageStatus.Read);
                     NotificationManager.UpdateComplete -= new RequestCompleteDelegate(NotificationManager_UpdateComplete);
                     NotificationManager.UpdateComplete += new RequestCompleteDelegate(NotificationManager_UpdateComplete);
                 }
@@ -93,7 +93,7 @@ namespace VelmeRen
         /// </summary>
         private void NotificationManager_UpdateComplete(object sender, NotificationEventArgs e)
         {
-            NotificationManager.getMailNow(MailBox.inbox);
+            NotificationManager.getMailNow(MailBox.Inbox);
         }
         private void txtEmployerSearch_TextChanged(object sender, TextChangedEventArgs e)
         {

@@ -24,7 +24,7 @@ using System.Windows.Markup;
 
 using mitedex;
 
-using PdfSharp.Pdf.IO;
+using PdfSharpCore.Pdf.IO;
 using System.Windows.Interop;
 #endregion
 
@@ -744,7 +744,7 @@ namespace VelmeRen
                 case MailBox.SaveBox:
 
                     break;
-                case MailBox.FromServerBox:
+                case MailBox.Outbox:
                     this.grdvSentbox.Dispatcher.BeginInvoke((Delegate)new AssignDelegate(SentboxPopulate), new object[] { });
                     break;
             }

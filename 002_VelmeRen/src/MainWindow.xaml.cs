@@ -276,7 +276,7 @@ namespace VelmeRen
                 ContraventionWizard.ClassifiedContraventions[currentcontravention].Details = summary.ToString();
 
                 //Set Suspension
-                Suspend suspend = Suspend.No;
+                Suspend suspend = Suspend.NotSuspended;
                 // SelectedIndex -1 means nothing was chosen, so no suspension is looked up.
                 if (cboSuspend.SelectedIndex > -1)
                 {

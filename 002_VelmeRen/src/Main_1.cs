@@ -19,9 +19,9 @@ using System.Windows.Shapes;
 
 using System.Net;
 
-using PdfSharp.Drawing;
+using PdfSharpCore.Drawing;
 
-using PdfSharp.Pdf;
+using PdfSharpCore.Pdf;
 
 using System.Windows.Media.Effects;
 

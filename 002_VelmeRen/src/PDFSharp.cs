@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.IO;
-using PdfSharp.Pdf;
-using PdfSharp.Drawing;
-using PdfSharp.Drawing.Layout;
+using PdfSharpCore;
+using PdfSharpCore.Pdf;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Drawing.Layout;
 using mitedex;
 
 namespace VelmeRen
@@ -57,7 +58,7 @@ namespace VelmeRen
         /// </summary>
         public static event EventHandler Saved;
         #region Documment Members
-        static PdfSharp.Pdf.PdfDocument document = null;
+        static PdfSharpCore.Pdf.PdfDocument document = null;
         static XGraphics gfx;
         static XTextFormatter tf;
         static XRect rect;
@@ -448,7 +449,7 @@ namespace VelmeRen
             }
 
             XPen p = new XPen(XColors.Black, 1d);
-            p.DashStyle = PdfSharp.Drawing.XDashStyle.Solid;
+            p.DashStyle = PdfSharpCore.Drawing.XDashStyle.Solid;
             p.LineCap = XLineCap.Flat;
 
             // The rule sits at a fixed y of 90 on the page, not at the cursor, however many header
@@ -964,7 +965,7 @@ namespace VelmeRen
                 string refNr = "Reference Number: " + string.Format("{0:X}", Enquiry.EnquiryID);
                 switch ((EnquiryType)Enquiry.EnquiryType)
                 {
-                    case EnquiryType.WAIVED:
+                    case EnquiryType.Postponed:
                         {
                             pageFooter = new Page_Footer("Postponing the", "Disciplinary Enquiry - Annexure F");
                             addHeader(Page);
@@ -998,7 +999,7 @@ namespace VelmeRen
                             addName("CHAIRMAN OF ENQUIRY");
                             break;
                         }
-                    case EnquiryType.ABSENT:
+                    case EnquiryType.RefusedToAttend:
                         {
                             pageFooter = new Page_Footer("Employee refusing to attend", "Disciplinary Enquiry - Annexure E");
                             addHeader(Page);
@@ -1053,7 +1054,7 @@ namespace VelmeRen
                 string refNr = "Reference Number: " + string.Format("{0:X}", Enquiry.EnquiryID);
                 switch ((EnquiryType)Enquiry.EnquiryType)
                 {
-                    case EnquiryType.DISMISSAL:
+                    case EnquiryType.Completed:
                         {
                             pageFooter = new Page_Footer("Dismissal Form - Annexure L");
                             addHeader(Page);
@@ -1094,7 +1095,7 @@ namespace VelmeRen
                             addSignature("Chairman of Enquiry");
                             break;
                         }
-                    case EnquiryType.HELD:
+                    case EnquiryType.HeldInAbsentia:
                         {
                             pageFooter = new Page_Footer("Disciplinary Enquiry", "Held In Absentia - Annexure G");
                             addHeader(Page);
@@ -1128,7 +1129,7 @@ namespace VelmeRen
 
                             break;
                         }
-                    case EnquiryType.NOTIFY:
+                    case EnquiryType.Scheduled:
                         {
                             pageFooter = new Page_Footer("Notice to attend a", "Disciplinary - Annexure D");
                             addHeader(Page);
@@ -1160,17 +1161,17 @@ namespace VelmeRen
                                     {
                                         switch ((Suspend)Enquiry.Suspend)
                                         {
-                                            case Suspend.Paid:
+                                            case Suspend.SuspendedWithoutPay:
                                                 {
                                                     addLine("You are suspended without pay with effect from " + Enquiry.SuspendDate + " pending the outcome of the disciplinary enquiry.");
                                                     break;
                                                 }
-                                            case Suspend.Unpaid:
+                                            case Suspend.SuspendedWithPay:
                                                 {
                                                     addLine("You are suspended with full pay with effect from " + Enquiry.SuspendDate + " pending the outcome of the disciplinary enquiry.");
                                                     break;
                                                 }
-                                            case Suspend.None:
+                                            case Suspend.NotSuspended:
                                                 {
                                                     break;
                                                 }
@@ -1307,7 +1308,7 @@ namespace VelmeRen
             addLine(8);
             addLine("Disciplinary History: ");
             XPen p = new XPen(XColors.Black, 1d);
-            p.DashStyle = PdfSharp.Drawing.XDashStyle.Solid;
+            p.DashStyle = PdfSharpCore.Drawing.XDashStyle.Solid;
             p.LineCap = XLineCap.Flat;
             int y = availableheight - remainingheight + topmargin - 15;
             gfx.DrawLine(p, tableft, y, availablewidth, y);
@@ -1361,7 +1362,7 @@ namespace VelmeRen
                 addDetailSmall("ID Number", p.Value.IDNumber);
 
                 XPen pen = new XPen(XColors.Black, 1d);
-                pen.DashStyle = PdfSharp.Drawing.XDashStyle.Solid;
+                pen.DashStyle = PdfSharpCore.Drawing.XDashStyle.Solid;
                 pen.LineCap = XLineCap.Flat;
                 addLine("Disciplinary History: ", XFontStyle.Bold);
                 // The rule is placed 15 units above the current cursor position, across the usable
@@ -1615,7 +1616,7 @@ namespace VelmeRen
                 addDetailSmall("ID Number", emp.IDNumber);
 
                 XPen pen = new XPen(XColors.Black, 1d);
-                pen.DashStyle = PdfSharp.Drawing.XDashStyle.Solid;
+                pen.DashStyle = PdfSharpCore.Drawing.XDashStyle.Solid;
                 pen.LineCap = XLineCap.Flat;
                 addLine("Disciplinary History: ", XFontStyle.Bold);
                 int y = availableheight - remainingheight + topmargin - 15;
