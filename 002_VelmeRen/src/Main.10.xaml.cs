@@ -608,9 +608,15 @@ namespace VelmeRen
             }
         }
 
+        /// <summary>
+        /// Opens the new-department form for a position; btnSaveNewDeparment_Click saves a position
+        /// while the Positions tab is the selected one.
+        /// </summary>
         private void btnCreatePosition_Click(object sender, RoutedEventArgs e)
         {
-
+            grdEmployerManager.Visibility = Visibility.Collapsed;
+            grdnewDepartment.Visibility = Visibility.Visible;
+            populateNewDepartment();
         }
 
         private void btnCreateDepartment_Click(object sender, RoutedEventArgs e)
@@ -653,6 +659,15 @@ namespace VelmeRen
 
         private void btnSaveNewDeparment_Click(object sender, RoutedEventArgs e)
         {
+            // Only the Positions tab shows btnCreatePosition, so the form was opened for a position.
+            if (tbcEmployerManagement.SelectedIndex == 2)
+            {
+                saveposition = new Position(null, saveemployer.EmployerID, txtDepnewName.Text);
+                saveposition.RequestCompleted += saveposition_RequestCompleted;
+                initSaveWindow("Saving Position...", false);
+                saveposition.Save();
+                return;
+            }
             savedepartment = new Department();
             savedepartment.RequestCompleted += savedepartment_RequestCompleted;
             // saveemployer must be the employer whose manager is open, because the new department
@@ -687,14 +702,37 @@ namespace VelmeRen
             txbeditDepEmployer.Text = saveemployer.TradingName;
         }
 
+        private void btnSaveEditDepartment_Click(object sender, RoutedEventArgs e)
+        {
+            // savedepartment holds the department opened by btnDepartment_Click.
+            savedepartment.RequestCompleted -= savedepartment_RequestCompleted;
+            savedepartment.RequestCompleted += savedepartment_RequestCompleted;
+            savedepartment.DepartmentName = txtDepeditName.Text;
+            initSaveWindow("Saving Department...", false);
+            savedepartment.Save();
+        }
+
+        private void btnCloseNewDepartment_Click(object sender, RoutedEventArgs e)
+        {
+            grdnewDepartment.Visibility = Visibility.Collapsed;
+            grdEmployerManager.Visibility = Visibility.Visible;
+        }
+
+        private void btnCloseEditDepartment_Click(object sender, RoutedEventArgs e)
+        {
+            grdEditDepartment.Visibility = Visibility.Collapsed;
+            grdEmployerManager.Visibility = Visibility.Visible;
+        }
+
         private void savedepartment_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            // Success here means an insert. The department list for the same employer is then
-            // reloaded.
-            if (savedepartment.Result.RowsInserted > 0)
+            // Success here means an insert from the new form or an update from the edit form. The
+            // department list for the same employer is then reloaded.
+            if (savedepartment.Result.RowsInserted > 0 || savedepartment.Result.RowsUpdated > 0)
             {
                 this.txbSaveDescription.Dispatcher.BeginInvoke(new ChangeText(this.changeSaveWindowDescription), "Completed.");
                 grdnewDepartment.Visibility = Visibility.Collapsed;
+                grdEditDepartment.Visibility = Visibility.Collapsed;
                 grdEmployerManager.Visibility = Visibility.Visible;
                 clearNewDepartment();
                 getdepartment = new Department(null, saveemployer.EmployerID);
@@ -708,6 +746,26 @@ namespace VelmeRen
             saveclosetimer.Start();
 
 
+        }
+
+        private void saveposition_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
+        {
+            // As for a new department: on an insert the form closes and the positions reload.
+            if (saveposition.Result.RowsInserted > 0)
+            {
+                this.txbSaveDescription.Dispatcher.BeginInvoke(new ChangeText(this.changeSaveWindowDescription), "Completed.");
+                grdnewDepartment.Visibility = Visibility.Collapsed;
+                grdEmployerManager.Visibility = Visibility.Visible;
+                clearNewDepartment();
+                getposition = new Position(null, saveemployer.EmployerID);
+                getposition.RequestCompleted += getposition_RequestCompleted;
+                getposition.Select();
+            }
+            else
+            {
+                this.txbSaveDescription.Dispatcher.BeginInvoke(new ChangeText(this.changeSaveWindowDescription), "Failure: " + saveposition.Result.OperationState);
+            }
+            saveclosetimer.Start();
         }
 
     }

@@ -394,7 +394,7 @@ namespace VelmeRen
                     saveemployer = Session.CurrentEmployer = getemployer.Employers[Id];
                     Session.CurrentEmployerAddress = new EmployerAddress();
                     Session.CurrentEmployerContact = new EmployerContact();
-                    // Six lookups start here and may complete in any order. Each completion
+                    // Seven lookups start here and may complete in any order. Each completion
                     // handler fills only its own part of the screen.
                     getimage = new Image(null, saveemployer.EmployerID);
                     getimage.RequestCompleted += new UploadStringCompletedEventHandler(getimage_RequestCompleted);
@@ -406,6 +406,9 @@ namespace VelmeRen
                     getdepartment = new Department(null, saveemployer.EmployerID);
                     getdepartment.RequestCompleted += new UploadStringCompletedEventHandler(getdepartment_RequestCompleted);
                     getdepartment.Select();
+                    getposition = new Position(null, saveemployer.EmployerID);
+                    getposition.RequestCompleted += new UploadStringCompletedEventHandler(getposition_RequestCompleted);
+                    getposition.Select();
                     getemployeraddress = new EmployerAddress(null, Session.CurrentEmployer.EmployerID);
                     getemployeraddress.RequestCompleted += new UploadStringCompletedEventHandler(getemployeraddress_RequestCompleted);
                     getemployeraddress.Select();
@@ -433,6 +436,21 @@ namespace VelmeRen
             PopulateDepartmentList();
 
 
+        }
+
+        /// <summary>
+        /// Lists the employer's positions in the Positions tab, one button each.
+        /// </summary>
+        private void getposition_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
+        {
+            stpTabPositions.Children.Clear();
+            foreach (Position p in getposition.Positions)
+            {
+                Button btn = new Button();
+                btn.Style = listbuttonstyle;
+                btn.Content = p.PositionName;
+                stpTabPositions.Children.Add(btn);
+            }
         }
 
 
@@ -467,7 +485,7 @@ namespace VelmeRen
                         // FileManager.DownloadFromServer returns true. When it returns false, the
                         // cached file is shown. A cached file of zero length shows nothing and
                         // starts no download.
-                        if (FileManager.DownloadFromServer(temp, Server.Connection + "/Logo/" + getimage.ImageID + getimage.Extension))
+                        if (FileManager.DownloadFromServer(temp, Server.Connection + "Logo/" + getimage.ImageID + getimage.Extension))
                         {
                             getimage.DownloadCompleted += new System.ComponentModel.AsyncCompletedEventHandler(getimage_DownloadCompleted);
                             getimage.DownloadProgress += new DownloadProgressChangedEventHandler(getimage_DownloadProgress);
@@ -558,6 +576,8 @@ namespace VelmeRen
             showhide();
             Deselect();
             saveemployer = new Employer();
+            // A fresh image, so a logo chosen here is not saved over the last opened employer's.
+            saveimage = new Image();
             grdEmployerEdit2.Visibility = Visibility.Visible;
 
             saveemployer.RequestCompleted += new UploadStringCompletedEventHandler(saveemployer_RequestCompleted);

@@ -111,13 +111,19 @@ namespace VelmeRen {
         }
 
         private void ShowEmployeeDetails() {
-            // A department that is not in the dictionary shows as "None" instead of failing the
-            // lookup.
-            if (getdepartment.DictionaryDepartments.ContainsKey((ulong)saveemployee.DepartmentID.Value)) {
+            // A department that is not in the dictionary, or none at all, shows as "None" instead
+            // of failing the lookup.
+            if (getdepartment.DictionaryDepartments.ContainsKey(saveemployee.DepartmentID ?? 0)) {
                 lblEmployeeDepartment.Content = getdepartment.DictionaryDepartments[(ulong)saveemployee.DepartmentID].DepartmentName;
             }
             else {
                 lblEmployeeDepartment.Content = "None";
+            }
+            lblEmployeePosition.Content = "None";
+            foreach (Position position in getposition.Positions) {
+                if (position.PositionID == saveemployee.PositionID) {
+                    lblEmployeePosition.Content = position.PositionName;
+                }
             }
             lblEmployeeNumber.Content = saveemployee.EmployeeNumber;
             lblEmployeeNatureOfPerson.Content = saveemployee.NatureOfPerson.ToString();

@@ -70,11 +70,10 @@ namespace VelmeRen
 
         private void clearEmployerManager()
             {
-                // This leaves the employee objects null. btnCreateEmployee_Click creates new ones
-                // before the next edit.
-                saveemployee = null;
-                saveemployeeaddress = null;
-                saveemployeecontact = null;
+                // Fresh objects, so the next employer's edit or view starts from an empty employee.
+                saveemployee = new Employee();
+                saveemployeeaddress = new EmployeeAddress();
+                saveemployeecontact = new EmployeeContact();
                 ClearEmployeeDetails();
                 stpTabEmployees.Children.Clear();
                 stpTabDepartments.Children.Clear();
@@ -86,6 +85,9 @@ namespace VelmeRen
                 Deselect();
                 grdEmployerEdit.Visibility = Visibility.Visible;
                 // This expects saveemployer to hold the employer currently shown in the manager.
+                // Its stored address and contact are looked up again first, since they may have
+                // loaded only after the manager was opened.
+                populateEmployerManagement(saveemployer);
                 populategrdEmployerEdit(saveemployer);
             }
         private void populategrdEmployerEdit(Employer employer)
@@ -105,7 +107,7 @@ namespace VelmeRen
                 txtCityEdit.Text = saveemployeraddress.City;
                 txtPostalAddressEdit.Text = saveemployeraddress.PostalCode;
                 txtEmailEdit.Text = saveemployercontact.Email;
-                txtWorkNumberEdit.Text = saveemployercontact.WorkNumber;
+                txtWorkNumberEdit.Text = saveemployercontact.TelNumber;
                 txtCellNumberEdit.Text = saveemployercontact.CellNumber;
                 txtFaxNumberEdit.Text = saveemployercontact.FaxNumber;
                 // The logo moves from the manager view to the edit view, and its source string is
@@ -152,7 +154,7 @@ namespace VelmeRen
                 saveemployeraddress.PostalCode = txtPostalAddressEdit.Text;
                 // Contact Details
                 saveemployercontact.Email = txtEmailEdit.Text;
-                saveemployercontact.WorkNumber = txtWorkNumberEdit.Text;
+                saveemployercontact.TelNumber = txtWorkNumberEdit.Text;
                 saveemployercontact.CellNumber = txtCellNumberEdit.Text;
                 saveemployercontact.FaxNumber = txtFaxNumberEdit.Text;
                 if (imgEmployerEditLogo.Source != null)
@@ -263,6 +265,7 @@ namespace VelmeRen
                 saveemployee = new Employee();
                 saveemployeeaddress = new EmployeeAddress();
                 saveemployeecontact = new EmployeeContact();
+                populateEmployeeEditPosition();
                 grdEmployeeManager.Visibility = Visibility.Visible;
             }
         private bool checkadobe()
@@ -312,6 +315,7 @@ namespace VelmeRen
                 Deselect();
                 clearEmployeeEdit();
                 populateEmployeeEdit();
+                populateEmployeeEditPosition();
                 grdEmployeeManager.Visibility = Visibility.Visible;
 
             }
@@ -439,6 +443,20 @@ namespace VelmeRen
                     }
                 }
             }
+        private void populateEmployeeEditPosition()
+            {
+                // "None" takes index 0 and the positions follow in the order of
+                // getposition.Positions, which btnSaveEmployee_Click maps back.
+                cboPosition.Items.Clear();
+                cboPosition.Items.Add("None");
+                cboPosition.SelectedIndex = 0;
+                foreach (Position p in getposition.Positions)
+                {
+                    cboPosition.Items.Add(p.PositionName);
+                    if (p.PositionID == saveemployee.PositionID)
+                        cboPosition.SelectedIndex = cboPosition.Items.Count - 1;
+                }
+            }
         private void btnCancelSaveEmployee_Click(Object sender, RoutedEventArgs e)
             {
                 showhide();
@@ -489,6 +507,8 @@ namespace VelmeRen
                 {
                     saveemployee.DepartmentID = null;
                 }
+                // Setting the PositionID, by the same index offset as the department.
+                saveemployee.PositionID = cboPosition.SelectedIndex > 0 ? getposition.Positions[cboPosition.SelectedIndex - 1].PositionID : null;
                 // With no selection (-1) NatureOfPerson keeps its current value.
                 switch (cboNatureOfPerson.SelectedIndex)
                 {
@@ -667,6 +687,35 @@ namespace VelmeRen
                     }
                 }
                 
+            }
+        private void DeleteEmployee_Click(Object sender, RoutedEventArgs e)
+            {
+                // Deletes the employee shown in the details, if one is stored.
+                if (saveemployee.EmployeeID != null && saveemployee.EmployeeID != 0)
+                {
+                    saveemployee.RequestCompleted -= new UploadStringCompletedEventHandler(deleteemployee_RequestCompleted);
+                    saveemployee.RequestCompleted += new UploadStringCompletedEventHandler(deleteemployee_RequestCompleted);
+                    initSaveWindow("Deleting Employee...", false);
+                    saveemployee.Delete();
+                }
+            }
+        private void deleteemployee_RequestCompleted(Object sender, UploadStringCompletedEventArgs e)
+            {
+                if (saveemployee.Result.RowsDeleted > 0)
+                {
+                    txbSaveDescription.Dispatcher.BeginInvoke(new ChangeText(changeSaveWindowDescription), "Completed.");
+                    grdEmployeeDetailShow.Visibility = Visibility.Hidden;
+                    saveemployee = new Employee();
+                    // The employee list is reloaded without the deleted employee.
+                    getemployee = new Employee(null, saveemployer.EmployerID);
+                    getemployee.RequestCompleted += new UploadStringCompletedEventHandler(getemployee_RequestCompleted);
+                    getemployee.Select();
+                }
+                else
+                {
+                    txbSaveDescription.Dispatcher.BeginInvoke(new ChangeText(changeSaveWindowDescription), "Failure: " + saveemployee.Result.OperationState);
+                }
+                saveclosetimer.Start();
             }
         private void saveemployeecontact_RequestCompleted(Object sender, UploadStringCompletedEventArgs e)
             {
