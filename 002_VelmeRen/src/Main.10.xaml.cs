@@ -144,6 +144,7 @@ namespace VelmeRen
         {
             cboUserEmployee.Items.Clear();
             cboUserEmployer.Items.Clear();
+            populateUserEmployers(cboUserEmployer, null);
             txtUserFullname.Text = "";
             txtUserUsername.Text = "";
             txtUserIDNumber.Text = "";
@@ -187,6 +188,7 @@ namespace VelmeRen
         {
             cboUserEditEmployee.Items.Clear();
             cboUserEditEmployer.Items.Clear();
+            populateUserEmployers(cboUserEditEmployer, saveuser.EmployerID);
             txtUserEditFullname.Text = saveuser.FullName;
             txtUserEditUsername.Text = saveuser.UserName;
             txtUserEditIDNumber.Text = saveuser.IDnumber;
@@ -229,6 +231,68 @@ namespace VelmeRen
             pwbUserEditPassword.Password = "";
         }
 
+        private Employee getuseremployee = new Employee();
+        private ComboBox useremployeelist;
+
+        /// <summary>
+        /// Offers "None" and then every loaded employer in the order of getemployer.Employers,
+        /// selecting EmployerID's; cboUserEmployer_SelectionChanged then offers its employees.
+        /// </summary>
+        private void populateUserEmployers(ComboBox Employers, ulong? EmployerID)
+        {
+            Employers.Items.Add("None");
+            Employers.SelectedIndex = 0;
+            foreach (Employer employer in getemployer.Employers.Values)
+            {
+                Employers.Items.Add(employer.TradingName);
+                if (employer.EmployerID == EmployerID)
+                    Employers.SelectedIndex = Employers.Items.Count - 1;
+            }
+        }
+
+        /// <summary>
+        /// Shared by cboUserEmployer and cboUserEditEmployer: loads the chosen employer's
+        /// employees into the employee combo of the same form.
+        /// </summary>
+        private void cboUserEmployer_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ComboBox employers = (ComboBox)sender;
+            useremployeelist = employers == cboUserEmployer ? cboUserEmployee : cboUserEditEmployee;
+            useremployeelist.Items.Clear();
+            if (employers.SelectedIndex > 0)
+            {
+                getuseremployee = new Employee(null, getemployer.Employers.Values.ElementAt(employers.SelectedIndex - 1).EmployerID);
+                getuseremployee.RequestCompleted += new UploadStringCompletedEventHandler(getuseremployee_RequestCompleted);
+                getuseremployee.Select();
+            }
+        }
+
+        /// <summary>
+        /// "None" takes index 0 and the employees follow in the order of getuseremployee.Employees.
+        /// Only the edit form selects the user's own employee.
+        /// </summary>
+        private void getuseremployee_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
+        {
+            useremployeelist.Items.Clear();
+            useremployeelist.Items.Add("None");
+            useremployeelist.SelectedIndex = 0;
+            foreach (Employee employee in getuseremployee.Employees)
+            {
+                useremployeelist.Items.Add(employee.FullName);
+                if (useremployeelist == cboUserEditEmployee && employee.EmployeeID == saveuser.EmployeeID)
+                    useremployeelist.SelectedIndex = useremployeelist.Items.Count - 1;
+            }
+        }
+
+        /// <summary>
+        /// Sets saveuser's employer and employee from a form's two combos; "None" leaves them empty.
+        /// </summary>
+        private void setUserEmployer(ComboBox Employers, ComboBox Employees)
+        {
+            saveuser.EmployerID = Employers.SelectedIndex > 0 ? getemployer.Employers.Values.ElementAt(Employers.SelectedIndex - 1).EmployerID : null;
+            saveuser.EmployeeID = Employees.SelectedIndex > 0 ? getuseremployee.Employees[Employees.SelectedIndex - 1].EmployeeID : null;
+        }
+
         private void btnSaveUser_Click(object sender, RoutedEventArgs e)
         {
             saveuser = new User(null, null, null, Session.CurrentUser.UserID);
@@ -241,6 +305,7 @@ namespace VelmeRen
                 saveuser.UserName = txtUserUsername.Text;
                 saveuser.Password = pwbUserPassword.Password;
                 saveuser.IDnumber = txtUserIDNumber.Text;
+                setUserEmployer(cboUserEmployer, cboUserEmployee);
                 if (Session.CurrentUser.UserLevel > 3)
                 {
                     switch (cboUserLevel.SelectedIndex)
@@ -443,6 +508,7 @@ namespace VelmeRen
                 saveuser.FullName = txtUserEditFullname.Text;
                 saveuser.Password = pwbUserEditPassword.Password;
                 saveuser.IDnumber = txtUserEditIDNumber.Text;
+                setUserEmployer(cboUserEditEmployer, cboUserEditEmployee);
                 if (Session.CurrentUser.UserLevel > 3)
                 {
                     switch (cboUserEditLevel.SelectedIndex)
