@@ -644,6 +644,8 @@ namespace VelmeRen
         private void txbNExit_MouseDown(object sender, MouseButtonEventArgs e)
         {
             this.Close();
+            // The polling thread is not a background thread, so it is stopped before exit or log out.
+            NotificationManager.stopGetMail();
             Session.Logout();
             // Exit ends the whole application after logging out.
             Application.Current.Shutdown();
@@ -653,6 +655,7 @@ namespace VelmeRen
         {
             // Logout closes only this window. The application keeps running.
             this.Close();
+            NotificationManager.stopGetMail();
             Session.Logout();
             L.loggedIn = false;
         }
@@ -674,6 +677,8 @@ namespace VelmeRen
 
             //notifications
             NotificationManager.getMailNow(MailBox.All);
+            // Polls the mail again every MessageInterval seconds of the session's settings.
+            NotificationManager.getMailAutomatic();
             // A new UserAccess is created on every load, so the handler is attached only to this
             // instance.
             getuseraccess = new UserAccess();
