@@ -38,15 +38,9 @@ app.MapPost("/Disciplinary/{file}", async (HttpContext ctx, string file) =>
     string? reply;
     if (ctx.Request.ContentType?.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase) == true)
     {
-        var form = await ctx.Request.ReadFormAsync();
-        var f = form.Keys.ToDictionary(k => k, k => form[k].ToString());
-        byte[] data = [];
-        if (form.Files["file"] is { } up)
-        {
-            using var ms = new MemoryStream();
-            await up.CopyToAsync(ms);
-            data = ms.ToArray();
-        }
+        using var ms = new MemoryStream();
+        await ctx.Request.Body.CopyToAsync(ms);
+        var f = Service.ParseMultipart(ms.ToArray(), ctx.Request.ContentType!, out byte[] data);
         lock (Gate) reply = Service.Upload(file, f, data, filesRoot);
     }
     else
@@ -78,6 +72,39 @@ static class Service
 
     /// <summary>Splits a form body on raw '&amp;' and the first '='; decodes %XX only ('+' and raw
     /// control characters stay as they are, as cleanString sends them).</summary>
+    /// <summary>Splits a multipart body by hand: the client ends its lines with
+    /// Environment.NewLine, which is "\n" off Windows, so both line endings are taken. The part
+    /// named "file" comes back as data, the others as text fields.</summary>
+    public static Dictionary<string, string> ParseMultipart(byte[] body, string contentType, out byte[] data)
+    {
+        var f = new Dictionary<string, string>();
+        data = [];
+        byte[] delimiter = Encoding.ASCII.GetBytes("--" + contentType[(contentType.IndexOf("boundary=") + 9)..].Trim('"'));
+        int at = body.AsSpan().IndexOf(delimiter);
+        while (at >= 0)
+        {
+            int start = at + delimiter.Length;
+            int next = body.AsSpan(start).IndexOf(delimiter);
+            if (next < 0) break;
+            var part = body.AsSpan(start, next).ToArray();
+            at = start + next;
+            string text = Encoding.UTF8.GetString(part);
+            int headerEnd = text.IndexOf("\n\n") is int lf and >= 0 ? lf + 2 : -1;
+            int crlf = text.IndexOf("\r\n\r\n");
+            if (crlf >= 0 && (headerEnd < 0 || crlf < headerEnd)) headerEnd = crlf + 4;
+            if (headerEnd < 0) continue;
+            var name = System.Text.RegularExpressions.Regex.Match(text[..headerEnd], "name=\"([^\"]*)\"").Groups[1].Value;
+            int headerBytes = Encoding.UTF8.GetByteCount(text[..headerEnd]);
+            int end = part.Length;
+            if (end > headerBytes && part[end - 1] == '\n') end--;
+            if (end > headerBytes && part[end - 1] == '\r') end--;
+            var content = part[headerBytes..end];
+            if (name == "file") data = content;
+            else f[name] = Encoding.UTF8.GetString(content);
+        }
+        return f;
+    }
+
     public static Dictionary<string, string> ParseForm(byte[] body)
     {
         var d = new Dictionary<string, string>();
