@@ -35,6 +35,10 @@ namespace VelmeRen
 
                     switch (ContraventionWizard.Mode)
                     {
+                        // Classify (the classification came back) and View (the viewer's Next)
+                        // open the form of the current contravention.
+                        case mitedex.WizardMode.Classify:
+                        case mitedex.WizardMode.View:
                         case mitedex.WizardMode.DisplayDocument:
 
                             switch (ContraventionWizard.ClassifiedContraventions[currentcontravention].OffenceID)
@@ -49,7 +53,12 @@ namespace VelmeRen
                                     newrep.Visibility = System.Windows.Visibility.Visible;
                                     // The Closed handler removes the control and advances
                                     // currentcontravention only when the repudiation was saved.
+                                    // Next (which then saves it and shows its letter) removes it
+                                    // and goes on as the viewer's Next does.
                                     newrep.Closed += new RoutedEventHandler(newrep_Closed);
+                                    newrep.NextClicked += (s, a) => { this.Middle.Children.Remove(newrep); btnViewNext_Click(null, null); };
+                                    // Its letter is written by mitedex.PDFSharp, which needs a font too.
+                                    mitedex.PDFSharp.fontS = this.Font;
                                     showhide();
                                     this.Middle.Children.Add(newrep);
 
@@ -97,6 +106,8 @@ namespace VelmeRen
                             this.grdContraventionWizzard.Visibility = System.Windows.Visibility.Hidden;
                             this.grdViewEditDocument.Visibility = System.Windows.Visibility.Visible;
                             break;
+                        // NextSelected is set by the forms' Next buttons.
+                        case mitedex.WizardMode.NextSelected:
                         case mitedex.WizardMode.SaveAndDisplayDocument:
 
                             // BeginInvoke only queues the save window setup, so it runs after this
@@ -300,22 +311,27 @@ namespace VelmeRen
         /// </summary>
         private void createAnnexures()
         {
-            string tmpimagepath = System.IO.Path.Combine(new DataConnection().temporaryimages, Session.CurrentLogo.ImageID + "_temp" + Session.CurrentLogo.Extension);
-
-            System.IO.MemoryStream ms = new System.IO.MemoryStream(Session.CurrentLogoBytes);
-
-            System.IO.FileStream fs;
-            if (System.IO.File.Exists(tmpimagepath))
+            string tmpimagepath = "";
+            // With no logo, tmpimagepath stays empty and the letter has no logo.
+            if (Session.CurrentLogo != null)
             {
-                fs = new System.IO.FileStream(tmpimagepath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                tmpimagepath = System.IO.Path.Combine(new DataConnection().temporaryimages, Session.CurrentLogo.ImageID + "_temp" + Session.CurrentLogo.Extension);
+
+                System.IO.MemoryStream ms = new System.IO.MemoryStream(Session.CurrentLogoBytes);
+
+                System.IO.FileStream fs;
+                if (System.IO.File.Exists(tmpimagepath))
+                {
+                    fs = new System.IO.FileStream(tmpimagepath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                }
+                else
+                {
+                    fs = new System.IO.FileStream(tmpimagepath, System.IO.FileMode.Create, System.IO.FileAccess.Write);
+                    ms.WriteTo(fs);
+                }
+                fs.Close();
+                ms.Close();
             }
-            else
-            {
-                fs = new System.IO.FileStream(tmpimagepath, System.IO.FileMode.Create, System.IO.FileAccess.Write);
-                ms.WriteTo(fs);
-            }
-            fs.Close();
-            ms.Close();
 
 
             Employee emp = Session.CurrentEmployees[ContraventionWizard.ClassifiedContraventions[currentcontravention].EmployeeID.Value];
@@ -540,7 +556,7 @@ namespace VelmeRen
             {
                 case ContraRequestState.Completed:
 
-                        this.stpCWOffences.Dispatcher.BeginInvoke(new AssignToListElementInteger(this.populateCategory), System.Windows.Threading.DispatcherPriority.Inactive); 
+                        this.stpCWOffences.Dispatcher.BeginInvoke(new AssignToListElementInteger(this.populateCategory), 0UL);
                         this.txbCWSelectedCategory.Dispatcher.BeginInvoke(new ChangeText(this.txbCWSelectedCategorychange), "No Category Selected");
                         this.btnShowContraventionWizard.Dispatcher.BeginInvoke(new AssignDelegate(this.enablecontraventionshow));
                     break;
