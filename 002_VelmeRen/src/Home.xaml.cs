@@ -183,10 +183,10 @@ namespace VelmeRen {
         }
         
         /// <summary>
-        /// The document view is only refreshed in upload mode.
+        /// The document view is only refreshed for the wizard's letters (CreateAndViewEditDocument).
         /// </summary>
         private void PDFSharp_Saved(object sender, System.EventArgs e) {
-            if ((mitedex.ContraventionWizard.Mode == mitedex.WizardMode.Upload)) {
+            if ((mitedex.ContraventionWizard.Mode == mitedex.WizardMode.CreateAndViewEditDocument)) {
                 this.populateDocumentView(false);
             }
         }

@@ -150,8 +150,8 @@ namespace VelmeRen
 
             clearVerbalWarning();
             ContraventionWizard.Mode = WizardMode.NextSelected;
-            // Calling the wizard's completion handler directly with null arguments advances to the
-            // next contravention. The handler must not read sender or e.
+            // Calling the wizard's completion handler directly with null arguments saves this
+            // contravention and then shows its letter. The handler must not read sender or e.
             ContraventionWizard_RequestCompleted(null, null);
         }
 
@@ -280,6 +280,8 @@ namespace VelmeRen
                 // SelectedIndex -1 means nothing was chosen, so no suspension is looked up.
                 if (cboSuspend.SelectedIndex > -1)
                 {
+                    // The items are in Suspend order, which starts at 1.
+                    suspend = (Suspend)(cboSuspend.SelectedIndex + 1);
                     ulong localemployeeID = ContraventionWizard.ClassifiedContraventions[currentcontravention].EmployeeID.Value;
                     // The session dictionary is keyed by the contravention's EmployeeID here. When
                     // it is null, no suspension is touched and the enquiry is still created.
@@ -305,6 +307,7 @@ namespace VelmeRen
                                 }
                                 break;
                             case 1:
+                            case 2:
                                 if (Session.CurrentPrecautionarySuspensions.ContainsKey(localemployeeID))
                                 {
 
@@ -321,9 +324,7 @@ namespace VelmeRen
 
                 }
 
-                // suspend is never changed from Suspend.No in this method, so the enquiry is
-                // always created with that value cast to int. The incident date fills both of the
-                // last two date arguments.
+                // The incident date fills both of the last two date arguments.
                 Enquiry newenquiry = new Enquiry(null, ContraventionWizard.ClassifiedContraventions[currentcontravention].EmployeeID,
                     saveemployer.EmployerID, ContraventionWizard.ClassifiedContraventions[currentcontravention].ContraventionID, 2, eventdate.ToString("yyyy-MM-dd"), txtArrTime.Text, (int)suspend, "", txtArrPlace.Text,
                     txtArrChairperson.Text, txtArrComplainant.Text, incidentdate.ToString("yyyy-MM-dd"), incidentdate.ToString("yyyy-MM-dd"));
@@ -407,7 +408,9 @@ namespace VelmeRen
         private void clearDocumentView()
         {
             pdfViewDocument = new WebBrowser();
-            pdfViewEditDocument.Dispatcher.BeginInvoke(new ChangeText(AssignToWebViewer), Path.Combine(Environment.GetFolderPath(
+            // Navigates only: the grid is collapsed here, so its ActualWidth is 0 and
+            // AssignToWebViewer would set a negative Width.
+            pdfViewEditDocument.Dispatcher.BeginInvoke(new ChangeText(pdfViewEditDocument.Navigate), Path.Combine(Environment.GetFolderPath(
                             Environment.SpecialFolder.ApplicationData), "BeltaroDisciplinary\\tmpDocs\\index.html"));
         }
 
