@@ -489,6 +489,9 @@ namespace VelmeRen
 
             // The wizard is put in Classify mode before the user picks offences and offenders.
             ContraventionWizard.Mode = WizardMode.Classify;
+            // The wizard keys held precautionary suspensions by EmployeeID; the history's, keyed
+            // by PrecautionID, are reloaded when the history opens.
+            Session.CurrentPrecautionarySuspensions = new Dictionary<ulong, PrecautionarySuspension>();
 
             // DateTime.Parse throws if LastActive is not a parseable date string.
             DateTime tmp=DateTime.Parse(Session.CurrentSession.LastActive);
