@@ -283,25 +283,30 @@ namespace mitedex
             PDFSharp.filepath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
                                         @"BeltaroDisciplinary\tmpDocs\temp_repudiation_" + repudiationid + @".pdf");
             PDFSharp.Saved += new EventHandler(PDFSharp_Saved);
-            string path = System.IO.Path.Combine(new DataConnection().temporaryimages,
-                            Session.CurrentLogo.ImageID + "_temp" + Session.CurrentLogo.Extension);
-            // Session.CurrentLogoBytes must not be null, because the MemoryStream constructor
-            // throws on a null array.
-            MemoryStream LogoStream = new MemoryStream(Session.CurrentLogoBytes);
-            FileStream LogoToFile;
-            // The logo is written to disk only when no file exists at the path. An existing file
-            // is opened for reading and closed unchanged.
-            if (File.Exists(path))
+            string path = "";
+            // With no logo, path stays empty and the letter has no logo.
+            if (Session.CurrentLogo != null)
             {
-                LogoToFile = new FileStream(path, FileMode.Open, FileAccess.Read);
+                path = System.IO.Path.Combine(new DataConnection().temporaryimages,
+                                Session.CurrentLogo.ImageID + "_temp" + Session.CurrentLogo.Extension);
+                // Session.CurrentLogoBytes must not be null, because the MemoryStream constructor
+                // throws on a null array.
+                MemoryStream LogoStream = new MemoryStream(Session.CurrentLogoBytes);
+                FileStream LogoToFile;
+                // The logo is written to disk only when no file exists at the path. An existing
+                // file is opened for reading and closed unchanged.
+                if (File.Exists(path))
+                {
+                    LogoToFile = new FileStream(path, FileMode.Open, FileAccess.Read);
+                }
+                else
+                {
+                    LogoToFile = new FileStream(path, FileMode.Create, FileAccess.Write);
+                    LogoStream.WriteTo(LogoToFile);
+                }
+                LogoToFile.Close();
+                LogoStream.Close();
             }
-            else
-            {
-                LogoToFile = new FileStream(path, FileMode.Create, FileAccess.Write);
-                LogoStream.WriteTo(LogoToFile);
-            }
-            LogoToFile.Close();
-            LogoStream.Close();
             
             savewindow = new SaveWindow("Generating Document...", false);
             // employeeid must be set and present in Session.CurrentEmployees. Otherwise .Value or
