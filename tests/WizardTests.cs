@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Net;
+using mitedex;
+using Xunit;
+
+namespace Tests
+{
+    public class WizardTests
+    {
+        /// <summary>
+        /// btnContraventionAccept_Click sends one contravention per offender for the chosen
+        /// offence, and ContraventionWizard_RequestCompleted opens a form per reply by index and
+        /// PenaltyLevel, saving each as Main.7 does. ContraventionWizard's statics hold WPF
+        /// controls, so its request and parse are made here through the same classes.
+        /// </summary>
+        [Fact]
+        public void OffendersAreClassifiedInOrderAndAnEarlierOffenceInTheCategoryRaisesTheLevel()
+        {
+            Live.LogIn();
+            Employer employer = new Employer();
+            Live.Wait(done => { employer.RequestCompleted += (s, e) => done(); employer.Save(); });
+            ulong repeat = NewEmployee(employer.EmployerID), first = NewEmployee(employer.EmployerID);
+
+            // Verbal abuse (offence 4, Social, written warning), saved as SaveAndDisplayDocument does.
+            Contravention earlier = Classify(employer.EmployerID.Value, 4, repeat)[0];
+            Assert.Equal(2UL, earlier.PenaltyLevel);
+            earlier.UserFullname = Session.CurrentUser.FullName;
+            Contravention savecontravention = new Contravention();
+            Live.Wait(done => { savecontravention.RequestCompleted += (s, e) => done(); savecontravention.Save(new List<Contravention> { earlier }); });
+            Assert.Equal(1, savecontravention.Result.RowsInserted);
+
+            // Intimidation (offence 31, Social, final warning): the repeat offender's is raised to
+            // the enquiry notice, the other's stays a final written warning.
+            List<Contravention> classified = Classify(employer.EmployerID.Value, 31, repeat, first);
+            Assert.Equal(new ulong?[] { repeat, first }, classified.ConvertAll(c => c.EmployeeID));
+            Assert.Equal(new ulong?[] { 4, 3 }, classified.ConvertAll(c => c.PenaltyLevel));
+            Assert.All(classified, c => Assert.Equal(4UL, c.CategoryID));
+        }
+
+        private static ulong NewEmployee(ulong? EmployerID)
+        {
+            Employee saveemployee = new Employee(null, EmployerID);
+            Live.Wait(done => { saveemployee.RequestCompleted += (s, e) => done(); saveemployee.Save(); });
+            return saveemployee.Result.InsertID.Value;
+        }
+
+        private static List<Contravention> Classify(ulong EmployerID, ulong OffenceID, params ulong[] Offenders)
+        {
+            List<Contravention> Classifications = new List<Contravention>();
+            foreach (ulong employee in Offenders)
+                Classifications.Add(new Contravention(null, employee, EmployerID, null, OffenceID, null, null, "2024-03-02"));
+            List<Contravention> classified = null;
+            Live.Wait(done =>
+            {
+                DataConnection dataconnection = new DataConnection();
+                dataconnection.UploadStringCompleted += (s, e) => { classified = Converter.ParseToContravention(e.Result); done(); };
+                dataconnection.ClassifyContravention(EmployerID, Classifications);
+            });
+            return classified;
+        }
+    }
+}
