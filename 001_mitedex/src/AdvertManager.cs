@@ -90,6 +90,7 @@ namespace mitedex
             // Progress is not reset here, so a restart continues from the count the previous run
             // left.
             timerthread = new Thread(presentationAnimation);
+            timerthread.IsBackground = true;
 
             timerthread.Start();
         }
@@ -147,13 +148,11 @@ namespace mitedex
 
         private static void presentationAnimation()
         {
-            // If no adverts are loaded when the thread starts, it exits at once and does not check
-            // again.
-            if (0 < advertisements.Count)
+            // Until the adverts have loaded, the loop waits without counting.
             {
                 while (timeractive)
                 {
-                    if (!timerpause)
+                    if (!timerpause && 0 < advertisements.Count)
                     {
                         // With interval 5 and progress 0, the first advert loads on the sixth
                         // check, about 5 s in. After that progress restarts at 0 and is

@@ -508,6 +508,8 @@ namespace VelmeRen
         {
             grdAdvertManager.Visibility = Visibility.Hidden;
             grdAdvertEdit.Visibility = Visibility.Visible;
+            saveadvert = new Advertisement();
+            clearEditAdvert();
         }
 
         private void btnSaveAdvert_Click(object sender, RoutedEventArgs e)
@@ -528,9 +530,6 @@ namespace VelmeRen
 
             initSaveWindow("Saving Advertisement...", false);
 
-            // The presentation is stopped while the save runs. saveadvert_RequestCompleted reloads
-            // the advertisements afterwards.
-            AdvertManager.StopPresentation();
             clickads = true;
         }
 

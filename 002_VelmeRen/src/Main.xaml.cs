@@ -437,6 +437,7 @@ namespace VelmeRen
             // With no adverts, nothing further happens beyond the panel that was cleared above.
             if (AdvertManager.Advertisements.Count > 0)
             {
+                AdvertManager.LoadNextAdvert -= new AdvertDelegate(AdvertManager_LoadNextAdvert);
                 AdvertManager.LoadNextAdvert += new AdvertDelegate(AdvertManager_LoadNextAdvert);
                 foreach (Advertisement a in AdvertManager.Advertisements)
                 {
