@@ -38,6 +38,7 @@ namespace Tests
                         foreach (Advertisement a in AdvertManager.Advertisements)
                         {
                             a.DownloadCompleted += (d, f) => AdvertManager.RegisterDownloaded((Advertisement)d);
+                            a.DownloadProgress += (d, f) => { };
                             a.Download();
                         }
                     };
