@@ -36,7 +36,9 @@ namespace Tests
             bool finished = false;
             try
             {
-                start(() => finished = true);
+                // done may come from another thread (ContraventionWizard loads on its own), so it
+                // also wakes the pump.
+                start(() => { finished = true; pump.Queue.Add(() => { }); });
                 DateTime deadline = DateTime.UtcNow.AddSeconds(seconds);
                 while (!finished)
                 {
