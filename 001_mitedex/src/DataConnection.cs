@@ -1985,7 +1985,7 @@ namespace mitedex
                 {
                     PostData.Append(o.ToString());
                 }
-                sendRequest(this.uriDocument, "DeleteDocument=" + cleanString(PostData.ToString()) + "&CurrentUser=" + this.cleanString(Session.CurrentUser.ToString()));
+                sendRequest(this.uriDocument, "DeleteDocument=" + cleanString(PostData.ToString()) + "&CurrentUser=" + this.cleanString(Session.CurrentUser.ToString()) + "&CurrentSession=" + this.cleanString(Session.CurrentSession.ToString()));
             }
         }
 
