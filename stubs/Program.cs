@@ -38,6 +38,9 @@ app.MapPost("/Disciplinary/{file}", async (HttpContext ctx, string file) =>
     string? reply;
     if (ctx.Request.ContentType?.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase) == true)
     {
+        using var raw = new MemoryStream();
+        await ctx.Request.Body.CopyToAsync(raw);
+        ctx.Request.Body = new MemoryStream(Service.CrLf(raw.ToArray()));
         var form = await ctx.Request.ReadFormAsync();
         var f = form.Keys.ToDictionary(k => k, k => form[k].ToString());
         byte[] data = [];
@@ -295,6 +298,28 @@ static class Service
     }
 
     // ---- uploads ----
+
+    /// <summary>The client ends multipart lines with Environment.NewLine, a bare "\n" off Windows
+    /// (as in the tests); PHP reads that, ASP.NET's form reader wants "\r\n". The boundary and
+    /// header lines of such a body are rewritten with "\r\n", part contents kept as they are; a
+    /// body already in "\r\n" comes back unchanged.</summary>
+    public static byte[] CrLf(byte[] b)
+    {
+        int eol = Array.IndexOf(b, (byte)'\n');
+        if (eol <= 0 || b[eol - 1] == '\r') return b;
+        byte[] delim = b[..eol], next = [(byte)'\n', .. delim], crlf = "\r\n"u8.ToArray();
+        var o = new MemoryStream();
+        for (int at = eol + 1; ; at++)
+        {
+            int head = b.AsSpan(at).IndexOf("\n\n"u8), end = b.AsSpan(at).IndexOf(next);
+            if (head < 0 || end < head) return b;
+            o.Write(delim); o.Write(crlf);
+            o.Write(Encoding.Latin1.GetBytes(Encoding.Latin1.GetString(b, at, head).Replace("\n", "\r\n") + "\r\n\r\n"));
+            o.Write(b, at + head + 2, end - head - 2); o.Write(crlf);
+            at += end + next.Length;
+            if (b.AsSpan(at).StartsWith("--"u8)) { o.Write(delim); o.Write("--"u8); return o.ToArray(); }
+        }
+    }
 
     /// <summary>Multipart upload to Advertisements/Images/Documents.php: saves the record (filling
     /// width/height, file size, version), stores the file where the client downloads it, and
