@@ -94,9 +94,12 @@ namespace mitedex
             getsuspension.Select();
         }
 
+        /// <summary>
+        /// The history holds all of the employee's records, as the certificate without a range.
+        /// </summary>
         public void getDisciplinaryHistoryData()
         {
-
+            getCertificateOfEmploymentData();
         }
 
         private void getsuspension_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -214,7 +217,7 @@ namespace mitedex
                 List<string> row = new List<string>();
 
                 row.Add( contraventionpair.Value.ContraventionDate);
-                row.Add( ContraventionWizard.Categories[(int)contraventionpair.Value.CategoryID.Value].Description );
+                row.Add( ContraventionWizard.Categories[(int)contraventionpair.Value.CategoryID.Value - 1].Description );
                 row.Add( ContraventionWizard.Offences[contraventionpair.Value.OffenceID.Value].Description );
                 row.Add( contraventionpair.Value.ContraventionStatus );
 
@@ -234,7 +237,7 @@ namespace mitedex
                     case ReferenceType.ContraventionReference:
                         if (contraventions.ContainsKey(enquirypair.Value.Reference.Value))
                         {
-                            row.Add(ContraventionWizard.Categories[(int)contraventions[enquirypair.Value.Reference.Value].CategoryID.Value].Description);
+                            row.Add(ContraventionWizard.Categories[(int)contraventions[enquirypair.Value.Reference.Value].CategoryID.Value - 1].Description);
                             row.Add(ContraventionWizard.Offences[contraventions[enquirypair.Value.Reference.Value].OffenceID.Value].Description);
                         }
                         break;
@@ -260,7 +263,7 @@ namespace mitedex
                             // is two columns shorter.
                             if (contraventions.ContainsKey(check.Reference.Value))
                             {
-                                row.Add(ContraventionWizard.Categories[(int)contraventions[check.Reference.Value].CategoryID.Value].Description);
+                                row.Add(ContraventionWizard.Categories[(int)contraventions[check.Reference.Value].CategoryID.Value - 1].Description);
                                 row.Add(ContraventionWizard.Offences[contraventions[check.Reference.Value].OffenceID.Value].Description);
                             }
                         }

@@ -506,6 +506,105 @@ namespace VelmeRen
             clickads = false;
         }
 
+        #region Reports
+        private ManagementReportData reportdata;
+
+        /// <summary>
+        /// Writes a report the way letters are written, into the temporary documents folder with
+        /// the employer's logo; PDFSharp_Saved_Temp shows it in the document viewer.
+        /// </summary>
+        private void createReport(string Name, Action<string> Build)
+        {
+            string logoPath = "";
+            if (Session.CurrentLogo != null)
+            {
+                logoPath = System.IO.Path.Combine(new DataConnection().temporaryimages, Session.CurrentLogo.ImageID + "_temp" + Session.CurrentLogo.Extension);
+                if (!System.IO.File.Exists(logoPath))
+                    System.IO.File.WriteAllBytes(logoPath, Session.CurrentLogoBytes);
+            }
+            PDFSharp.filepath = System.IO.Path.Combine(new DataConnection().temporarydocumt, Name + ".pdf");
+            PDFSharp.fontS = this.Font;
+            PDFSharp.Saved -= new EventHandler(this.PDFSharp_Saved_Temp);
+            PDFSharp.Saved += new EventHandler(this.PDFSharp_Saved_Temp);
+            Build(logoPath);
+        }
+
+        /// <summary>
+        /// Opens a report's panel over the report list; the month combos offer mitedex.Month.
+        /// </summary>
+        private void showReportPanel(Grid Panel)
+        {
+            grdReports.Visibility = Visibility.Hidden;
+            Panel.Visibility = Visibility.Visible;
+            foreach (ComboBox c in new ComboBox[] { cboMonthReport, cboResolved, cboProcesses })
+            {
+                c.ItemsSource = Enum.GetValues(typeof(Month));
+                c.SelectedItem = (Month)DateTime.Today.Month;
+            }
+            dtpOTFrom.SelectedDate = DateTime.Today.AddMonths(-1);
+            dtpOTTo.SelectedDate = DateTime.Today;
+        }
+
+        private void closeReportPanel(Grid Panel)
+        {
+            Panel.Visibility = Visibility.Hidden;
+            grdReports.Visibility = Visibility.Visible;
+        }
+
+        private void btnCloseOFTO_Click(object sender, RoutedEventArgs e) { closeReportPanel(grdOffenceTimeFrame); }
+        private void btnCloseMonthReport_Click(object sender, RoutedEventArgs e) { closeReportPanel(grdMonthReport); }
+        private void btnCloseResolved_Click(object sender, RoutedEventArgs e) { closeReportPanel(grdResolved); }
+        private void btnCloseProcesses_Click(object sender, RoutedEventArgs e) { closeReportPanel(grdProcesses); }
+
+        private void btnReportOffenceTimeFrame_Click(object sender, RoutedEventArgs e) { showReportPanel(grdOffenceTimeFrame); }
+        private void btnReportMonth_Click(object sender, RoutedEventArgs e) { showReportPanel(grdMonthReport); }
+        private void btnReportResolvedUnresolved_Click(object sender, RoutedEventArgs e) { showReportPanel(grdResolved); }
+        private void btnReportDisciplinaryProcesses_Click(object sender, RoutedEventArgs e) { showReportPanel(grdProcesses); }
+
+        private void btnOTFAccept_Click(object sender, RoutedEventArgs e)
+        {
+            offencetimeframereport = new OffenceTimeFrame(dtpOTFrom.SelectedDate.Value, dtpOTTo.SelectedDate.Value, saveemployer);
+            offencetimeframereport.RequestComplete += (s, a) => this.Dispatcher.BeginInvoke(new Action(() =>
+                createReport("OffenceTimeFrame", logo => PDFSharp.CreatePDFreportOffenceTimeFrame(saveemployer, saveemployeraddress, saveemployercontact, logo, offencetimeframereport))));
+            offencetimeframereport.Select();
+        }
+
+        private void btnMonthReportAccept_Click(object sender, RoutedEventArgs e)
+        {
+            monthreport = new MonthReport(saveemployer, (Month)cboMonthReport.SelectedItem, SearchByDate.StartDate);
+            monthreport.RequestComplete += (s, a) => this.Dispatcher.BeginInvoke(new Action(() =>
+                createReport("MonthReport", logo => PDFSharp.CreatePDFreportMonthly(saveemployer, saveemployeraddress, saveemployercontact, logo, monthreport))));
+            monthreport.Select();
+        }
+
+        private void btnResolvedAccept_Click(object sender, RoutedEventArgs e)
+        {
+            disciplinaryprocesses = new DisciplinaryProcesses(saveemployer, (Month)cboResolved.SelectedItem);
+            disciplinaryprocesses.RequestComplete += (s, a) => this.Dispatcher.BeginInvoke(new Action(() =>
+                createReport("ResolvedUnresolved", logo => PDFSharp.CreatePDFreportResolvedUnresolved(saveemployer, saveemployeraddress, saveemployercontact, logo, disciplinaryprocesses))));
+            disciplinaryprocesses.Select();
+        }
+
+        private void btnProcessAccept_Click(object sender, RoutedEventArgs e)
+        {
+            Month month = (Month)cboProcesses.SelectedItem;
+            bool ytd = chkProcessesYTD.IsChecked == true;
+            disciplinaryprocesses = new DisciplinaryProcesses(saveemployer, month, ytd);
+            disciplinaryprocesses.RequestComplete += (s, a) => this.Dispatcher.BeginInvoke(new Action(() =>
+                createReport("DisciplinaryProcesses", logo => PDFSharp.CreatePDFreportDisciplinaryProcesses(saveemployer, saveemployeraddress, saveemployercontact, logo, disciplinaryprocesses, (ytd ? "Year to date: " : "") + month))));
+            disciplinaryprocesses.Select();
+        }
+
+        private void btnReportDisciplinaryHistory_Click(object sender, RoutedEventArgs e)
+        {
+            Employee employee = saveemployee;
+            reportdata = new ManagementReportData(employee);
+            reportdata.RequestComplete += (s, a) => this.Dispatcher.BeginInvoke(new Action(() =>
+                createReport(employee.Surname + "_History", logo => PDFSharp.CreatePDFreportDisciplinaryHistoryShortlist(saveemployer, saveemployeraddress, saveemployercontact, logo, employee))));
+            reportdata.getDisciplinaryHistoryData();
+        }
+        #endregion
+
         private void btnCloseCW_Click(object sender, RoutedEventArgs e)
         {
             this.showhide();
