@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Net;
 using mitedex;
 using Xunit;
 
@@ -17,30 +16,29 @@ namespace Tests
         public void OffendersAreClassifiedInOrderAndAnEarlierOffenceInTheCategoryRaisesTheLevel()
         {
             Live.LogIn();
-            Employer employer = new Employer();
-            Live.Wait(done => { employer.RequestCompleted += (s, e) => done(); employer.Save(); });
-            ulong repeat = NewEmployee(employer.EmployerID), first = NewEmployee(employer.EmployerID);
+            ulong employer = JobTests.NewEmployer();
+            ulong repeat = NewEmployee(employer), first = NewEmployee(employer);
 
             // Verbal abuse (offence 4, Social, written warning), saved as SaveAndDisplayDocument does.
-            Contravention earlier = Classify(employer.EmployerID.Value, 4, repeat)[0];
+            Contravention earlier = Classify(employer, 4, repeat)[0];
             Assert.Equal(2UL, earlier.PenaltyLevel);
             earlier.UserFullname = Session.CurrentUser.FullName;
             Contravention savecontravention = new Contravention();
-            Live.Wait(done => { savecontravention.RequestCompleted += (s, e) => done(); savecontravention.Save(new List<Contravention> { earlier }); });
+            JobTests.Run(savecontravention, x => x.Save(new List<Contravention> { earlier }));
             Assert.Equal(1, savecontravention.Result.RowsInserted);
 
             // Intimidation (offence 31, Social, final warning): the repeat offender's is raised to
             // the enquiry notice, the other's stays a final written warning.
-            List<Contravention> classified = Classify(employer.EmployerID.Value, 31, repeat, first);
+            List<Contravention> classified = Classify(employer, 31, repeat, first);
             Assert.Equal(new ulong?[] { repeat, first }, classified.ConvertAll(c => c.EmployeeID));
             Assert.Equal(new ulong?[] { 4, 3 }, classified.ConvertAll(c => c.PenaltyLevel));
             Assert.All(classified, c => Assert.Equal(4UL, c.CategoryID));
         }
 
-        private static ulong NewEmployee(ulong? EmployerID)
+        private static ulong NewEmployee(ulong EmployerID)
         {
             Employee saveemployee = new Employee(null, EmployerID);
-            Live.Wait(done => { saveemployee.RequestCompleted += (s, e) => done(); saveemployee.Save(); });
+            JobTests.Run(saveemployee, x => x.Save());
             return saveemployee.Result.InsertID.Value;
         }
 
