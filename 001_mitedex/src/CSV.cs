@@ -54,6 +54,8 @@ namespace mitedex
             if (File.Exists(FilePath))
             {
                 string result = File.ReadAllText(FilePath);
+                // A final row without CRLF gets one, so it is emitted like the others.
+                if (!result.EndsWith("\n")) result += "\r\n";
 
                 // Rows whose first field does not start with eight digits, such as a header, are
                 // skipped.
@@ -71,9 +73,7 @@ namespace mitedex
                             case '\r':
                                 CRtoken = true;
                                 break;
-                            // A row is emitted at LF only if a CR came since the last LF. A final
-                            // row without CRLF is not emitted, and its text stays in properties
-                            // for the next call.
+                            // A row is emitted at LF only if a CR came since the last LF.
                             case '\n':
                                 if (CRtoken)
                                 {
