@@ -569,7 +569,8 @@ namespace mitedex
             // lists. The three requests that follow run without waiting for each other.
             ledgersave = new GeneralLedger();
             ledgersave.RequestCompleted += new UploadStringCompletedEventHandler(ledgersave_RequestCompleted);
-            ledgersave.Save(ledgersavelist);
+            // An empty list sends nothing, so the chain goes on here without waiting.
+            if (ledgersavelist.Count > 0) ledgersave.Save(ledgersavelist); else ledgersave_RequestCompleted(null, null);
             debitcontrolsave = new DebitControl();
             debitcontrolsave.RequestCompleted += new UploadStringCompletedEventHandler(debitcontrolsave_RequestCompleted);
             debitcontrolsave.Save(debitcontrolsavelist);
@@ -1163,6 +1164,8 @@ namespace mitedex
         public static void Save()
         {
             banksavelist = new List<Bank>();
+            invoicesavelist = new List<Invoice>();
+            unitpurchasedictionary.Clear();
             // Assigned comes before UnAssigned. Together with the positional id rule in
             // banksave_RequestCompleted, this fixes which id each new row receives.
             banksavelist.AddRange(Assigned);
