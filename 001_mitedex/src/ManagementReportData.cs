@@ -57,9 +57,9 @@ namespace mitedex
         /// </summary>
         public void getCertificateOfEmploymentData(string StartDate, string EndDate)
         {
-            getcontravention = new Contravention(null, employee.EmployeeID, null, null, null, null, null, null, null, null, StartDate, EndDate);
+            getcontravention = new Contravention(null, employee.EmployeeID, null, null, null, null, null, null, null, null, "", StartDate, EndDate);
             getrepudiation = new Repudiation(null, employee.EmployeeID);
-            getenquiry = new Enquiry(null, employee.EmployeeID, 1, null, 1, "", "", 1, "", "", "", "", "", "", 1, "", "", "", "", "", 1, StartDate, EndDate);
+            getenquiry = new Enquiry(null, employee.EmployeeID, null, null, 0, "", "", 0, "", "", "", "", "", "", 0, "", "", "", "", "", 0, StartDate, EndDate);
             getsuspension = new Suspension(null, employee.EmployeeID);
 
             // Handlers are attached before Select so each lookup's completion reaches its handler.
@@ -214,7 +214,7 @@ namespace mitedex
                 List<string> row = new List<string>();
 
                 row.Add( contraventionpair.Value.ContraventionDate);
-                row.Add( ContraventionWizard.Categories[(int)contraventionpair.Value.CategoryID.Value].Description );
+                row.Add( ContraventionWizard.Categories[(int)contraventionpair.Value.CategoryID.Value - 1].Description );
                 row.Add( ContraventionWizard.Offences[contraventionpair.Value.OffenceID.Value].Description );
                 row.Add( contraventionpair.Value.ContraventionStatus );
 
@@ -234,7 +234,7 @@ namespace mitedex
                     case ReferenceType.ContraventionReference:
                         if (contraventions.ContainsKey(enquirypair.Value.Reference.Value))
                         {
-                            row.Add(ContraventionWizard.Categories[(int)contraventions[enquirypair.Value.Reference.Value].CategoryID.Value].Description);
+                            row.Add(ContraventionWizard.Categories[(int)contraventions[enquirypair.Value.Reference.Value].CategoryID.Value - 1].Description);
                             row.Add(ContraventionWizard.Offences[contraventions[enquirypair.Value.Reference.Value].OffenceID.Value].Description);
                         }
                         break;
@@ -260,7 +260,7 @@ namespace mitedex
                             // is two columns shorter.
                             if (contraventions.ContainsKey(check.Reference.Value))
                             {
-                                row.Add(ContraventionWizard.Categories[(int)contraventions[check.Reference.Value].CategoryID.Value].Description);
+                                row.Add(ContraventionWizard.Categories[(int)contraventions[check.Reference.Value].CategoryID.Value - 1].Description);
                                 row.Add(ContraventionWizard.Offences[contraventions[check.Reference.Value].OffenceID.Value].Description);
                             }
                         }
