@@ -15,9 +15,9 @@ namespace Tests
         /// keeps each test's accounts apart, as the stand-in keeps what earlier tests stored.
         /// Returns the client's EmployerID.
         /// </summary>
-        private static ulong Seed(string tag)
+        private static ulong Seed(string tag, decimal rate)
         {
-            Employer employer = new Employer(null, 1, "Client " + tag, "", "", "C" + tag, 100);
+            Employer employer = new Employer(null, 1, "Client " + tag, "", "", "C" + tag, rate);
             ChartOfAccount chart = new ChartOfAccount();
             Bank history = new Bank(null, "2024-01-01", "ACME PAY", "C" + tag, 50, null, 50, "B" + tag, 'M');
             Live.Wait(done => { employer.RequestCompleted += (s, e) => done(); employer.Save(); });
@@ -31,11 +31,11 @@ namespace Tests
             return employer.Result.InsertID.Value;
         }
 
-        private static string Initialize(out ulong client)
+        private static string Initialize(out ulong client, decimal rate = 100)
         {
             Live.LogIn();
             string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
-            client = Seed(tag);
+            client = Seed(tag, rate);
             Accounts.ClearEvents();
             Live.Wait(done => { Accounts.Initialized += m => done(); Accounts.Initialize(); });
             Assert.True(Accounts.AssignCurrentBankAccount("B" + tag));
@@ -120,12 +120,16 @@ namespace Tests
         }
 
         [Fact]
-        public void SavingOnlyUnassignedEntriesLaterInTheSessionCompletes()
+        public void SavingAgainInTheSessionCompletes()
         {
-            Initialize(out _);
-            Accounts.Import(0, Statement("20240102,ACME PAY,250.00,250.00\r\n"));
-            Save();
-
+            // The client is invoiced; then a client without a rate is not; then nothing goes to
+            // the ledger.
+            foreach (decimal rate in new[] { 100m, 0m })
+            {
+                Initialize(out _, rate);
+                Accounts.Import(0, Statement("20240102,ACME PAY,250.00,250.00\r\n"));
+                Save();
+            }
             Initialize(out _);
             Bank other = Assert.Single(Accounts.Import(0, Statement("20240103,OTHER,5.00,5.00\r\n")));
             Save();

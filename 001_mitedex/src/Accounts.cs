@@ -807,9 +807,9 @@ namespace mitedex
             // balance of -250 with a Rate of 100 passes the check below and invoices 2 units, R
             // 200.
             decimal monies =(decimal)(-1)*balances[Key];//owes, money is a negative number tho
-            // Rate is nullable. If it is null, this lifted comparison is false, so that client
-            // gets no invoice.
-            if (monies >= employers[Key].Rate)//ok so we can have an invoice
+            // A client without a rate (null, or 0 as the server sends an empty one) gets no
+            // invoice.
+            if (monies >= employers[Key].Rate && employers[Key].Rate > 0)//ok so we can have an invoice
             {
                 // Convert.ToInt32 on a decimal rounds to the nearest whole number, with halves
                 // going to the even one. 250 / 100 = 2.5 gives 2, but 260 / 100 = 2.6 gives 3.
