@@ -515,6 +515,7 @@ namespace VelmeRen
         /// </summary>
         private void createReport(string Name, Action<string> Build)
         {
+            this.showhide();
             string logoPath = "";
             if (Session.CurrentLogo != null)
             {

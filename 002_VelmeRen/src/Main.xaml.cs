@@ -37,6 +37,25 @@ namespace VelmeRen
     {
         #region Variables
         #region Private Variables
+        /// <summary>
+        /// This part of Main holds only state, and every field here is shared by all parts of the
+        /// class. The private fields below are not tied to the markup. Like any reference field,
+        /// each starts as null, so it must be assigned before its members are used.
+        /// </summary>
+        private Login L;
+
+        /// <summary>
+        /// These fields each hold one object at a time. Assigning a new one replaces the only
+        /// reference this class keeps to the previous one.
+        /// </summary>
+        private mitedex.OutcomeWindow outcomewi;
+
+        private mitedex.IOutcome outcome;
+
+        private mitedex.Message CurrentMessage;
+
+        private mitedex.SaveWindow gendoc;
+
         #region Animation Variables
         private DoubleAnimation menuslidein = new DoubleAnimation();
         private DoubleAnimation menuslideout = new DoubleAnimation();
