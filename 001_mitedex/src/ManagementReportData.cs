@@ -57,9 +57,9 @@ namespace mitedex
         /// </summary>
         public void getCertificateOfEmploymentData(string StartDate, string EndDate)
         {
-            getcontravention = new Contravention(null, employee.EmployeeID, null, null, null, null, null, null, null, null, StartDate, EndDate);
+            getcontravention = new Contravention(null, employee.EmployeeID, null, null, null, null, null, null, null, null, "", StartDate, EndDate);
             getrepudiation = new Repudiation(null, employee.EmployeeID);
-            getenquiry = new Enquiry(null, employee.EmployeeID, 1, null, 1, "", "", 1, "", "", "", "", "", "", 1, "", "", "", "", "", 1, StartDate, EndDate);
+            getenquiry = new Enquiry(null, employee.EmployeeID, null, null, 0, "", "", 0, "", "", "", "", "", "", 0, "", "", "", "", "", 0, StartDate, EndDate);
             getsuspension = new Suspension(null, employee.EmployeeID);
 
             // Handlers are attached before Select so each lookup's completion reaches its handler.
