@@ -569,7 +569,8 @@ namespace mitedex
             // lists. The three requests that follow run without waiting for each other.
             ledgersave = new GeneralLedger();
             ledgersave.RequestCompleted += new UploadStringCompletedEventHandler(ledgersave_RequestCompleted);
-            ledgersave.Save(ledgersavelist);
+            // An empty list sends nothing, so the chain goes on here without waiting.
+            if (ledgersavelist.Count > 0) ledgersave.Save(ledgersavelist); else ledgersave_RequestCompleted(null, null);
             debitcontrolsave = new DebitControl();
             debitcontrolsave.RequestCompleted += new UploadStringCompletedEventHandler(debitcontrolsave_RequestCompleted);
             debitcontrolsave.Save(debitcontrolsavelist);
@@ -806,9 +807,9 @@ namespace mitedex
             // balance of -250 with a Rate of 100 passes the check below and invoices 2 units, R
             // 200.
             decimal monies =(decimal)(-1)*balances[Key];//owes, money is a negative number tho
-            // Rate is nullable. If it is null, this lifted comparison is false, so that client
-            // gets no invoice.
-            if (monies >= employers[Key].Rate)//ok so we can have an invoice
+            // A client without a rate (null, or 0 as the server sends an empty one) gets no
+            // invoice.
+            if (monies >= employers[Key].Rate && employers[Key].Rate > 0)//ok so we can have an invoice
             {
                 // Convert.ToInt32 on a decimal rounds to the nearest whole number, with halves
                 // going to the even one. 250 / 100 = 2.5 gives 2, but 260 / 100 = 2.6 gives 3.
@@ -1163,6 +1164,8 @@ namespace mitedex
         public static void Save()
         {
             banksavelist = new List<Bank>();
+            invoicesavelist = new List<Invoice>();
+            unitpurchasedictionary.Clear();
             // Assigned comes before UnAssigned. Together with the positional id rule in
             // banksave_RequestCompleted, this fixes which id each new row receives.
             banksavelist.AddRange(Assigned);
