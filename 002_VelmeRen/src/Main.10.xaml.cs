@@ -682,6 +682,7 @@ namespace VelmeRen
         {
             grdEmployerManager.Visibility = Visibility.Collapsed;
             grdnewDepartment.Visibility = Visibility.Visible;
+            txbNewDepTitle.Text = "New position";
             populateNewDepartment();
         }
 
@@ -689,6 +690,7 @@ namespace VelmeRen
         {
             grdEmployerManager.Visibility = Visibility.Collapsed;
             grdnewDepartment.Visibility = Visibility.Visible;
+            txbNewDepTitle.Text = "New department";
             populateNewDepartment();
         }
 
