@@ -35,7 +35,7 @@ namespace VelmeRen
         private void txbNEmployerSelect_MouseDown(object sender, MouseButtonEventArgs e)
         {
             menuslideout.From = stpMenu.Width;
-            stpMenu.BeginAnimation(Grid.WidthProperty, notislideout);
+            stpMenu.BeginAnimation(Grid.WidthProperty, menuslideout);
             Deselect();
             showhide();
             txbNEmployerSelect.Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 147, 144, 144));
@@ -56,7 +56,7 @@ namespace VelmeRen
         private void txbNSettings_MouseDown(object sender, MouseButtonEventArgs e)
         {
             menuslideout.From = stpMenu.Width;
-            stpMenu.BeginAnimation(Grid.WidthProperty, notislideout);
+            stpMenu.BeginAnimation(Grid.WidthProperty, menuslideout);
             Deselect();
 
             txbNSettings.Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 147, 144, 144));
