@@ -387,6 +387,9 @@ namespace VelmeRen
                     // Clearing the logo first stops the previous employer's logo from showing
                     // while the new one loads.
                     imgEmployerManagerLogo.Source = null;
+                    // The previous employer's selected employee and lists go too, as when the
+                    // manager is closed, so Edit cannot move that employee to this employer.
+                    clearEmployerManager();
                     grdEmployerSelect.Visibility = Visibility.Hidden;
                     grdEmployerManager.Visibility = Visibility.Visible;
                     // saveemployer and Session.CurrentEmployer become the same object. Address and
