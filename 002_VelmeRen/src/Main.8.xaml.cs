@@ -49,11 +49,13 @@ namespace VelmeRen
             // A cleared date picker falls back to today. The date is sent as text in yyyy-MM-dd
             // form.
             DateTime arrDate = (dtpPostponementArrDate.SelectedDate == null) ? DateTime.Today : dtpPostponementArrDate.SelectedDate.Value;
+            // The suspend date is sent only while its picker holds one; a hidden picker is cleared.
+            string suspendFrom = (dtpPostponementSuspendFrom.SelectedDate == null) ? "" : dtpPostponementSuspendFrom.SelectedDate.Value.ToString("yyyy-MM-dd");
 
             // The last argument differs by outcome: 3 here, 2 for refusal, 4 for held in absentia
             // and 5 for dismissal. Keep these values distinct when adding another outcome.
             Enquiry saveenquirydetails = new Enquiry(null, saveemployee.EmployeeID, saveemployer.EmployerID, Session.CurrentEnquiry.EnquiryID,
-                3, arrDate.ToString("yyyy-MM-dd"), txtPostponementArrTime.Text, notifscheduled, "", txtPostponementArrPlace.Text, txtPostponementArrChairperson.Text, txtPostponementArrComplainant.Text,
+                3, arrDate.ToString("yyyy-MM-dd"), txtPostponementArrTime.Text, notifscheduled, suspendFrom, txtPostponementArrPlace.Text, txtPostponementArrChairperson.Text, txtPostponementArrComplainant.Text,
                 Session.CurrentEnquiry.OffenceDate, "", 1, "",
                 Session.CurrentEnquiry.EnquiryDate, Session.CurrentEnquiry.EnquiryTime, Session.CurrentEnquiry.Place, "Scheduled", 3);
 
@@ -69,6 +71,9 @@ namespace VelmeRen
             Session.CurrentContravention.RequestCompleted += CurrentContravention_RequestCompleted;
             Session.CurrentContravention.Save();
 
+            // A new Enquiry per save keeps handlers attached elsewhere, such as the wizard's, off
+            // this request.
+            saveenquiry = new Enquiry();
             saveenquiry.RequestCompleted += saveenquiryupdate_RequestCompleted;
             // Both the updated current enquiry and the new follow-up enquiry go out in a single
             // Save call, with the current one first.
@@ -106,7 +111,7 @@ namespace VelmeRen
                 txbSaveDescription.Dispatcher.BeginInvoke(new ChangeText(changeSaveWindowDescription), outcomesavemessage);
                 saveclosetimer.Start();
 
-                populateEmployeeHistory();
+                btnDisciplinaryHistory_Click(null, null);
                 grdEmployeeHistory.Visibility = Visibility.Visible;
             }
         }
@@ -204,6 +209,7 @@ namespace VelmeRen
             Session.CurrentContravention.RequestCompleted += CurrentContravention_RequestCompleted;
             Session.CurrentContravention.Save();
 
+            saveenquiry = new Enquiry();
             saveenquiry.RequestCompleted += saveenquiryupdate_RequestCompleted;
             List<Enquiry> savelist = new List<Enquiry>();
             savelist.Add(Session.CurrentEnquiry);
@@ -281,6 +287,7 @@ namespace VelmeRen
             Session.CurrentContravention.RequestCompleted += CurrentContravention_RequestCompleted;
             Session.CurrentContravention.Save();
 
+            saveenquiry = new Enquiry();
             saveenquiry.RequestCompleted += saveenquiryupdate_RequestCompleted;
             List<Enquiry> savelist = new List<Enquiry>();
             savelist.Add(Session.CurrentEnquiry);
@@ -290,7 +297,7 @@ namespace VelmeRen
             outcomesaveparts = new bool[2];
             outcomesavemessage = "Held In Absentia Saved.";
 
-            clearEnquiryRefusal();
+            clearHeldInAbsentia();
         }
         #endregion
 
@@ -334,7 +341,7 @@ namespace VelmeRen
 
             DateTime effectiveDate = (dtpdismissalfinaldate.SelectedDate == null) ? DateTime.Today : dtpdismissalfinaldate.SelectedDate.Value;
 
-            DateTime enquryDate = (dtpheldinabsentiadatemf.SelectedDate == null) ? DateTime.Today : dtpheldinabsentiadatemf.SelectedDate.Value;
+            DateTime enquryDate = DateTime.Today;
 
             Enquiry saveenquirydetails = new Enquiry(null, saveemployee.EmployeeID, saveemployer.EmployerID, Session.CurrentEnquiry.EnquiryID,
                 3, enquryDate.ToString("yyyy-MM-dd"), "", notifscheduled, effectiveDate.ToString("yyyy-MM-dd"), "", txtdismissalhrmanager.Text, "",
@@ -349,6 +356,7 @@ namespace VelmeRen
             Session.CurrentContravention.RequestCompleted += CurrentContravention_RequestCompleted;
             Session.CurrentContravention.Save();
 
+            saveenquiry = new Enquiry();
             saveenquiry.RequestCompleted += saveenquiryupdate_RequestCompleted;
             List<Enquiry> savelist = new List<Enquiry>();
             savelist.Add(Session.CurrentEnquiry);

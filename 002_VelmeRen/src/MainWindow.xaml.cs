@@ -529,9 +529,7 @@ namespace VelmeRen
                             this.grdDismissalForm.Visibility = Visibility.Visible;
                             break;
                         case 1: //held Absentia
-                            // The held-in-absentia form is filled by the same
-                            // populateEnquiryRefusal used for refusal to attend.
-                            populateEnquiryRefusal();
+                            populateHeldInAbsentia();
                             this.grdDisciplinaryEnquiryHeldAbsentia.Visibility = Visibility.Visible;
                             break;
                     }
@@ -540,7 +538,7 @@ namespace VelmeRen
                     switch (cboEnquiryOutcomeOutcome.SelectedIndex)
                     {
                         case 0: //held Absentia
-                            populateEnquiryRefusal();
+                            populateHeldInAbsentia();
                             this.grdDisciplinaryEnquiryHeldAbsentia.Visibility = Visibility.Visible;
                             break;
                     }
@@ -671,11 +669,11 @@ namespace VelmeRen
                 || Session.CurrentContravention.OffenceID == 22 || Session.CurrentContravention.OffenceID == 28 || Session.CurrentContravention.OffenceID == 31
                 || Session.CurrentContravention.OffenceID == 42)
             {
-                cboSuspend.SelectedIndex = 0;
-                // The literal "0000-00-00" is treated as having no suspend date and is replaced by
-                // today. Any other value goes through DateTime.Parse and must be parseable in the
-                // current culture.
-                dtpPostponementSuspendFrom.SelectedDate = (Session.CurrentEnquiry.SuspendDate == "0000-00-00" ? DateTime.Now : DateTime.Parse(Session.CurrentEnquiry.SuspendDate));
+                cboPostponementSuspend.SelectedIndex = 0;
+                // The literal "0000-00-00" or an empty date is treated as having no suspend date
+                // and is replaced by today. Any other value goes through DateTime.Parse and must be
+                // parseable in the current culture.
+                dtpPostponementSuspendFrom.SelectedDate = (Session.CurrentEnquiry.SuspendDate == "0000-00-00" || Session.CurrentEnquiry.SuspendDate == "" ? DateTime.Now : DateTime.Parse(Session.CurrentEnquiry.SuspendDate));
 
                 dtpPostponementSuspendFrom.Visibility = Visibility.Visible;
                 txbPostponementSuspended.Visibility = Visibility.Visible;
