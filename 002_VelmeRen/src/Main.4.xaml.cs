@@ -503,17 +503,30 @@ namespace VelmeRen
             if (Session.CurrentRepudiations.ContainsKey(id))
             {
                 // The completion handler is attached before CreateOutcome so that the outcome's
-                // completion reaches Main_OutcomeComplete.
+                // completion reaches Main_OutcomeComplete. Removing it first keeps it attached once
+                // when the outcome is opened again for the same repudiation.
+                Session.CurrentRepudiations[id].OutcomeComplete -= new System.Windows.RoutedEventHandler(Main_OutcomeComplete);
                 Session.CurrentRepudiations[id].OutcomeComplete += new System.Windows.RoutedEventHandler(Main_OutcomeComplete);
                 Session.CurrentRepudiations[id].CreateOutcome();
                 // Kept in a field so Main_OutcomeComplete can remove the same window from Middle.
                 outcomewi = Session.CurrentRepudiations[id].OutcomeWindow;
+                outcomewi.Closed += new System.Windows.RoutedEventHandler(outcomewi_Closed);
+                outcomewi.CancelClicked += new System.Windows.RoutedEventHandler(outcomewi_Closed);
 
 
                 this.Middle.Children.Add(outcomewi);
                 this.grdEmployeeHistory.Visibility = Visibility.Hidden;
             }
 
+        }
+
+        /// <summary>
+        /// Cancel or close on the outcome window takes it off Middle and brings the history back.
+        /// </summary>
+        private void outcomewi_Closed(object sender, System.Windows.RoutedEventArgs e)
+        {
+            this.Middle.Children.Remove(outcomewi);
+            this.grdEmployeeHistory.Visibility = Visibility.Visible;
         }
 
         /// <summary>
@@ -527,6 +540,8 @@ namespace VelmeRen
             // The cast assumes the sender is a Repudiation. Any other sender throws
             // InvalidCastException.
             Repudiation rep = (Repudiation)sender;
+            // Kept in a field so the form's close, back and next handlers can remove it from Middle.
+            outcome = rep.Outcome;
 
             if (rep.Outcome is TerminationOfService)
             {
@@ -566,11 +581,12 @@ namespace VelmeRen
         }
 
         /// <summary>
-        /// Closing, next or back on the enquiry form only brings the history grid back. The form
-        /// itself is not removed from Middle here.
+        /// Closing, next or back on the enquiry form removes the form from Middle and brings the
+        /// history grid back.
         /// </summary>
         private void enquiry_Closed(object sender, System.Windows.RoutedEventArgs e)
         {
+            this.Middle.Children.Remove((UIElement)outcome);
             this.grdEmployeeHistory.Visibility = System.Windows.Visibility.Visible;
         }
 
@@ -579,6 +595,7 @@ namespace VelmeRen
         /// </summary>
         private void terminate_Closed(object sender, System.Windows.RoutedEventArgs e)
         {
+            this.Middle.Children.Remove((UIElement)outcome);
             this.grdEmployeeHistory.Visibility = System.Windows.Visibility.Visible;
         }
         /// <summary>
@@ -609,6 +626,96 @@ namespace VelmeRen
             PrecautionarySuspension suspension = Session.CurrentPrecautionarySuspension;
             this.txbprecautionoutcomemessage.Text = "Precautionary suspension from " + suspension.StartDate + " to " + suspension.EndDate + ", report to " + suspension.ReportPerson + " on " + suspension.ReportDate + ". " + suspension.Details;
             this.cboPrecautionOutcome.SelectedIndex = -1;
+        }
+
+        /// <summary>
+        /// Close and Cancel on the precaution outcome grid bring the history grid back.
+        /// </summary>
+        private void btnClosePrecautionOutcome_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            this.grdPrecautionOutcome.Visibility = Visibility.Collapsed;
+            this.grdEmployeeHistory.Visibility = Visibility.Visible;
+        }
+
+        /// <summary>
+        /// The choices follow the Suspend enum: 0 not suspended, 1 with pay, 2 without pay. Only a
+        /// suspension opens the suspension form; any other choice returns to the history grid.
+        /// </summary>
+        private void btnPrecautionOutcomeAccept_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            this.grdPrecautionOutcome.Visibility = Visibility.Collapsed;
+            switch (this.cboPrecautionOutcome.SelectedIndex)
+            {
+                case 1:
+                case 2:
+                    this.populateOutcomeSuspensionForm();
+                    this.grdOutcomeSuspensionForm.Visibility = Visibility.Visible;
+                    break;
+                default:
+                    this.grdEmployeeHistory.Visibility = Visibility.Visible;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Starts a new suspension for the precautionary suspension's employee, employer and
+        /// contravention. The pay choice (0 with pay, 1 without) follows the outcome chosen.
+        /// </summary>
+        private void populateOutcomeSuspensionForm()
+        {
+            PrecautionarySuspension suspension = Session.CurrentPrecautionarySuspension;
+            this.savesuspension = new Suspension(null, suspension.EmployeeID, suspension.EmployerID, suspension.ContraventionID);
+            this.txbOutcomeSuspensionEmployerDetail.Text = this.saveemployer.TradingName;
+            this.txbOutcomeSuspensionEmployeeDetail.Text = Session.CurrentEmployees[suspension.EmployeeID.Value].FullName;
+            this.dtpOutcomeSuspensionStart.SelectedDate = System.DateTime.Now;
+            this.dtpOutcomeSuspensionEnd.SelectedDate = System.DateTime.Now;
+            this.rtbOutcomeSuspensionDetails.Document = new System.Windows.Documents.FlowDocument();
+            this.cboOutcomeSuspensionPay.SelectedIndex = this.cboPrecautionOutcome.SelectedIndex - 1;
+            this.txtOutcomeSuspensionReprotTo.Text = "";
+            this.dtpOutcomeSuspensionReport.SelectedDate = System.DateTime.Now;
+        }
+
+        private void btnCloseOutcomeSuspension_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            this.grdOutcomeSuspensionForm.Visibility = Visibility.Collapsed;
+            this.grdPrecautionOutcome.Visibility = Visibility.Visible;
+        }
+
+        /// <summary>
+        /// Saves the suspension; savesuspension_RequestCompleted then makes and shows its letter.
+        /// SelectedDate.Value throws if a picker has no date, so all three dates must be chosen.
+        /// </summary>
+        private void btnOutcomeSuspensionNext_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            this.grdOutcomeSuspensionForm.Visibility = Visibility.Collapsed;
+            this.savesuspension.StartDate = this.dtpOutcomeSuspensionStart.SelectedDate.Value.ToString("yyyy-MM-dd");
+            this.savesuspension.EndDate = this.dtpOutcomeSuspensionEnd.SelectedDate.Value.ToString("yyyy-MM-dd");
+            this.savesuspension.ReportDate = this.dtpOutcomeSuspensionReport.SelectedDate.Value.ToString("yyyy-MM-dd");
+            // 'P' is the only pay code the letters and reports read as with pay.
+            this.savesuspension.Pay = (this.cboOutcomeSuspensionPay.SelectedIndex == 0) ? 'P' : 'N';
+            this.savesuspension.Person = this.txtOutcomeSuspensionReprotTo.Text;
+            this.savesuspension.Details = new System.Windows.Documents.TextRange(this.rtbOutcomeSuspensionDetails.Document.ContentStart, this.rtbOutcomeSuspensionDetails.Document.ContentEnd).Text;
+            this.savesuspension.SusStatus = "Created";
+            this.savesuspension.RequestCompleted += new System.Net.UploadStringCompletedEventHandler(this.savesuspension_RequestCompleted);
+            this.initSaveWindow("Saving Suspension...", false);
+            this.savesuspension.Save();
+        }
+
+        private void savesuspension_RequestCompleted(object sender, System.Net.UploadStringCompletedEventArgs e)
+        {
+            if (this.savesuspension.Result.RowsInserted > 0)
+            {
+                // The new ID names the letter's file and goes on its reference number.
+                this.savesuspension.SuspendID = this.savesuspension.Result.InsertID;
+                this.txbSaveDescription.Dispatcher.BeginInvoke(new ChangeText(this.changeSaveWindowDescription), "Suspension Saved.");
+                this.createTempDoc(this.savesuspension);
+            }
+            else
+            {
+                this.txbSaveDescription.Dispatcher.BeginInvoke(new ChangeText(this.changeSaveWindowDescription), "Failure: " + this.savesuspension.Result.OperationState);
+                this.grdEmployeeHistory.Visibility = Visibility.Visible;
+            }
+            this.saveclosetimer.Start();
         }
     }
 }
