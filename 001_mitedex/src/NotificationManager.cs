@@ -66,6 +66,19 @@ namespace mitedex
         }
 
         /// <summary>
+        /// Contains the contraventions and enquiries fetched with all mail.
+        /// </summary>
+        public static List<Contravention> Contraventions
+        {
+            get { return _contraventions; }
+        }
+
+        public static List<Enquiry> Enquiries
+        {
+            get { return _enquiries; }
+        }
+
+        /// <summary>
         /// Pass the the UserID of the sender, usually obtained by accessing the Sender of a 
         /// given Notification. Returns a UserContact
         /// </summary>
@@ -604,9 +617,9 @@ namespace mitedex
         }
         public static bool AddToRecipients(ulong UserID, bool check =  false)
         {
-                if (!recipients.ContainsKey(MapToAddressBook[(ulong)UserID]))//check if already added to recipients
+                if (!recipients.ContainsKey(UserID))//check if already added to recipients
                 {
-                    if (AddressBook[MapToAddressBook[UserID]].UserID != Session.CurrentUser.UserID)
+                    if (AddressBook[UserID].UserID != Session.CurrentUser.UserID)
                     {
                         recipients.Add(UserID, AddressBook[UserID]);
                         return true;

@@ -87,6 +87,7 @@ namespace VelmeRen
             Deselect();
             showhide();
             grdContraventions.Visibility = System.Windows.Visibility.Visible;
+            populateNotificationGrid(grdContraventions, NotificationManager.Contraventions.Select(c => "[" + c.ContraventionDate + "] " + c.ContraventionStatus + ": " + c.Details));
             clickads = false;
         }
 
@@ -98,6 +99,7 @@ namespace VelmeRen
             Deselect();
             showhide();
             grdEnquiries.Visibility = System.Windows.Visibility.Visible;
+            populateNotificationGrid(grdEnquiries, NotificationManager.Enquiries.Select(q => "[" + q.EnquiryDate + " " + q.EnquiryTime + "] " + q.EnquiryStatus + ": " + q.Place));
             clickads = false;
         }
 
@@ -109,7 +111,20 @@ namespace VelmeRen
             Deselect();
             showhide();
             grdSystem.Visibility = System.Windows.Visibility.Visible;
+            populateNotificationGrid(grdSystem, NotificationManager.SystemMessages.Select(m => "[" + m.StartDate + "] Information: " + m.Subject + "\n" + m.MessageContent));
             clickads = false;
+        }
+
+        private void populateNotificationGrid(Grid Panel, IEnumerable<string> Lines)
+        {
+            // The panel's content is replaced by one line for each notification gathered.
+            StackPanel stp = new StackPanel();
+            foreach (string line in Lines)
+            {
+                stp.Children.Add(new TextBlock() { Text = line, FontSize = 14, Foreground = Brushes.White, TextWrapping = TextWrapping.Wrap, FontFamily = new FontFamily("Exo 2.0") });
+            }
+            Panel.Children.Clear();
+            Panel.Children.Add(stp);
         }
         private void btnNewMessage_Click(object sender, RoutedEventArgs e)
         {
@@ -187,23 +202,38 @@ namespace VelmeRen
                 if (
                     n.NotificationID==CurrentMessage.NotificationID
                     )
-                {   NotificationManager.AddToRecipients((ulong)n.UserID); Console.WriteLine(CurrentMessage.From);
+                {   NotificationManager.AddToRecipients((ulong)n.UserID, true); Console.WriteLine(CurrentMessage.From);
                     Console.WriteLine((ulong)n.UserID);
                 }
             }
             NotificationManager.SaveAndSendMail(new Notification(null, Session.CurrentUser.UserID, this.txtReplySubject.Text, 'N', this.txtReply.Text));
-            
+            txbNInbox_MouseDown(this, null);
         }
 
         private void btnDeleteRecieved_Click(object sender, RoutedEventArgs e)
         {
+            // The message selected in the inbox is marked deleted; the boxes reload once it is saved.
+            if (this.grdvInbox.SelectedIndex > -1)
+            {
+                NotificationManager.MarkMessageAs(NotificationManager.InboxMessages[this.grdvInbox.SelectedIndex], MessageStatus.Deleted);
+                NotificationManager.UpdateComplete -= new RequestCompleteDelegate(NotificationManager_UpdateComplete);
+                NotificationManager.UpdateComplete += new RequestCompleteDelegate(NotificationManager_UpdateComplete);
+            }
             txbNInbox_MouseDown(this, null);
         }
         private void btnFoward_Click(object sender, RoutedEventArgs e)
         {
             showhide();
             Deselect();
-            grdFoward.Visibility = System.Windows.Visibility.Visible;
+            // The selected message goes into the compose panel, where its recipients are picked
+            // and btnSendMessage_Click sends it.
+            if (this.grdvInbox.SelectedIndex > -1)
+            {
+                Message m = NotificationManager.InboxMessages[this.grdvInbox.SelectedIndex];
+                this.txtNewMessageSubject.Text = "FW: " + m.Subject;
+                this.rtbxNewMessageContent.Document = new FlowDocument(new Paragraph(new Run(m.Content)));
+            }
+            grdMessage.Visibility = System.Windows.Visibility.Visible;
         }
 
         private void btnCancelFoward_Click(object sender, RoutedEventArgs e)
@@ -358,7 +388,19 @@ namespace VelmeRen
 
         private void btnMarkRecievedmsgRead_Click(object sender, RoutedEventArgs e)
         {
+            NotificationManager.MarkMessageAs(CurrentMessage, MessageStatus.Read);
+            NotificationManager.UpdateComplete -= new RequestCompleteDelegate(NotificationManager_UpdateComplete);
+            NotificationManager.UpdateComplete += new RequestCompleteDelegate(NotificationManager_UpdateComplete);
+        }
 
+        private void btnDeleteSent_Click(object sender, RoutedEventArgs e)
+        {
+            if (this.grdvSentbox.SelectedIndex > -1)
+            {
+                NotificationManager.MarkMessageAs(NotificationManager.SentboxMessages[this.grdvSentbox.SelectedIndex], MessageStatus.Deleted);
+                NotificationManager.UpdateComplete -= new RequestCompleteDelegate(NotificationManager_UpdateComplete);
+                NotificationManager.UpdateComplete += new RequestCompleteDelegate(NotificationManager_UpdateComplete);
+            }
         }
 
         private void btnSentViewClose_Click(object sender, RoutedEventArgs e)

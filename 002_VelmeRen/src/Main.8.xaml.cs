@@ -681,12 +681,26 @@ namespace VelmeRen
             getuseraccess.Select(true);
 
             adobereader = checkadobe();
-
-            sysnotifications.Display();
         }
 
         private void DisplayNotifications()
         {
+            // One button for each unread inbox message; B1_Click and B1_MouseDoubleClick read the
+            // NotificationID back from its name.
+            stpNotifications1.Children.Clear();
+            Button btn;
+            foreach (Message m in NotificationManager.InboxMessages)
+            {
+                if (m.Status == "S")
+                {
+                    btn = new Button();
+                    btn.Content = m.From + ": " + m.Subject;
+                    btn.Name = "btnNot_" + m.NotificationID;
+                    btn.Click += new RoutedEventHandler(B1_Click);
+                    btn.MouseDoubleClick += new MouseButtonEventHandler(B1_MouseDoubleClick);
+                    stpNotifications1.Children.Add(btn);
+                }
+            }
         }
     }
 }

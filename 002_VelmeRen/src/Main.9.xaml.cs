@@ -88,12 +88,12 @@ namespace VelmeRen
         }
 
         /// <summary>
-        /// After each status update the inbox is fetched again, so InboxMessages reflects the
-        /// server's state.
+        /// After each status update the boxes are fetched again, so InboxMessages and
+        /// SentboxMessages reflect the server's state.
         /// </summary>
         private void NotificationManager_UpdateComplete(object sender, NotificationEventArgs e)
         {
-            NotificationManager.getMailNow(MailBox.Inbox);
+            NotificationManager.getMailNow(MailBox.All);
         }
         private void txtEmployerSearch_TextChanged(object sender, TextChangedEventArgs e)
         {

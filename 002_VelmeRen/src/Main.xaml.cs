@@ -425,6 +425,7 @@ namespace VelmeRen
             // The whole notifications object is replaced with one built from the latest system
             // messages, rather than being updated in place.
             this.sysnotifications = new SystemNotifications(NotificationManager.SystemMessages);
+            this.sysnotifications.Display();
         }
 
         private void AdvertManager_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -757,6 +758,7 @@ namespace VelmeRen
             if (NotificationManager.Inbox.Count > 0)
             {
                 this.grdvInbox.ItemsSource = NotificationManager.InboxMessages;
+                DisplayNotifications();
             }
         }
 
