@@ -87,7 +87,7 @@ namespace VelmeRen
             Deselect();
             showhide();
             grdContraventions.Visibility = System.Windows.Visibility.Visible;
-            populateNotificationGrid(grdContraventions, NotificationManager.Contraventions.Select(c => "[" + c.ContraventionDate + "] " + c.ContraventionStatus + ": " + c.Details));
+            populateNotificationList(stpNContraventions, NotificationManager.Contraventions.Select(c => "[" + c.ContraventionDate + "] " + c.ContraventionStatus + ": " + c.Details));
             clickads = false;
         }
 
@@ -99,7 +99,7 @@ namespace VelmeRen
             Deselect();
             showhide();
             grdEnquiries.Visibility = System.Windows.Visibility.Visible;
-            populateNotificationGrid(grdEnquiries, NotificationManager.Enquiries.Select(q => "[" + q.EnquiryDate + " " + q.EnquiryTime + "] " + q.EnquiryStatus + ": " + q.Place));
+            populateNotificationList(stpNEnquiries, NotificationManager.Enquiries.Select(q => "[" + q.EnquiryDate + " " + q.EnquiryTime + "] " + q.EnquiryStatus + ": " + q.Place));
             clickads = false;
         }
 
@@ -111,20 +111,18 @@ namespace VelmeRen
             Deselect();
             showhide();
             grdSystem.Visibility = System.Windows.Visibility.Visible;
-            populateNotificationGrid(grdSystem, NotificationManager.SystemMessages.Select(m => "[" + m.StartDate + "] Information: " + m.Subject + "\n" + m.MessageContent));
+            populateNotificationList(stpNSystem, NotificationManager.SystemMessages.Select(m => "[" + m.StartDate + "] Information: " + m.Subject + "\n" + m.MessageContent));
             clickads = false;
         }
 
-        private void populateNotificationGrid(Grid Panel, IEnumerable<string> Lines)
+        private void populateNotificationList(StackPanel Panel, IEnumerable<string> Lines)
         {
-            // The panel's content is replaced by one line for each notification gathered.
-            StackPanel stp = new StackPanel();
+            // The panel is refilled with one line for each notification gathered.
+            Panel.Children.Clear();
             foreach (string line in Lines)
             {
-                stp.Children.Add(new TextBlock() { Text = line, FontSize = 14, Foreground = Brushes.White, TextWrapping = TextWrapping.Wrap, FontFamily = new FontFamily("Exo 2.0") });
+                Panel.Children.Add(new TextBlock() { Text = line, TextWrapping = TextWrapping.Wrap });
             }
-            Panel.Children.Clear();
-            Panel.Children.Add(stp);
         }
         private void btnNewMessage_Click(object sender, RoutedEventArgs e)
         {
