@@ -57,8 +57,6 @@ namespace VelmeRen
                                     // and goes on as the viewer's Next does.
                                     newrep.Closed += new RoutedEventHandler(newrep_Closed);
                                     newrep.NextClicked += (s, a) => { this.Middle.Children.Remove(newrep); btnViewNext_Click(null, null); };
-                                    // Its letter is written by mitedex.PDFSharp, which needs a font too.
-                                    mitedex.PDFSharp.fontS = this.Font;
                                     showhide();
                                     this.Middle.Children.Add(newrep);
 

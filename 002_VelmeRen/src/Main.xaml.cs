@@ -341,6 +341,9 @@ namespace VelmeRen
             // Every space becomes a line break, so each part of the name sits on its own line, for
             // example "First Last" becomes "First\nLast". A null FullName throws inside replace.
             txbNUser.Text = replace(Session.CurrentUser.FullName, ' ', "\n");
+            // The letters that mitedex's own controls write (repudiation, termination,
+            // precautionary suspension) use the window's font too.
+            mitedex.PDFSharp.fontS = this.Font;
 
 
             #region Notification Manager Binds/Generation/Assignment
