@@ -341,6 +341,9 @@ namespace VelmeRen
             // Every space becomes a line break, so each part of the name sits on its own line, for
             // example "First Last" becomes "First\nLast". A null FullName throws inside replace.
             txbNUser.Text = replace(Session.CurrentUser.FullName, ' ', "\n");
+            // The letters that mitedex's own controls write (repudiation, termination,
+            // precautionary suspension) use the window's font too.
+            mitedex.PDFSharp.fontS = this.Font;
 
 
             #region Notification Manager Binds/Generation/Assignment
@@ -444,6 +447,7 @@ namespace VelmeRen
             // The whole notifications object is replaced with one built from the latest system
             // messages, rather than being updated in place.
             this.sysnotifications = new SystemNotifications(NotificationManager.SystemMessages);
+            this.sysnotifications.Display();
         }
 
         private void AdvertManager_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -777,6 +781,7 @@ namespace VelmeRen
             if (NotificationManager.Inbox.Count > 0)
             {
                 this.grdvInbox.ItemsSource = NotificationManager.InboxMessages;
+                DisplayNotifications();
             }
         }
 
