@@ -701,6 +701,8 @@ namespace VelmeRen
             }
         private void deleteemployee_RequestCompleted(Object sender, UploadStringCompletedEventArgs e)
             {
+                // Detached, so a later save of the same employee does not report here.
+                saveemployee.RequestCompleted -= new UploadStringCompletedEventHandler(deleteemployee_RequestCompleted);
                 if (saveemployee.Result.RowsDeleted > 0)
                 {
                     txbSaveDescription.Dispatcher.BeginInvoke(new ChangeText(changeSaveWindowDescription), "Completed.");
