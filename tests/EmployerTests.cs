@@ -17,23 +17,11 @@ namespace Tests
         /// <summary>A 1x1 PNG, chosen as the logo.</summary>
         private static readonly byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
 
-        private static void Run(dynamic record, Action<dynamic> call)
-        {
-            Live.Wait(done =>
-            {
-                record.RequestCompleted += (UploadStringCompletedEventHandler)((s, e) => done());
-                call(record);
-            });
-        }
 
-        private static string Unique(string name)
-        {
-            return name + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
 
         private static string Logo()
         {
-            string path = Path.Combine(Path.GetTempPath(), Unique("logo") + ".png");
+            string path = Path.Combine(Path.GetTempPath(), Live.Unique("logo") + ".png");
             File.WriteAllBytes(path, png);
             return path;
         }
@@ -52,9 +40,9 @@ namespace Tests
         private static Employer NewEmployer()
         {
             Employer saveemployer = new Employer();
-            saveemployer.TradingName = Unique("Acme ");
+            saveemployer.TradingName = Live.Unique("Acme ");
             saveemployer.Reference = "REF1";
-            Run(saveemployer, x => x.Save());
+            Live.Run(saveemployer, x => x.Save());
             if (saveemployer.EmployerID == null || saveemployer.EmployerID == 0)
                 saveemployer.EmployerID = saveemployer.Result.InsertID;
             return saveemployer;
@@ -68,16 +56,16 @@ namespace Tests
         {
             Employer saveemployer = NewEmployer();
             Unit Reg = new Unit(null, saveemployer.EmployerID, DateTime.Now.ToShortDateString(), "Registration - " + saveemployer.TradingName, 1, 'B', saveemployer.Reference);
-            Run(Reg, x => x.Save());
+            Live.Run(Reg, x => x.Save());
             Image saveimage = new Image();
             saveimage.Filename = Logo();
             saveimage.EmployerID = saveemployer.EmployerID;
-            Run(saveimage, x => x.Save(saveimage.Filename));
+            Live.Run(saveimage, x => x.Save(saveimage.Filename));
             Assert.Equal(1, saveimage.Result.RowsInserted);
             EmployerContact saveemployercontact = new EmployerContact();
             saveemployercontact.TelNumber = "031 555 0100";
             saveemployercontact.EmployerID = saveemployer.EmployerID;
-            Run(saveemployercontact, x => x.Save());
+            Live.Run(saveemployercontact, x => x.Save());
             return saveemployer;
         }
 
@@ -87,9 +75,9 @@ namespace Tests
             saveemployee.EmployerID = EmployerID;
             saveemployee.PositionID = PositionID;
             saveemployee.Names = "Thabo";
-            saveemployee.Surname = Unique("Nkosi");
+            saveemployee.Surname = Live.Unique("Nkosi");
             saveemployee.DateOfBirth = saveemployee.DateEmployed = saveemployee.DateResigned = "0000-00-00";
-            Run(saveemployee, x => x.Save());
+            Live.Run(saveemployee, x => x.Save());
             saveemployee.EmployeeID = saveemployee.Result.InsertID;
             return saveemployee;
         }
@@ -102,7 +90,7 @@ namespace Tests
 
             // button_Click's lookups for the opened employer.
             Image getimage = new Image(null, saveemployer.EmployerID);
-            Run(getimage, x => x.Select());
+            Live.Run(getimage, x => x.Select());
             Image logo = getimage.Images.Single();
             Assert.Equal(".png", logo.Extension);
             Live.Wait(done =>
@@ -114,7 +102,7 @@ namespace Tests
             Assert.Equal(png, File.ReadAllBytes(Path.Combine(new DataConnection().temporaryimages, logo.ImageID + "_" + logo.Filename + logo.Extension)));
 
             Unit getunit = new Unit(null, saveemployer.EmployerID);
-            Run(getunit, x => x.Select());
+            Live.Run(getunit, x => x.Select());
             Unit registration = getunit.Units.Single();
             Assert.Equal("Registration - " + saveemployer.TradingName, registration.Description);
             Assert.Equal(1m, registration.Amount);
@@ -131,22 +119,22 @@ namespace Tests
             // btnEditEmployerSave_Click edits the stored contact that populateEmployerManagement
             // finds, and btnChooseLogo_Click's file replaces the stored logo.
             EmployerContact getemployercontact = new EmployerContact(null, saveemployer.EmployerID);
-            Run(getemployercontact, x => x.Select());
+            Live.Run(getemployercontact, x => x.Select());
             EmployerContact saveemployercontact = getemployercontact.EmployerContacts.Single();
             Assert.Equal("031 555 0100", saveemployercontact.TelNumber);
             saveemployercontact.TelNumber = "031 555 0199";
-            Run(saveemployercontact, x => x.Save());
+            Live.Run(saveemployercontact, x => x.Save());
             Assert.Equal(1, saveemployercontact.Result.RowsUpdated);
             Image getimage = new Image(null, saveemployer.EmployerID);
-            Run(getimage, x => x.Select());
+            Live.Run(getimage, x => x.Select());
             Image saveimage = getimage.Images[0];
             saveimage.Filename = Logo();
-            Run(saveimage, x => x.Save(saveimage.Filename));
+            Live.Run(saveimage, x => x.Save(saveimage.Filename));
             Assert.Equal(1, saveimage.Result.RowsUpdated);
 
-            Run(getemployercontact, x => x.Select());
+            Live.Run(getemployercontact, x => x.Select());
             Assert.Equal("031 555 0199", getemployercontact.EmployerContacts.Single().TelNumber);
-            Run(getimage, x => x.Select());
+            Live.Run(getimage, x => x.Select());
             Assert.Single(getimage.Images);
         }
 
@@ -155,18 +143,18 @@ namespace Tests
         {
             Live.LogIn();
             Department savedepartment = new Department(null, NewEmployer().EmployerID, "Stores");
-            Run(savedepartment, x => x.Save());
+            Live.Run(savedepartment, x => x.Save());
 
             // btnDepartment_Click opens the listed department and btnSaveEditDepartment_Click saves it.
             Department getdepartment = new Department(null, savedepartment.EmployerID);
-            Run(getdepartment, x => x.Select());
+            Live.Run(getdepartment, x => x.Select());
             savedepartment = getdepartment.DictionaryDepartments[savedepartment.Result.InsertID.Value];
             savedepartment.DepartmentName = "Dispatch";
-            Run(savedepartment, x => x.Save());
+            Live.Run(savedepartment, x => x.Save());
             Assert.Equal(0, savedepartment.Result.RowsInserted);
             Assert.Equal(1, savedepartment.Result.RowsUpdated);
 
-            Run(getdepartment, x => x.Select());
+            Live.Run(getdepartment, x => x.Select());
             Assert.Equal("Dispatch", getdepartment.Departments.Single().DepartmentName);
         }
 
@@ -176,14 +164,14 @@ namespace Tests
             Live.LogIn();
             ulong? employer = NewEmployer().EmployerID;
             Position saveposition = new Position(null, employer, "Clerk");
-            Run(saveposition, x => x.Save());
+            Live.Run(saveposition, x => x.Save());
             Position getposition = new Position(null, employer);
-            Run(getposition, x => x.Select());
+            Live.Run(getposition, x => x.Select());
             Employee saveemployee = CreateEmployee(employer, getposition.Positions[0].PositionID);
 
             // ShowEmployeeDetails names the listed employee's position from getposition.
             Employee getemployee = new Employee(null, employer);
-            Run(getemployee, x => x.Select());
+            Live.Run(getemployee, x => x.Select());
             ulong? position = getemployee.EmployeeDictionary[saveemployee.EmployeeID.Value].PositionID;
             Assert.Equal("Clerk", getposition.Positions.Single(p => p.PositionID == position).PositionName);
         }
@@ -197,13 +185,13 @@ namespace Tests
 
             // saveemployee_RequestCompleted's update branch, then DeleteEmployee_Click.
             saveemployee.Names = "Sipho";
-            Run(saveemployee, x => x.Save());
+            Live.Run(saveemployee, x => x.Save());
             Assert.Equal(1, saveemployee.Result.RowsUpdated);
-            Run(saveemployee, x => x.Delete());
+            Live.Run(saveemployee, x => x.Delete());
             Assert.Equal(1, saveemployee.Result.RowsDeleted);
 
             Employee getemployee = new Employee(null, employer);
-            Run(getemployee, x => x.Select());
+            Live.Run(getemployee, x => x.Select());
             Assert.Empty(getemployee.Employees);
         }
 
@@ -217,18 +205,18 @@ namespace Tests
             // cboUserEmployer_SelectionChanged offers the employer's employees; setUserEmployer
             // puts the choice on the user that btnSaveUser_Click saves.
             Employee getuseremployee = new Employee(null, employer);
-            Run(getuseremployee, x => x.Select());
+            Live.Run(getuseremployee, x => x.Select());
             User saveuser = new User(null, null, null, Session.CurrentUser.UserID);
             saveuser.FullName = "Clerk";
-            saveuser.UserName = Unique("clerk");
+            saveuser.UserName = Live.Unique("clerk");
             saveuser.Password = "secret";
             saveuser.UserLevel = 1;
             saveuser.EmployerID = employer;
             saveuser.EmployeeID = getuseremployee.Employees.Single().EmployeeID;
-            Run(saveuser, x => x.Save());
+            Live.Run(saveuser, x => x.Save());
 
             User getuser = new User(null, null, null, Session.CurrentUser.UserID);
-            Run(getuser, x => x.Select());
+            Live.Run(getuser, x => x.Select());
             User listed = getuser.UserDictionary[saveuser.Result.InsertID.Value];
             Assert.Equal(employer, listed.EmployerID);
             Assert.Equal(saveemployee.EmployeeID, listed.EmployeeID);
@@ -238,22 +226,22 @@ namespace Tests
         public void AccessGivenByTheSaveHandlerIsReadByTheUser()
         {
             Live.LogIn();
-            string username = Unique("clerk");
+            string username = Live.Unique("clerk");
             User saveuser = new User(null, null, null, Session.CurrentUser.UserID, "Clerk", username, "secret", "", 1);
-            Run(saveuser, x => x.Save());
+            Live.Run(saveuser, x => x.Save());
             ulong clerk = saveuser.Result.InsertID.Value;
             ulong? reader = NewEmployer().EmployerID, writer = NewEmployer().EmployerID;
 
             // btnSaveAccess_Click: the read box alone gives 1, read and write give 2.
             UserAccess saveuseraccess = new UserAccess();
-            Run(saveuseraccess, x => x.Save(new List<UserAccess> { new UserAccess(null, clerk, reader, "", 1), new UserAccess(null, clerk, writer, "", 2) }));
+            Live.Run(saveuseraccess, x => x.Save(new List<UserAccess> { new UserAccess(null, clerk, reader, "", 1), new UserAccess(null, clerk, writer, "", 2) }));
             Assert.Equal(2, saveuseraccess.Result.RowsInserted);
 
             // getuseraccess_RequestCompleted2 loads the clerk's own accesses, which button_Click
             // reads as AccessRights.Read (1) and AccessRights.Write (2).
             LogInAs(username, "secret");
             UserAccess getuseraccessself = new UserAccess();
-            Run(getuseraccessself, x => x.Select(false));
+            Live.Run(getuseraccessself, x => x.Select(false));
             Assert.Equal(1UL, getuseraccessself.UserAccesses.Single(a => a.EmployerID == reader).AccessLevel);
             Assert.Equal(2UL, getuseraccessself.UserAccesses.Single(a => a.EmployerID == writer).AccessLevel);
         }
@@ -266,7 +254,7 @@ namespace Tests
             Session.CurrentSession.EnquiryInterval = 2 * 60;
             Session.CurrentSession.ContraventionInterval = 3 * 60;
             Session.CurrentSession.MessageInterval = 4 * 60;
-            Run(Session.CurrentSession, x => x.Save());
+            Live.Run(Session.CurrentSession, x => x.Save());
             Assert.Equal(1, Session.CurrentSession.Result.RowsUpdated);
 
             LogInAs("admin", "admin");

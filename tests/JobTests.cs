@@ -14,30 +14,16 @@ namespace Tests
     /// </summary>
     public class JobTests
     {
-        /// <summary>Runs one request on a model object and waits for its RequestCompleted.</summary>
-        internal static void Run(dynamic record, Action<dynamic> call)
-        {
-            Live.Wait(done =>
-            {
-                record.RequestCompleted += (UploadStringCompletedEventHandler)((s, e) => done());
-                call(record);
-            });
-        }
-
-        internal static string Unique(string name)
-        {
-            return name + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
 
         /// <summary>A user under the signed-in user, saved as the user manager saves one.</summary>
         private static User NewUser(string password)
         {
             User saveuser = new User(null, null, null, Session.CurrentUser.UserID);
-            saveuser.FullName = Unique("Clerk ");
-            saveuser.UserName = Unique("clerk");
+            saveuser.FullName = Live.Unique("Clerk ");
+            saveuser.UserName = Live.Unique("clerk");
             saveuser.Password = password;
             saveuser.UserLevel = 2;
-            Run(saveuser, u => u.Save());
+            Live.Run(saveuser, u => u.Save());
             Assert.Equal(1, saveuser.Result.RowsInserted);
             saveuser.UserID = saveuser.Result.InsertID;
             return saveuser;
@@ -46,8 +32,8 @@ namespace Tests
         internal static ulong NewEmployer()
         {
             Employer saveemployer = new Employer();
-            saveemployer.TradingName = Unique("Acme ");
-            Run(saveemployer, x => x.Save());
+            saveemployer.TradingName = Live.Unique("Acme ");
+            Live.Run(saveemployer, x => x.Save());
             return saveemployer.EmployerID.Value;
         }
 
@@ -60,12 +46,12 @@ namespace Tests
             saveemployee.DateOfBirth = "1990-03-05";
             saveemployee.DateEmployed = "2020-01-01";
             saveemployee.DateResigned = "0000-00-00";
-            saveemployee.EmployeeNumber = Unique("E");
+            saveemployee.EmployeeNumber = Live.Unique("E");
             saveemployee.Names = "Thabo";
-            saveemployee.Surname = Unique("Nkosi");
+            saveemployee.Surname = Live.Unique("Nkosi");
             saveemployee.Title = "Mr.";
             saveemployee.Gender = 'M';
-            Run(saveemployee, x => x.Save());
+            Live.Run(saveemployee, x => x.Save());
             // An employee without an ID takes the insert ID (saveemployee_RequestCompleted).
             saveemployee.EmployeeID = saveemployee.Result.InsertID;
             Assert.NotEqual(0UL, saveemployee.EmployeeID);
@@ -79,13 +65,13 @@ namespace Tests
             User saved = NewUser("secret");
 
             User getuser = new User(null, null, null, Session.CurrentUser.UserID);
-            Run(getuser, u => u.Select());
+            Live.Run(getuser, u => u.Select());
             User saveuser = getuser.UserDictionary[saved.UserID.Value];
             Assert.Equal(saved.UserName, saveuser.UserName);
 
             saveuser.FullName = "Renamed Clerk";
             saveuser.Password = "secret2";
-            Run(saveuser, u => u.Save());
+            Live.Run(saveuser, u => u.Save());
             Assert.Equal(0, saveuser.Result.RowsInserted);
             Assert.Equal(1, saveuser.Result.RowsUpdated);
         }
@@ -97,21 +83,21 @@ namespace Tests
             ulong clerk = NewUser("secret").UserID.Value;
             ulong employer = NewEmployer();
             UserAccess saveuseraccess = new UserAccess();
-            Run(saveuseraccess, a => a.Save(new List<UserAccess> { new UserAccess(null, clerk, employer, "", 2) }));
+            Live.Run(saveuseraccess, a => a.Save(new List<UserAccess> { new UserAccess(null, clerk, employer, "", 2) }));
 
             UserAccess getuseraccess = new UserAccess();
-            Run(getuseraccess, a => a.Select(true));
+            Live.Run(getuseraccess, a => a.Select(true));
             UserAccess access = getuseraccess.UserAccesses.Single(a => a.UserID == clerk);
             Assert.Equal(employer, access.EmployerID);
 
             // btnSaveAccess_Click sends edited and new accesses in one batch.
             access.AccessLevel = 1;
-            Run(saveuseraccess, a => a.Save(new List<UserAccess> { access, new UserAccess(null, clerk, NewEmployer(), "", 2) }));
+            Live.Run(saveuseraccess, a => a.Save(new List<UserAccess> { access, new UserAccess(null, clerk, NewEmployer(), "", 2) }));
             Assert.Equal(1, saveuseraccess.Result.RowsInserted);
             Assert.Equal(1, saveuseraccess.Result.RowsUpdated);
 
             UserAccess getuseraccessself = new UserAccess();
-            Run(getuseraccessself, a => a.Select(false));
+            Live.Run(getuseraccessself, a => a.Select(false));
             Assert.DoesNotContain(getuseraccessself.UserAccesses, a => a.UserID == clerk);
         }
 
@@ -120,28 +106,28 @@ namespace Tests
         {
             Live.LogIn();
             Employer saveemployer = new Employer();
-            saveemployer.TradingName = Unique("Acme ");
+            saveemployer.TradingName = Live.Unique("Acme ");
             saveemployer.Rate = 12.5m;
-            Run(saveemployer, x => x.Save());
+            Live.Run(saveemployer, x => x.Save());
             ulong id = saveemployer.EmployerID.Value;
             EmployerAddress saveemployeraddress = new EmployerAddress();
             saveemployeraddress.StreetName = "Main Road";
             saveemployeraddress.EmployerID = id;
-            Run(saveemployeraddress, x => x.Save());
+            Live.Run(saveemployeraddress, x => x.Save());
             EmployerContact saveemployercontact = new EmployerContact();
             saveemployercontact.Email = "hr@acme.example";
             saveemployercontact.EmployerID = id;
-            Run(saveemployercontact, x => x.Save());
+            Live.Run(saveemployercontact, x => x.Save());
 
             Employer getemployer = new Employer();
-            Run(getemployer, x => x.Select());
+            Live.Run(getemployer, x => x.Select());
             Assert.Equal(saveemployer.TradingName, getemployer.Employers[id].TradingName);
             Assert.Equal(12.5m, getemployer.Employers[id].Rate);
             EmployerAddress getemployeraddress = new EmployerAddress(null, id);
-            Run(getemployeraddress, x => x.Select());
+            Live.Run(getemployeraddress, x => x.Select());
             Assert.Equal("Main Road", getemployeraddress.EmployerAddresses.Single().StreetName);
             EmployerContact getemployercontact = new EmployerContact(null, id);
-            Run(getemployercontact, x => x.Select());
+            Live.Run(getemployercontact, x => x.Select());
             Assert.Equal("hr@acme.example", getemployercontact.EmployerContacts.Single().Email);
         }
 
@@ -153,17 +139,17 @@ namespace Tests
             Department savedepartment = new Department();
             savedepartment.EmployerID = employer;
             savedepartment.DepartmentName = "Stores";
-            Run(savedepartment, x => x.Save());
+            Live.Run(savedepartment, x => x.Save());
             Assert.Equal(1, savedepartment.Result.RowsInserted);
             Position saveposition = new Position(null, employer, "Clerk");
-            Run(saveposition, x => x.Save());
+            Live.Run(saveposition, x => x.Save());
             Assert.Equal(1, saveposition.Result.RowsInserted);
 
             Department getdepartment = new Department(null, employer);
-            Run(getdepartment, x => x.Select());
+            Live.Run(getdepartment, x => x.Select());
             Assert.Equal("Stores", getdepartment.DictionaryDepartments[savedepartment.Result.InsertID.Value].DepartmentName);
             Position getposition = new Position(null, employer);
-            Run(getposition, x => x.Select());
+            Live.Run(getposition, x => x.Select());
             Assert.Equal("Clerk", getposition.Positions.Single().PositionName);
         }
 
@@ -178,20 +164,20 @@ namespace Tests
             EmployeeContact saveemployeecontact = new EmployeeContact();
             saveemployeecontact.Email = "thabo@acme.example";
             saveemployeeaddress.EmployeeID = saveemployeecontact.EmployeeID = saveemployee.EmployeeID;
-            Run(saveemployeecontact, x => x.Save());
-            Run(saveemployeeaddress, x => x.Save());
+            Live.Run(saveemployeecontact, x => x.Save());
+            Live.Run(saveemployeeaddress, x => x.Save());
 
             Employee getemployee = new Employee(null, employer);
-            Run(getemployee, x => x.Select());
+            Live.Run(getemployee, x => x.Select());
             Employee listed = getemployee.EmployeeDictionary[saveemployee.EmployeeID.Value];
             Assert.Equal(saveemployee.Surname, listed.Surname);
             Assert.Equal("2020-01-01", listed.DateEmployed);
             Assert.Equal('M', listed.Gender);
             EmployeeAddress getemployeeaddress = new EmployeeAddress(null, saveemployee.EmployeeID);
-            Run(getemployeeaddress, x => x.Select());
+            Live.Run(getemployeeaddress, x => x.Select());
             Assert.Equal("Durban", getemployeeaddress.EmployeeAddresses.Single().City);
             EmployeeContact getemployeecontact = new EmployeeContact(null, saveemployee.EmployeeID);
-            Run(getemployeecontact, x => x.Select());
+            Live.Run(getemployeecontact, x => x.Select());
             Assert.Equal("thabo@acme.example", getemployeecontact.EmployeeContacts.Single().Email);
         }
 
@@ -207,9 +193,9 @@ namespace Tests
             Category category = new Category();
             Penalty penalty = new Penalty();
             Offence offence = new Offence();
-            Run(category, x => x.Select());
-            Run(penalty, x => x.Select());
-            Run(offence, x => x.Select());
+            Live.Run(category, x => x.Select());
+            Live.Run(penalty, x => x.Select());
+            Live.Run(offence, x => x.Select());
             Offence abuse = offence.Offences.Single(o => o.OffenceID == 4);
             Assert.Contains(category.Categories, c => c.CategoryID == abuse.CategoryID);
             Assert.Equal(4, penalty.Penalties.Count);
@@ -234,7 +220,7 @@ namespace Tests
 
             first.UserFullname = Session.CurrentUser.FullName;
             Contravention savecontravention = new Contravention();
-            Run(savecontravention, x => x.Save(new List<Contravention> { first }));
+            Live.Run(savecontravention, x => x.Save(new List<Contravention> { first }));
             Assert.Equal(1, savecontravention.Result.RowsInserted);
             Assert.Equal(first.PenaltyLevel + 1, classify().Single().PenaltyLevel);
         }
@@ -251,14 +237,14 @@ namespace Tests
             User recipient = NewUser("secret");
             ulong? sender = Session.CurrentUser.UserID;
             UserContact getcontacts = new UserContact();
-            Run(getcontacts, x => x.Select());
+            Live.Run(getcontacts, x => x.Select());
             Assert.Contains(getcontacts.AddressBook, c => c.UserID == recipient.UserID && c.Fullname == recipient.FullName);
 
-            string subject = Unique("Meeting ");
+            string subject = Live.Unique("Meeting ");
             Notification savemessage = new Notification();
-            Run(savemessage, x => x.Save(new List<Notification> { new Notification(null, Session.CurrentUser.UserID, subject, 'N', "At ten.") }));
+            Live.Run(savemessage, x => x.Save(new List<Notification> { new Notification(null, Session.CurrentUser.UserID, subject, 'N', "At ten.") }));
             UserNotificationLink sendmessage = new UserNotificationLink();
-            Run(sendmessage, x => x.Save(new List<UserNotificationLink> { new UserNotificationLink() {
+            Live.Run(sendmessage, x => x.Save(new List<UserNotificationLink> { new UserNotificationLink() {
                 NotificationID = savemessage.Result.InsertID, UserID = recipient.UserID, LinkStatus = 'S', SentDateTime = DateTime.Now.ToString("yyyy-MM-dd H:m:s") } }));
             Assert.Equal(1, sendmessage.Result.RowsInserted);
 
@@ -270,11 +256,11 @@ namespace Tests
                 Session.Login(recipient.FullName, recipient.UserName, "secret");
             });
             UserNotificationLink getmessagelinks = new UserNotificationLink();
-            Run(getmessagelinks, x => x.Select());
+            Live.Run(getmessagelinks, x => x.Select());
             Assert.Contains(getmessagelinks.UserNotificationLinks, l => l.NotificationID == savemessage.Result.InsertID && l.LinkStatus == 'S');
             Notification getinbox = new Notification();
             getinbox.Mailbox = 'i';
-            Run(getinbox, x => x.Select());
+            Live.Run(getinbox, x => x.Select());
             Notification read = getinbox.Notifications.Single();
             Assert.Equal(subject, read.Subject);
             Assert.Equal(sender, read.UserID);
@@ -285,11 +271,11 @@ namespace Tests
         {
             Live.LogIn();
             byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAADCAYAAAC56t6BAAAAEUlEQVR4nGP4z8DwHxkzoAsAAI3KC/UrcHGsAAAAAElFTkSuQmCC");
-            string path = Path.Combine(Path.GetTempPath(), Unique("advert") + ".png");
+            string path = Path.Combine(Path.GetTempPath(), Live.Unique("advert") + ".png");
             File.WriteAllBytes(path, png);
             Advertisement saveadvert = new Advertisement();
             saveadvert.AdName = "Spring sale";
-            Run(saveadvert, x => x.Save(path));
+            Live.Run(saveadvert, x => x.Save(path));
             Assert.Equal(1, saveadvert.Result.RowsInserted);
 
             Live.Wait(done =>
@@ -312,7 +298,7 @@ namespace Tests
         {
             Live.LogIn();
             ulong employer = NewEmployer();
-            string folder = Path.Combine(Path.GetTempPath(), Unique("docs")) + Path.DirectorySeparatorChar;
+            string folder = Path.Combine(Path.GetTempPath(), Live.Unique("docs")) + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(folder);
             File.WriteAllText(folder + "warning.pdf", "%PDF-1.4 letter");
             Document savedocument = new Document();
@@ -320,11 +306,11 @@ namespace Tests
             savedocument.ReferenceType = 1;
             savedocument.EmployerID = employer;
             savedocument.EmployeeID = 3;
-            Run(savedocument, x => x.Save(folder + "warning.pdf"));
+            Live.Run(savedocument, x => x.Save(folder + "warning.pdf"));
             Assert.Equal(1, savedocument.Result.RowsInserted);
 
             Document getdocument = new Document(null, null, employer);
-            Run(getdocument, x => x.Select());
+            Live.Run(getdocument, x => x.Select());
             Document doc = getdocument.Documents.Single();
             Assert.Equal(savedocument.DocumentID, doc.DocumentID);
             Assert.Equal(1, doc.Version);
@@ -332,7 +318,7 @@ namespace Tests
             Assert.Equal("%PDF-1.4 letter", File.ReadAllText(folder + "copy_warning.pdf"));
 
             Document deletedocument = new Document();
-            Run(deletedocument, x => x.Delete(new List<Document> { doc }));
+            Live.Run(deletedocument, x => x.Delete(new List<Document> { doc }));
             Assert.Equal(1, deletedocument.Result.RowsDeleted);
         }
 
@@ -343,17 +329,17 @@ namespace Tests
         {
             Live.LogIn();
             Employer saveemployer = new Employer();
-            saveemployer.TradingName = Unique("Acme ");
-            Run(saveemployer, x => x.Save());
+            saveemployer.TradingName = Live.Unique("Acme ");
+            Live.Run(saveemployer, x => x.Save());
             Assert.Equal(1, saveemployer.Result.RowsInserted);
             Assert.Equal(saveemployer.Result.InsertID, saveemployer.EmployerID);
 
             saveemployer.TradingName += " Ltd";
-            Run(saveemployer, x => x.Save());
+            Live.Run(saveemployer, x => x.Save());
             Assert.Equal(0, saveemployer.Result.RowsInserted);
             Assert.Equal(1, saveemployer.Result.RowsUpdated);
             Employer getemployer = new Employer(saveemployer.EmployerID);
-            Run(getemployer, x => x.Select());
+            Live.Run(getemployer, x => x.Select());
             Assert.Equal(saveemployer.TradingName, getemployer.Employers.Values.Single().TradingName);
         }
 
@@ -365,11 +351,11 @@ namespace Tests
             Employee hired = NewEmployee(employer);
             NewEmployee(NewEmployer());
             Employee getemployee = new Employee(null, employer);
-            Run(getemployee, x => x.Select());
+            Live.Run(getemployee, x => x.Select());
             Assert.Equal(hired.EmployeeID, getemployee.Employees.Single().EmployeeID);
 
             getemployee.DateEmployedFrom = "2020-01-02";
-            Run(getemployee, x => x.Select());
+            Live.Run(getemployee, x => x.Select());
             Assert.Empty(getemployee.Employees);
         }
     }

@@ -54,6 +54,21 @@ namespace Tests
             }
         }
 
+        /// <summary>Runs one request on a model object and waits for its RequestCompleted.</summary>
+        public static void Run(dynamic record, Action<dynamic> call)
+        {
+            Wait(done =>
+            {
+                record.RequestCompleted += (System.Net.UploadStringCompletedEventHandler)((s, e) => done());
+                call(record);
+            });
+        }
+
+        public static string Unique(string name)
+        {
+            return name + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
         /// <summary>
         /// Logs in as the stand-in's seeded administrator unless that user is logged in already:
         /// Session raises UpdateRequest once the session is validated and the update check ran.

@@ -15,19 +15,11 @@ namespace Tests
     /// </summary>
     public class MessageTests
     {
-        private static void Run(dynamic record, Action<dynamic> call)
-        {
-            Live.Wait(done =>
-            {
-                record.RequestCompleted += (UploadStringCompletedEventHandler)((s, e) => done());
-                call(record);
-            });
-        }
 
         private static User NewUser()
         {
             User saveuser = new User(null, null, null, Session.CurrentUser.UserID, "Clerk " + Guid.NewGuid().ToString("N"), "clerk" + Guid.NewGuid().ToString("N"), "secret");
-            Run(saveuser, u => u.Save());
+            Live.Run(saveuser, u => u.Save());
             saveuser.UserID = saveuser.Result.InsertID;
             return saveuser;
         }
@@ -36,9 +28,9 @@ namespace Tests
         private static ulong Send(params User[] Recipients)
         {
             Notification savemessage = new Notification();
-            Run(savemessage, x => x.Save(new List<Notification> { new Notification(null, Session.CurrentUser.UserID, "Meeting", 'N', "At ten.") }));
+            Live.Run(savemessage, x => x.Save(new List<Notification> { new Notification(null, Session.CurrentUser.UserID, "Meeting", 'N', "At ten.") }));
             UserNotificationLink sendmessage = new UserNotificationLink();
-            Run(sendmessage, x => x.Save(Recipients.Select(r => new UserNotificationLink() {
+            Live.Run(sendmessage, x => x.Save(Recipients.Select(r => new UserNotificationLink() {
                 NotificationID = savemessage.Result.InsertID, UserID = r.UserID, LinkStatus = 'S', SentDateTime = DateTime.Now.ToString("yyyy-MM-dd H:m:s") }).ToList()));
             Assert.Equal(Recipients.Length, sendmessage.Result.RowsInserted);
             return savemessage.Result.InsertID.Value;
@@ -47,7 +39,7 @@ namespace Tests
         private static List<UserNotificationLink> Links(ulong NotificationID)
         {
             UserNotificationLink getmessagelinks = new UserNotificationLink();
-            Run(getmessagelinks, x => x.Select());
+            Live.Run(getmessagelinks, x => x.Select());
             return getmessagelinks.UserNotificationLinks.Where(l => l.NotificationID == NotificationID).ToList();
         }
 
@@ -55,7 +47,7 @@ namespace Tests
         {
             Notification getbox = new Notification();
             getbox.Mailbox = Mailbox;
-            Run(getbox, x => x.Select());
+            Live.Run(getbox, x => x.Select());
             return getbox.Notifications;
         }
 
@@ -99,7 +91,7 @@ namespace Tests
             foreach (char status in new[] { 'R', 'D' })
             {
                 link.LinkStatus = status;
-                Run(link, x => x.Save());
+                Live.Run(link, x => x.Save());
                 Assert.Equal(1, link.Result.RowsUpdated);
                 Assert.Equal(0, link.Result.RowsInserted);
                 Assert.Equal(status, Links(id).Single().LinkStatus);

@@ -41,11 +41,11 @@ namespace Tests
             try
             {
                 Department savedepartment = new Department(null, 1, "Refused");
-                JobTests.Run(savedepartment, x => x.Save());
+                Live.Run(savedepartment, x => x.Save());
                 Assert.Equal(0, savedepartment.Result.RowsInserted);
                 Assert.StartsWith("Error", savedepartment.Result.OperationState);
                 User getuser = new User();
-                JobTests.Run(getuser, x => x.Select());
+                Live.Run(getuser, x => x.Select());
                 Assert.Empty(getuser.Users);
             }
             finally

@@ -24,7 +24,7 @@ namespace Tests
             Assert.Equal(2UL, earlier.PenaltyLevel);
             earlier.UserFullname = Session.CurrentUser.FullName;
             Contravention savecontravention = new Contravention();
-            JobTests.Run(savecontravention, x => x.Save(new List<Contravention> { earlier }));
+            Live.Run(savecontravention, x => x.Save(new List<Contravention> { earlier }));
             Assert.Equal(1, savecontravention.Result.RowsInserted);
 
             // Intimidation (offence 31, Social, final warning): the repeat offender's is raised to
@@ -38,7 +38,7 @@ namespace Tests
         private static ulong NewEmployee(ulong EmployerID)
         {
             Employee saveemployee = new Employee(null, EmployerID);
-            JobTests.Run(saveemployee, x => x.Save());
+            Live.Run(saveemployee, x => x.Save());
             return saveemployee.Result.InsertID.Value;
         }
 
