@@ -401,6 +401,7 @@ namespace VelmeRen {
                 this.getenquiry.Select();
                 this.getdocument = new mitedex.Document(null, null, this.saveemployer.EmployerID);
                 this.getdocument.RequestCompleted += new System.Net.UploadStringCompletedEventHandler(this.getdocument_RequestCompleted);
+                this.getdocument.Select();
                 this.getprecautionary = new mitedex.PrecautionarySuspension(null, this.saveemployee.EmployeeID);
                 this.getprecautionary.RequestCompleted += new System.Net.UploadStringCompletedEventHandler(this.getprecautionary_RequestCompleted);
                 this.getprecautionary.Select();
@@ -436,8 +437,10 @@ namespace VelmeRen {
         
         private void getcurrentsuspension_RequestCompleted(object sender, System.Net.UploadStringCompletedEventArgs e) {
             mitedex.Session.CurrentSuspensions = new System.Collections.Generic.Dictionary<ulong, mitedex.Suspension>();
+            mitedex.Session.CurrentContraventionSuspensionLink = new System.Collections.Generic.Dictionary<ulong, ulong>();
             foreach (mitedex.Suspension enq in this.getsuspension.Suspensions) {
                 mitedex.Session.CurrentSuspensions.Add(enq.SuspendID.Value, enq);
+                mitedex.Session.CurrentContraventionSuspensionLink[enq.ContraventionID.Value] = enq.SuspendID.Value;
             }
             this.populateEmployeeSuspensionHistory();
         }

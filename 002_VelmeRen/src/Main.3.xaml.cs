@@ -448,6 +448,10 @@ namespace VelmeRen {
         }
 
         private void getenquirycontraventionlink_RequestCompleted(object sender, System.Net.UploadStringCompletedEventArgs e) {
+            Session.CurrentEnquiryContraventionLinks = new Dictionary<ulong, EnquiryContraventionLink>();
+            foreach (EnquiryContraventionLink link in getenquirycontraventionlink.EnquiryContraventionLinks) {
+                Session.CurrentEnquiryContraventionLinks.Add((ulong)link.LinkID, link);
+            }
         }
 
         private void txbcontravention_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e) {

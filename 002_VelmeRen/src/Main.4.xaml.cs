@@ -98,10 +98,9 @@ namespace VelmeRen
                         this.getcontraventiondocumentlink.RequestCompleted += new System.Net.UploadStringCompletedEventHandler(this.getcontraventiondocumentlink_RequestCompleted);
                         this.getcontraventiondocumentlink.Select();
 
-                        // The handler is attached here, but no request is sent on getdocument in
-                        // this method.
                         this.getdocument = new Document(null, null, this.saveemployer.EmployerID);
                         this.getdocument.RequestCompleted += new System.Net.UploadStringCompletedEventHandler(this.getdocument_RequestCompleted);
+                        this.getdocument.Select();
 
                         // OffenceID is read with .Value, so it must not be null for a
                         // contravention.
