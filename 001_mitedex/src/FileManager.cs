@@ -17,7 +17,7 @@ namespace mitedex {
         /// the advert folder and 3 the setup folder. Both must keep this order and a length of
         /// four, since every accessor and the clear loop index into them by position.
         /// </summary>
-        private readonly static string[] temporaryfiles = new string[] { "tempLogo", "tempDocument", "tempAdvert", "tempSetup" };
+        private readonly static string[] temporaryfiles = new string[] { "tempLogo", "tmpDocs", "tempAdvert", "tempSetup" };
         private readonly static string[] temporaryneasafiles = new string[] { "tempFENTELIOLogo", "tempFENTELIODocument", "tempFENTELIOAdvert", "tempFENTELIOSetup" };
 
         /// <summary>

@@ -24,11 +24,11 @@ namespace VelmeRen {
             mitedex.Enquiry en = this.getCurrentLinkEnquiry(mitedex.Session.CurrentContraventions[id]);
             string doc = "";
             // A contravention linked to an enquiry shows the enquiry's document, looked up by the
-            // enquiry's Reference with kind 2. Only an unlinked contravention falls back to its
-            // own document, kind 1. en.Reference.Value throws if Reference is empty.
+            // EnquiryID with kind 2, as the upload files it. Only an unlinked contravention falls
+            // back to its own document, kind 1.
             if (en.EnquiryID.HasValue) {
                 mitedex.DataConnection con = new mitedex.DataConnection();
-                mitedex.Document document = this.getDocument(en.Reference.Value, 2);
+                mitedex.Document document = this.getDocument(en.EnquiryID.Value, 2);
                 // The stored file name is DocumentID, "_", Version and Extension joined. For
                 // example, DocumentID 17, Version 3 and ".pdf" give "17_3.pdf". An empty result
                 // means nothing is stored, so a temporary letter is built instead.

@@ -473,7 +473,6 @@ namespace VelmeRen
                 }
                 else
                 {
-                    this.pdfViewDocument = new System.Windows.Controls.WebBrowser();
                     // The document URL is Server.Connection followed by "Document/" and the file
                     // name, so Server.Connection has to end where that path can be appended.
                     this.pdfViewDocument.Source = new System.Uri(Server.Connection + "Document/" + doc);

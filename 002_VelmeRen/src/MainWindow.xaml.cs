@@ -372,8 +372,6 @@ namespace VelmeRen
 
         private void populateDocumentView(bool viewonly = false)
         {
-            pdfViewDocument = new WebBrowser();
-
             if (adobereader)
             {
                 // BeginInvoke queues navigation on the viewer's dispatcher, so it runs after this
@@ -386,7 +384,6 @@ namespace VelmeRen
             {
                 // Without adobereader, the viewer opens a reader download page instead of the
                 // document.
-                pdfViewDocument = new WebBrowser();
                 pdfViewEditDocument.Dispatcher.BeginInvoke(new ChangeText(AssignToWebViewer), @"http://get.adobe.com/reader/");
             }
 
@@ -406,7 +403,6 @@ namespace VelmeRen
 
         private void clearDocumentView()
         {
-            pdfViewDocument = new WebBrowser();
             pdfViewEditDocument.Dispatcher.BeginInvoke(new ChangeText(AssignToWebViewer), Path.Combine(Environment.GetFolderPath(
                             Environment.SpecialFolder.ApplicationData), "BeltaroDisciplinary\\tmpDocs\\index.html"));
         }
