@@ -376,7 +376,7 @@ namespace VelmeRen
                 List<Repudiation> repud = new List<Repudiation>();
                 Session.CurrentRepudiations[Linevalue].RepStatus = "Verified";
                 repud.Add(Session.CurrentRepudiations[Linevalue]);
-                saverepudiation.RequestCompleted += new UploadStringCompletedEventHandler(saveprecautionarystatus_RequestCompleted);
+                saverepudiation.RequestCompleted += new UploadStringCompletedEventHandler(saverepudiationstatus_RequestCompleted);
                 saverepudiation.Save(repud);
                 grdVerifywDocument.Visibility = Visibility.Collapsed;
                 btnDisciplinaryHistory_Click(null, null);
