@@ -474,9 +474,10 @@ namespace VelmeRen
             {
                 savedocument = new Document();
 
-                // This throws if id is not a current contravention. If an enquiry is current
-                // afterwards, the file is stored against that enquiry (type 2) rather than against
-                // the contravention (type 1).
+                // This throws if id is not a current contravention. If an enquiry is linked to it,
+                // the file is stored against that enquiry (type 2) rather than against the
+                // contravention (type 1).
+                Session.CurrentEnquiry = null;
                 getCurrentEnquiry(Session.CurrentContraventions[id]);
 
                 if (Session.CurrentEnquiry != null)
