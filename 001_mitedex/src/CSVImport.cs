@@ -76,9 +76,11 @@ Completed
                     {
                         switch (c)
                         {
-                            // Here '\r' is not a separator, so with CRLF line endings it stays
-                            // appended to the last field of the row. A row is only taken when its
-                            // '\n' arrives, so a final line without a line break is not imported.
+                            // A row is only taken when its '\n' arrives, so a final line without a
+                            // line break is not imported.
+                            case '\r':
+                                isFirstCharTwoNumbers = true;
+                                break;
                             case '\n':
                                
                                 if (isFirstCharTwoNumbers)
@@ -188,9 +190,9 @@ Completed
                                 {
                                     try
                                     {
-                                        EmployeeAddress newaddress = new EmployeeAddress(null, null, properties[2].ToString(), properties[3].ToString(), properties[4].ToString(), properties[5].ToString(), properties[6].ToString(), properties[7].ToString(), properties[8].ToString());
-                                        // Column 0 is the key, EmployeeID is left null here, and
-                                        // columns 2 to 8 become the address fields.
+                                        EmployeeAddress newaddress = new EmployeeAddress(null, Convert.ToUInt64(properties[1].ToString()), properties[2].ToString(), properties[3].ToString(), properties[4].ToString(), properties[5].ToString(), properties[6].ToString(), properties[7].ToString(), properties[8].ToString());
+                                        // Column 0 is the key, column 1 the employee's key in the
+                                        // employee file, and columns 2 to 8 the address fields.
                                         AddressList.Add(Convert.ToUInt64(properties[0].ToString()), newaddress);
                                     }
                                     catch (Exception cs)
@@ -249,7 +251,7 @@ Completed
                                 {
                                     try
                                     {
-                                        EmployeeContact newcontact = new EmployeeContact(null, null, properties[2].ToString(), properties[3].ToString(), properties[4].ToString(), properties[5].ToString(), properties[6].ToString());
+                                        EmployeeContact newcontact = new EmployeeContact(null, Convert.ToUInt64(properties[1].ToString()), properties[2].ToString(), properties[3].ToString(), properties[4].ToString(), properties[5].ToString(), properties[6].ToString());
                                         // Contacts are keyed by column 1, not column 0 as in the
                                         // other two files, so two rows with the same value there
                                         // collide and the second is dropped.
@@ -288,6 +290,9 @@ Completed
             // A new instance per call keeps RequestCompleted handlers from piling up on one
             // object, and EmployeeImportResult then reads this save's Result.
             saveemployee=new Employee();
+            EmployeeDictionary = Employees;
+            AddressDictionary = Addresses;
+            ContactDictionary = Contacts;
             saveemployee.RequestCompleted +=new UploadStringCompletedEventHandler(saveemployee_RequestCompleted);
             List<Employee> employ = new List<Employee>();
             
