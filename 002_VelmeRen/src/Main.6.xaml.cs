@@ -87,6 +87,7 @@ namespace VelmeRen
             Deselect();
             showhide();
             grdContraventions.Visibility = System.Windows.Visibility.Visible;
+            populateNotificationList(stpNContraventions, NotificationManager.Contraventions.Select(c => "[" + c.ContraventionDate + "] " + c.ContraventionStatus + ": " + c.Details));
             clickads = false;
         }
 
@@ -98,6 +99,7 @@ namespace VelmeRen
             Deselect();
             showhide();
             grdEnquiries.Visibility = System.Windows.Visibility.Visible;
+            populateNotificationList(stpNEnquiries, NotificationManager.Enquiries.Select(q => "[" + q.EnquiryDate + " " + q.EnquiryTime + "] " + q.EnquiryStatus + ": " + q.Place));
             clickads = false;
         }
 
@@ -109,7 +111,18 @@ namespace VelmeRen
             Deselect();
             showhide();
             grdSystem.Visibility = System.Windows.Visibility.Visible;
+            populateNotificationList(stpNSystem, NotificationManager.SystemMessages.Select(m => "[" + m.StartDate + "] Information: " + m.Subject + "\n" + m.MessageContent));
             clickads = false;
+        }
+
+        private void populateNotificationList(StackPanel Panel, IEnumerable<string> Lines)
+        {
+            // The panel is refilled with one line for each notification gathered.
+            Panel.Children.Clear();
+            foreach (string line in Lines)
+            {
+                Panel.Children.Add(new TextBlock() { Text = line, TextWrapping = TextWrapping.Wrap });
+            }
         }
         private void btnNewMessage_Click(object sender, RoutedEventArgs e)
         {
@@ -187,23 +200,38 @@ namespace VelmeRen
                 if (
                     n.NotificationID==CurrentMessage.NotificationID
                     )
-                {   NotificationManager.AddToRecipients((ulong)n.UserID); Console.WriteLine(CurrentMessage.From);
+                {   NotificationManager.AddToRecipients((ulong)n.UserID, true); Console.WriteLine(CurrentMessage.From);
                     Console.WriteLine((ulong)n.UserID);
                 }
             }
             NotificationManager.SaveAndSendMail(new Notification(null, Session.CurrentUser.UserID, this.txtReplySubject.Text, 'N', this.txtReply.Text));
-            
+            txbNInbox_MouseDown(this, null);
         }
 
         private void btnDeleteRecieved_Click(object sender, RoutedEventArgs e)
         {
+            // The message selected in the inbox is marked deleted; the boxes reload once it is saved.
+            if (this.grdvInbox.SelectedIndex > -1)
+            {
+                NotificationManager.MarkMessageAs(NotificationManager.InboxMessages[this.grdvInbox.SelectedIndex], MessageStatus.Deleted);
+                NotificationManager.UpdateComplete -= new RequestCompleteDelegate(NotificationManager_UpdateComplete);
+                NotificationManager.UpdateComplete += new RequestCompleteDelegate(NotificationManager_UpdateComplete);
+            }
             txbNInbox_MouseDown(this, null);
         }
         private void btnFoward_Click(object sender, RoutedEventArgs e)
         {
             showhide();
             Deselect();
-            grdFoward.Visibility = System.Windows.Visibility.Visible;
+            // The selected message goes into the compose panel, where its recipients are picked
+            // and btnSendMessage_Click sends it.
+            if (this.grdvInbox.SelectedIndex > -1)
+            {
+                Message m = NotificationManager.InboxMessages[this.grdvInbox.SelectedIndex];
+                this.txtNewMessageSubject.Text = "FW: " + m.Subject;
+                this.rtbxNewMessageContent.Document = new FlowDocument(new Paragraph(new Run(m.Content)));
+            }
+            grdMessage.Visibility = System.Windows.Visibility.Visible;
         }
 
         private void btnCancelFoward_Click(object sender, RoutedEventArgs e)
@@ -358,7 +386,19 @@ namespace VelmeRen
 
         private void btnMarkRecievedmsgRead_Click(object sender, RoutedEventArgs e)
         {
+            NotificationManager.MarkMessageAs(CurrentMessage, MessageStatus.Read);
+            NotificationManager.UpdateComplete -= new RequestCompleteDelegate(NotificationManager_UpdateComplete);
+            NotificationManager.UpdateComplete += new RequestCompleteDelegate(NotificationManager_UpdateComplete);
+        }
 
+        private void btnDeleteSent_Click(object sender, RoutedEventArgs e)
+        {
+            if (this.grdvSentbox.SelectedIndex > -1)
+            {
+                NotificationManager.MarkMessageAs(NotificationManager.SentboxMessages[this.grdvSentbox.SelectedIndex], MessageStatus.Deleted);
+                NotificationManager.UpdateComplete -= new RequestCompleteDelegate(NotificationManager_UpdateComplete);
+                NotificationManager.UpdateComplete += new RequestCompleteDelegate(NotificationManager_UpdateComplete);
+            }
         }
 
         private void btnSentViewClose_Click(object sender, RoutedEventArgs e)
@@ -489,6 +529,9 @@ namespace VelmeRen
 
             // The wizard is put in Classify mode before the user picks offences and offenders.
             ContraventionWizard.Mode = WizardMode.Classify;
+            // The wizard keys held precautionary suspensions by EmployeeID; the history's, keyed
+            // by PrecautionID, are reloaded when the history opens.
+            Session.CurrentPrecautionarySuspensions = new Dictionary<ulong, PrecautionarySuspension>();
 
             // DateTime.Parse throws if LastActive is not a parseable date string.
             DateTime tmp=DateTime.Parse(Session.CurrentSession.LastActive);
@@ -505,6 +548,106 @@ namespace VelmeRen
             grdReports.Visibility = System.Windows.Visibility.Visible;
             clickads = false;
         }
+
+        #region Reports
+        private ManagementReportData reportdata;
+
+        /// <summary>
+        /// Writes a report the way letters are written, into the temporary documents folder with
+        /// the employer's logo; PDFSharp_Saved_Temp shows it in the document viewer.
+        /// </summary>
+        private void createReport(string Name, Action<string> Build)
+        {
+            this.showhide();
+            string logoPath = "";
+            if (Session.CurrentLogo != null)
+            {
+                logoPath = System.IO.Path.Combine(new DataConnection().temporaryimages, Session.CurrentLogo.ImageID + "_temp" + Session.CurrentLogo.Extension);
+                if (!System.IO.File.Exists(logoPath))
+                    System.IO.File.WriteAllBytes(logoPath, Session.CurrentLogoBytes);
+            }
+            PDFSharp.filepath = System.IO.Path.Combine(new DataConnection().temporarydocumt, Name + ".pdf");
+            PDFSharp.fontS = this.Font;
+            PDFSharp.Saved -= new EventHandler(this.PDFSharp_Saved_Temp);
+            PDFSharp.Saved += new EventHandler(this.PDFSharp_Saved_Temp);
+            Build(logoPath);
+        }
+
+        /// <summary>
+        /// Opens a report's panel over the report list; the month combos offer mitedex.Month.
+        /// </summary>
+        private void showReportPanel(Grid Panel)
+        {
+            grdReports.Visibility = Visibility.Hidden;
+            Panel.Visibility = Visibility.Visible;
+            foreach (ComboBox c in new ComboBox[] { cboMonthReport, cboResolved, cboProcesses })
+            {
+                c.ItemsSource = Enum.GetValues(typeof(Month));
+                c.SelectedItem = (Month)DateTime.Today.Month;
+            }
+            dtpOTFrom.SelectedDate = DateTime.Today.AddMonths(-1);
+            dtpOTTo.SelectedDate = DateTime.Today;
+        }
+
+        private void closeReportPanel(Grid Panel)
+        {
+            Panel.Visibility = Visibility.Hidden;
+            grdReports.Visibility = Visibility.Visible;
+        }
+
+        private void btnCloseOFTO_Click(object sender, RoutedEventArgs e) { closeReportPanel(grdOffenceTimeFrame); }
+        private void btnCloseMonthReport_Click(object sender, RoutedEventArgs e) { closeReportPanel(grdMonthReport); }
+        private void btnCloseResolved_Click(object sender, RoutedEventArgs e) { closeReportPanel(grdResolved); }
+        private void btnCloseProcesses_Click(object sender, RoutedEventArgs e) { closeReportPanel(grdProcesses); }
+
+        private void btnReportOffenceTimeFrame_Click(object sender, RoutedEventArgs e) { showReportPanel(grdOffenceTimeFrame); }
+        private void btnReportMonth_Click(object sender, RoutedEventArgs e) { showReportPanel(grdMonthReport); }
+        private void btnReportResolvedUnresolved_Click(object sender, RoutedEventArgs e) { showReportPanel(grdResolved); }
+        private void btnReportDisciplinaryProcesses_Click(object sender, RoutedEventArgs e) { showReportPanel(grdProcesses); }
+
+        private void btnOTFAccept_Click(object sender, RoutedEventArgs e)
+        {
+            offencetimeframereport = new OffenceTimeFrame(dtpOTFrom.SelectedDate.Value, dtpOTTo.SelectedDate.Value, saveemployer);
+            offencetimeframereport.RequestComplete += (s, a) => this.Dispatcher.BeginInvoke(new Action(() =>
+                createReport("OffenceTimeFrame", logo => PDFSharp.CreatePDFreportOffenceTimeFrame(saveemployer, saveemployeraddress, saveemployercontact, logo, offencetimeframereport))));
+            offencetimeframereport.Select();
+        }
+
+        private void btnMonthReportAccept_Click(object sender, RoutedEventArgs e)
+        {
+            monthreport = new MonthReport(saveemployer, (Month)cboMonthReport.SelectedItem, SearchByDate.StartDate);
+            monthreport.RequestComplete += (s, a) => this.Dispatcher.BeginInvoke(new Action(() =>
+                createReport("MonthReport", logo => PDFSharp.CreatePDFreportMonthly(saveemployer, saveemployeraddress, saveemployercontact, logo, monthreport))));
+            monthreport.Select();
+        }
+
+        private void btnResolvedAccept_Click(object sender, RoutedEventArgs e)
+        {
+            disciplinaryprocesses = new DisciplinaryProcesses(saveemployer, (Month)cboResolved.SelectedItem);
+            disciplinaryprocesses.RequestComplete += (s, a) => this.Dispatcher.BeginInvoke(new Action(() =>
+                createReport("ResolvedUnresolved", logo => PDFSharp.CreatePDFreportResolvedUnresolved(saveemployer, saveemployeraddress, saveemployercontact, logo, disciplinaryprocesses))));
+            disciplinaryprocesses.Select();
+        }
+
+        private void btnProcessAccept_Click(object sender, RoutedEventArgs e)
+        {
+            Month month = (Month)cboProcesses.SelectedItem;
+            bool ytd = chkProcessesYTD.IsChecked == true;
+            disciplinaryprocesses = new DisciplinaryProcesses(saveemployer, month, ytd);
+            disciplinaryprocesses.RequestComplete += (s, a) => this.Dispatcher.BeginInvoke(new Action(() =>
+                createReport("DisciplinaryProcesses", logo => PDFSharp.CreatePDFreportDisciplinaryProcesses(saveemployer, saveemployeraddress, saveemployercontact, logo, disciplinaryprocesses, (ytd ? "Year to date: " : "") + month))));
+            disciplinaryprocesses.Select();
+        }
+
+        private void btnReportDisciplinaryHistory_Click(object sender, RoutedEventArgs e)
+        {
+            Employee employee = saveemployee;
+            reportdata = new ManagementReportData(employee);
+            reportdata.RequestComplete += (s, a) => this.Dispatcher.BeginInvoke(new Action(() =>
+                createReport(employee.Surname + "_History", logo => PDFSharp.CreatePDFreportDisciplinaryHistoryShortlist(saveemployer, saveemployeraddress, saveemployercontact, logo, employee))));
+            reportdata.getDisciplinaryHistoryData();
+        }
+        #endregion
 
         private void btnCloseCW_Click(object sender, RoutedEventArgs e)
         {

@@ -37,6 +37,25 @@ namespace VelmeRen
     {
         #region Variables
         #region Private Variables
+        /// <summary>
+        /// This part of Main holds only state, and every field here is shared by all parts of the
+        /// class. The private fields below are not tied to the markup. Like any reference field,
+        /// each starts as null, so it must be assigned before its members are used.
+        /// </summary>
+        private Login L;
+
+        /// <summary>
+        /// These fields each hold one object at a time. Assigning a new one replaces the only
+        /// reference this class keeps to the previous one.
+        /// </summary>
+        private mitedex.OutcomeWindow outcomewi;
+
+        private mitedex.IOutcome outcome;
+
+        private mitedex.Message CurrentMessage;
+
+        private mitedex.SaveWindow gendoc;
+
         #region Animation Variables
         private DoubleAnimation menuslidein = new DoubleAnimation();
         private DoubleAnimation menuslideout = new DoubleAnimation();
@@ -322,6 +341,9 @@ namespace VelmeRen
             // Every space becomes a line break, so each part of the name sits on its own line, for
             // example "First Last" becomes "First\nLast". A null FullName throws inside replace.
             txbNUser.Text = replace(Session.CurrentUser.FullName, ' ', "\n");
+            // The letters that mitedex's own controls write (repudiation, termination,
+            // precautionary suspension) use the window's font too.
+            mitedex.PDFSharp.fontS = this.Font;
 
 
             #region Notification Manager Binds/Generation/Assignment
@@ -425,6 +447,7 @@ namespace VelmeRen
             // The whole notifications object is replaced with one built from the latest system
             // messages, rather than being updated in place.
             this.sysnotifications = new SystemNotifications(NotificationManager.SystemMessages);
+            this.sysnotifications.Display();
         }
 
         private void AdvertManager_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -758,6 +781,7 @@ namespace VelmeRen
             if (NotificationManager.Inbox.Count > 0)
             {
                 this.grdvInbox.ItemsSource = NotificationManager.InboxMessages;
+                DisplayNotifications();
             }
         }
 
