@@ -473,6 +473,7 @@ namespace VelmeRen
                 }
                 else
                 {
+                    this.pdfViewDocument.Height = this.getPDFViewerHeight(80);
                     // The document URL is Server.Connection followed by "Document/" and the file
                     // name, so Server.Connection has to end where that path can be appended.
                     this.pdfViewDocument.Source = new System.Uri(Server.Connection + "Document/" + doc);
