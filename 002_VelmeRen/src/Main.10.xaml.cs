@@ -144,6 +144,7 @@ namespace VelmeRen
         {
             cboUserEmployee.Items.Clear();
             cboUserEmployer.Items.Clear();
+            populateUserEmployers(cboUserEmployer, null);
             txtUserFullname.Text = "";
             txtUserUsername.Text = "";
             txtUserIDNumber.Text = "";
@@ -187,6 +188,7 @@ namespace VelmeRen
         {
             cboUserEditEmployee.Items.Clear();
             cboUserEditEmployer.Items.Clear();
+            populateUserEmployers(cboUserEditEmployer, saveuser.EmployerID);
             txtUserEditFullname.Text = saveuser.FullName;
             txtUserEditUsername.Text = saveuser.UserName;
             txtUserEditIDNumber.Text = saveuser.IDnumber;
@@ -229,6 +231,68 @@ namespace VelmeRen
             pwbUserEditPassword.Password = "";
         }
 
+        private Employee getuseremployee = new Employee();
+        private ComboBox useremployeelist;
+
+        /// <summary>
+        /// Offers "None" and then every loaded employer in the order of getemployer.Employers,
+        /// selecting EmployerID's; cboUserEmployer_SelectionChanged then offers its employees.
+        /// </summary>
+        private void populateUserEmployers(ComboBox Employers, ulong? EmployerID)
+        {
+            Employers.Items.Add("None");
+            Employers.SelectedIndex = 0;
+            foreach (Employer employer in getemployer.Employers.Values)
+            {
+                Employers.Items.Add(employer.TradingName);
+                if (employer.EmployerID == EmployerID)
+                    Employers.SelectedIndex = Employers.Items.Count - 1;
+            }
+        }
+
+        /// <summary>
+        /// Shared by cboUserEmployer and cboUserEditEmployer: loads the chosen employer's
+        /// employees into the employee combo of the same form.
+        /// </summary>
+        private void cboUserEmployer_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ComboBox employers = (ComboBox)sender;
+            useremployeelist = employers == cboUserEmployer ? cboUserEmployee : cboUserEditEmployee;
+            useremployeelist.Items.Clear();
+            if (employers.SelectedIndex > 0)
+            {
+                getuseremployee = new Employee(null, getemployer.Employers.Values.ElementAt(employers.SelectedIndex - 1).EmployerID);
+                getuseremployee.RequestCompleted += new UploadStringCompletedEventHandler(getuseremployee_RequestCompleted);
+                getuseremployee.Select();
+            }
+        }
+
+        /// <summary>
+        /// "None" takes index 0 and the employees follow in the order of getuseremployee.Employees.
+        /// Only the edit form selects the user's own employee.
+        /// </summary>
+        private void getuseremployee_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
+        {
+            useremployeelist.Items.Clear();
+            useremployeelist.Items.Add("None");
+            useremployeelist.SelectedIndex = 0;
+            foreach (Employee employee in getuseremployee.Employees)
+            {
+                useremployeelist.Items.Add(employee.FullName);
+                if (useremployeelist == cboUserEditEmployee && employee.EmployeeID == saveuser.EmployeeID)
+                    useremployeelist.SelectedIndex = useremployeelist.Items.Count - 1;
+            }
+        }
+
+        /// <summary>
+        /// Sets saveuser's employer and employee from a form's two combos; "None" leaves them empty.
+        /// </summary>
+        private void setUserEmployer(ComboBox Employers, ComboBox Employees)
+        {
+            saveuser.EmployerID = Employers.SelectedIndex > 0 ? getemployer.Employers.Values.ElementAt(Employers.SelectedIndex - 1).EmployerID : null;
+            saveuser.EmployeeID = Employees.SelectedIndex > 0 ? getuseremployee.Employees[Employees.SelectedIndex - 1].EmployeeID : null;
+        }
+
         private void btnSaveUser_Click(object sender, RoutedEventArgs e)
         {
             saveuser = new User(null, null, null, Session.CurrentUser.UserID);
@@ -241,6 +305,7 @@ namespace VelmeRen
                 saveuser.UserName = txtUserUsername.Text;
                 saveuser.Password = pwbUserPassword.Password;
                 saveuser.IDnumber = txtUserIDNumber.Text;
+                setUserEmployer(cboUserEmployer, cboUserEmployee);
                 if (Session.CurrentUser.UserLevel > 3)
                 {
                     switch (cboUserLevel.SelectedIndex)
@@ -443,6 +508,7 @@ namespace VelmeRen
                 saveuser.FullName = txtUserEditFullname.Text;
                 saveuser.Password = pwbUserEditPassword.Password;
                 saveuser.IDnumber = txtUserEditIDNumber.Text;
+                setUserEmployer(cboUserEditEmployer, cboUserEditEmployee);
                 if (Session.CurrentUser.UserLevel > 3)
                 {
                     switch (cboUserEditLevel.SelectedIndex)
@@ -608,15 +674,23 @@ namespace VelmeRen
             }
         }
 
+        /// <summary>
+        /// Opens the new-department form for a position; btnSaveNewDeparment_Click saves a position
+        /// while the Positions tab is the selected one.
+        /// </summary>
         private void btnCreatePosition_Click(object sender, RoutedEventArgs e)
         {
-
+            grdEmployerManager.Visibility = Visibility.Collapsed;
+            grdnewDepartment.Visibility = Visibility.Visible;
+            txbNewDepTitle.Text = "New position";
+            populateNewDepartment();
         }
 
         private void btnCreateDepartment_Click(object sender, RoutedEventArgs e)
         {
             grdEmployerManager.Visibility = Visibility.Collapsed;
             grdnewDepartment.Visibility = Visibility.Visible;
+            txbNewDepTitle.Text = "New department";
             populateNewDepartment();
         }
 
@@ -653,6 +727,15 @@ namespace VelmeRen
 
         private void btnSaveNewDeparment_Click(object sender, RoutedEventArgs e)
         {
+            // Only the Positions tab shows btnCreatePosition, so the form was opened for a position.
+            if (tbcEmployerManagement.SelectedIndex == 2)
+            {
+                saveposition = new Position(null, saveemployer.EmployerID, txtDepnewName.Text);
+                saveposition.RequestCompleted += saveposition_RequestCompleted;
+                initSaveWindow("Saving Position...", false);
+                saveposition.Save();
+                return;
+            }
             savedepartment = new Department();
             savedepartment.RequestCompleted += savedepartment_RequestCompleted;
             // saveemployer must be the employer whose manager is open, because the new department
@@ -687,14 +770,37 @@ namespace VelmeRen
             txbeditDepEmployer.Text = saveemployer.TradingName;
         }
 
+        private void btnSaveEditDepartment_Click(object sender, RoutedEventArgs e)
+        {
+            // savedepartment holds the department opened by btnDepartment_Click.
+            savedepartment.RequestCompleted -= savedepartment_RequestCompleted;
+            savedepartment.RequestCompleted += savedepartment_RequestCompleted;
+            savedepartment.DepartmentName = txtDepeditName.Text;
+            initSaveWindow("Saving Department...", false);
+            savedepartment.Save();
+        }
+
+        private void btnCloseNewDepartment_Click(object sender, RoutedEventArgs e)
+        {
+            grdnewDepartment.Visibility = Visibility.Collapsed;
+            grdEmployerManager.Visibility = Visibility.Visible;
+        }
+
+        private void btnCloseEditDepartment_Click(object sender, RoutedEventArgs e)
+        {
+            grdEditDepartment.Visibility = Visibility.Collapsed;
+            grdEmployerManager.Visibility = Visibility.Visible;
+        }
+
         private void savedepartment_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            // Success here means an insert. The department list for the same employer is then
-            // reloaded.
-            if (savedepartment.Result.RowsInserted > 0)
+            // Success here means an insert from the new form or an update from the edit form. The
+            // department list for the same employer is then reloaded.
+            if (savedepartment.Result.RowsInserted > 0 || savedepartment.Result.RowsUpdated > 0)
             {
                 this.txbSaveDescription.Dispatcher.BeginInvoke(new ChangeText(this.changeSaveWindowDescription), "Completed.");
                 grdnewDepartment.Visibility = Visibility.Collapsed;
+                grdEditDepartment.Visibility = Visibility.Collapsed;
                 grdEmployerManager.Visibility = Visibility.Visible;
                 clearNewDepartment();
                 getdepartment = new Department(null, saveemployer.EmployerID);
@@ -708,6 +814,26 @@ namespace VelmeRen
             saveclosetimer.Start();
 
 
+        }
+
+        private void saveposition_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
+        {
+            // As for a new department: on an insert the form closes and the positions reload.
+            if (saveposition.Result.RowsInserted > 0)
+            {
+                this.txbSaveDescription.Dispatcher.BeginInvoke(new ChangeText(this.changeSaveWindowDescription), "Completed.");
+                grdnewDepartment.Visibility = Visibility.Collapsed;
+                grdEmployerManager.Visibility = Visibility.Visible;
+                clearNewDepartment();
+                getposition = new Position(null, saveemployer.EmployerID);
+                getposition.RequestCompleted += getposition_RequestCompleted;
+                getposition.Select();
+            }
+            else
+            {
+                this.txbSaveDescription.Dispatcher.BeginInvoke(new ChangeText(this.changeSaveWindowDescription), "Failure: " + saveposition.Result.OperationState);
+            }
+            saveclosetimer.Start();
         }
 
     }

@@ -35,7 +35,7 @@ namespace VelmeRen
         private void txbNEmployerSelect_MouseDown(object sender, MouseButtonEventArgs e)
         {
             menuslideout.From = stpMenu.Width;
-            stpMenu.BeginAnimation(Grid.WidthProperty, notislideout);
+            stpMenu.BeginAnimation(Grid.WidthProperty, menuslideout);
             Deselect();
             showhide();
             txbNEmployerSelect.Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 147, 144, 144));
@@ -56,7 +56,7 @@ namespace VelmeRen
         private void txbNSettings_MouseDown(object sender, MouseButtonEventArgs e)
         {
             menuslideout.From = stpMenu.Width;
-            stpMenu.BeginAnimation(Grid.WidthProperty, notislideout);
+            stpMenu.BeginAnimation(Grid.WidthProperty, menuslideout);
             Deselect();
 
             txbNSettings.Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 147, 144, 144));
@@ -387,6 +387,9 @@ namespace VelmeRen
                     // Clearing the logo first stops the previous employer's logo from showing
                     // while the new one loads.
                     imgEmployerManagerLogo.Source = null;
+                    // The previous employer's selected employee and lists go too, as when the
+                    // manager is closed, so Edit cannot move that employee to this employer.
+                    clearEmployerManager();
                     grdEmployerSelect.Visibility = Visibility.Hidden;
                     grdEmployerManager.Visibility = Visibility.Visible;
                     // saveemployer and Session.CurrentEmployer become the same object. Address and
@@ -394,7 +397,7 @@ namespace VelmeRen
                     saveemployer = Session.CurrentEmployer = getemployer.Employers[Id];
                     Session.CurrentEmployerAddress = new EmployerAddress();
                     Session.CurrentEmployerContact = new EmployerContact();
-                    // Six lookups start here and may complete in any order. Each completion
+                    // Seven lookups start here and may complete in any order. Each completion
                     // handler fills only its own part of the screen.
                     getimage = new Image(null, saveemployer.EmployerID);
                     getimage.RequestCompleted += new UploadStringCompletedEventHandler(getimage_RequestCompleted);
@@ -406,6 +409,9 @@ namespace VelmeRen
                     getdepartment = new Department(null, saveemployer.EmployerID);
                     getdepartment.RequestCompleted += new UploadStringCompletedEventHandler(getdepartment_RequestCompleted);
                     getdepartment.Select();
+                    getposition = new Position(null, saveemployer.EmployerID);
+                    getposition.RequestCompleted += new UploadStringCompletedEventHandler(getposition_RequestCompleted);
+                    getposition.Select();
                     getemployeraddress = new EmployerAddress(null, Session.CurrentEmployer.EmployerID);
                     getemployeraddress.RequestCompleted += new UploadStringCompletedEventHandler(getemployeraddress_RequestCompleted);
                     getemployeraddress.Select();
@@ -433,6 +439,21 @@ namespace VelmeRen
             PopulateDepartmentList();
 
 
+        }
+
+        /// <summary>
+        /// Lists the employer's positions in the Positions tab, one button each.
+        /// </summary>
+        private void getposition_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
+        {
+            stpTabPositions.Children.Clear();
+            foreach (Position p in getposition.Positions)
+            {
+                Button btn = new Button();
+                btn.Style = listbuttonstyle;
+                btn.Content = p.PositionName;
+                stpTabPositions.Children.Add(btn);
+            }
         }
 
 
@@ -467,7 +488,7 @@ namespace VelmeRen
                         // FileManager.DownloadFromServer returns true. When it returns false, the
                         // cached file is shown. A cached file of zero length shows nothing and
                         // starts no download.
-                        if (FileManager.DownloadFromServer(temp, Server.Connection + "/Logo/" + getimage.ImageID + getimage.Extension))
+                        if (FileManager.DownloadFromServer(temp, Server.Connection + "Logo/" + getimage.ImageID + getimage.Extension))
                         {
                             getimage.DownloadCompleted += new System.ComponentModel.AsyncCompletedEventHandler(getimage_DownloadCompleted);
                             getimage.DownloadProgress += new DownloadProgressChangedEventHandler(getimage_DownloadProgress);
@@ -558,6 +579,8 @@ namespace VelmeRen
             showhide();
             Deselect();
             saveemployer = new Employer();
+            // A fresh image, so a logo chosen here is not saved over the last opened employer's.
+            saveimage = new Image();
             grdEmployerEdit2.Visibility = Visibility.Visible;
 
             saveemployer.RequestCompleted += new UploadStringCompletedEventHandler(saveemployer_RequestCompleted);
