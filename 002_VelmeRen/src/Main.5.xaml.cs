@@ -376,7 +376,7 @@ namespace VelmeRen
                 List<Repudiation> repud = new List<Repudiation>();
                 Session.CurrentRepudiations[Linevalue].RepStatus = "Verified";
                 repud.Add(Session.CurrentRepudiations[Linevalue]);
-                saverepudiation.RequestCompleted += new UploadStringCompletedEventHandler(saveprecautionarystatus_RequestCompleted);
+                saverepudiation.RequestCompleted += new UploadStringCompletedEventHandler(saverepudiationstatus_RequestCompleted);
                 saverepudiation.Save(repud);
                 grdVerifywDocument.Visibility = Visibility.Collapsed;
                 btnDisciplinaryHistory_Click(null, null);
@@ -474,9 +474,10 @@ namespace VelmeRen
             {
                 savedocument = new Document();
 
-                // This throws if id is not a current contravention. If an enquiry is current
-                // afterwards, the file is stored against that enquiry (type 2) rather than against
-                // the contravention (type 1).
+                // This throws if id is not a current contravention. If an enquiry is linked to it,
+                // the file is stored against that enquiry (type 2) rather than against the
+                // contravention (type 1).
+                Session.CurrentEnquiry = null;
                 getCurrentEnquiry(Session.CurrentContraventions[id]);
 
                 if (Session.CurrentEnquiry != null)

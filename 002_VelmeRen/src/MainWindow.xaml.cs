@@ -373,8 +373,6 @@ namespace VelmeRen
 
         private void populateDocumentView(bool viewonly = false)
         {
-            pdfViewDocument = new WebBrowser();
-
             if (adobereader)
             {
                 // BeginInvoke queues navigation on the viewer's dispatcher, so it runs after this
@@ -387,7 +385,6 @@ namespace VelmeRen
             {
                 // Without adobereader, the viewer opens a reader download page instead of the
                 // document.
-                pdfViewDocument = new WebBrowser();
                 pdfViewEditDocument.Dispatcher.BeginInvoke(new ChangeText(AssignToWebViewer), @"http://get.adobe.com/reader/");
             }
 
@@ -407,7 +404,6 @@ namespace VelmeRen
 
         private void clearDocumentView()
         {
-            pdfViewDocument = new WebBrowser();
             // Navigates only: the grid is collapsed here, so its ActualWidth is 0 and
             // AssignToWebViewer would set a negative Width.
             pdfViewEditDocument.Dispatcher.BeginInvoke(new ChangeText(pdfViewEditDocument.Navigate), Path.Combine(Environment.GetFolderPath(
