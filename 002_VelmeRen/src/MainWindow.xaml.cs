@@ -491,6 +491,26 @@ namespace VelmeRen
 
         }
 
+        /// <summary>
+        /// Steps back to the previous classified contravention's form, as Next steps forward; its
+        /// enquiry notice shows the arrangements already entered.
+        /// </summary>
+        private void btnViewEditBack_Click(object sender, RoutedEventArgs e)
+        {
+            if (currentcontravention > 0)
+            {
+                currentcontravention--;
+                if (ContraventionWizard.ClassifiedContraventions[currentcontravention].PenaltyLevel == 4)
+                {
+                    currentenquiry--;
+                }
+            }
+            ContraventionWizard.Mode = WizardMode.View;
+            this.grdViewEditDocument.Visibility = Visibility.Collapsed;
+            ContraventionWizard_RequestCompleted(null, null);
+            clearDocumentView();
+        }
+
         private void btnCloseVerifyDocument_Click(object sender, RoutedEventArgs e)
         {
             this.grdVerifywDocument.Visibility = Visibility.Collapsed;
