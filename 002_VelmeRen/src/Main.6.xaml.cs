@@ -787,6 +787,9 @@ namespace VelmeRen
             // An empty offender list records nothing and asks the user to drag employees across.
             if (Classifications.Count > 0)
             {
+                // The new lists start at their first entry, also after a run closed part-way.
+                currentcontravention = 0;
+                currentenquiry = 0;
                 ContraventionWizard.ClassifyContraventions((ulong)saveemployer.EmployerID, Classifications);
             }
             else
