@@ -329,7 +329,15 @@ namespace VelmeRen
                     saveemployer.EmployerID, ContraventionWizard.ClassifiedContraventions[currentcontravention].ContraventionID, 2, eventdate.ToString("yyyy-MM-dd"), txtArrTime.Text, (int)suspend, "", txtArrPlace.Text,
                     txtArrChairperson.Text, txtArrComplainant.Text, incidentdate.ToString("yyyy-MM-dd"), incidentdate.ToString("yyyy-MM-dd"));
 
-                ContraventionWizard.NewEnquiries.Add(newenquiry);
+                // A notice shown again by Back replaces its own enquiry, which keeps its ID, so the
+                // enquiries stay in step with currentenquiry.
+                if (ContraventionWizard.NewEnquiries.Count > currentenquiry)
+                {
+                    newenquiry.EnquiryID = ContraventionWizard.NewEnquiries[currentenquiry].EnquiryID;
+                    ContraventionWizard.NewEnquiries[currentenquiry] = newenquiry;
+                }
+                else
+                    ContraventionWizard.NewEnquiries.Add(newenquiry);
 
                 // These offence IDs are the ones that show the suspension form. The same list is
                 // repeated in populatePostponeEnquiry, so both must change together.
