@@ -15,6 +15,7 @@ namespace mitedex
     public static class NotificationManager
     {
         private static Thread mythread;
+        private static SynchronizationContext _context;
         private static MailBox _mailbox;
 
         /// <summary>
@@ -405,7 +406,9 @@ namespace mitedex
                         switch (i)
                         {
                             case 0:
-                                getMailNow(MailBox.All);
+                                // The fetch runs on the thread that started the polling (the
+                                // window's), since it builds WPF controls (Enquiry), which need it.
+                                _context.Post(state => getMailNow(MailBox.All), null);
                                 _interval[0] = (int)Session.CurrentSession.MessageInterval;
                                 // 1000000000 seconds is roughly 31 years, so a zero interval in
                                 // effect stops automatic fetching. The value still fits in an int
@@ -549,6 +552,7 @@ namespace mitedex
                 && Session.CurrentSession.EnquiryInterval != null)
             {
                 Initialize();//instanitiate objects
+                _context = SynchronizationContext.Current;
 
                 // The flag is set before the thread starts, so the loop condition holds on its
                 // first check.

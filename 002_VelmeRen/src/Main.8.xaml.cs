@@ -663,6 +663,8 @@ namespace VelmeRen
             // Logout closes only this window. The application keeps running.
             this.Close();
             NotificationManager.stopGetMail();
+            // The next Main shows the next login's system messages; this closed one must not too.
+            NotificationManager.SystemMessageRequestComplete -= new MessageNotificationDelegate(NotificationManager_SystemMessageRequestComplete);
             Session.Logout();
             L.loggedIn = false;
         }
