@@ -665,6 +665,9 @@ namespace VelmeRen
             NotificationManager.stopGetMail();
             // The next Main shows the next login's system messages; this closed one must not too.
             NotificationManager.SystemMessageRequestComplete -= new MessageNotificationDelegate(NotificationManager_SystemMessageRequestComplete);
+            // The book leaves out its own user, so the next user's getMailNow must load it anew.
+            NotificationManager.AddressBook.Clear();
+            NotificationManager.MapToAddressBook.Clear();
             Session.Logout();
             L.loggedIn = false;
         }
