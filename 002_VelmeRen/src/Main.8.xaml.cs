@@ -688,9 +688,11 @@ namespace VelmeRen
             ContraventionWizard.Initialize();
 
             //notifications
-            NotificationManager.getMailNow(MailBox.All);
-            // Polls the mail again every MessageInterval seconds of the session's settings.
+            // Polls the mail again every MessageInterval seconds of the session's settings. It
+            // starts first: its Initialize replaces the request objects, and the fetch below must
+            // read its replies from the ones it sent.
             NotificationManager.getMailAutomatic();
+            NotificationManager.getMailNow(MailBox.All);
             // A new UserAccess is created on every load, so the handler is attached only to this
             // instance.
             getuseraccess = new UserAccess();
