@@ -663,6 +663,11 @@ namespace VelmeRen
             // Logout closes only this window. The application keeps running.
             this.Close();
             NotificationManager.stopGetMail();
+            // The next Main shows the next login's system messages; this closed one must not too.
+            NotificationManager.SystemMessageRequestComplete -= new MessageNotificationDelegate(NotificationManager_SystemMessageRequestComplete);
+            // The book leaves out its own user, so the next user's getMailNow must load it anew.
+            NotificationManager.AddressBook.Clear();
+            NotificationManager.MapToAddressBook.Clear();
             Session.Logout();
             L.loggedIn = false;
         }
@@ -683,9 +688,11 @@ namespace VelmeRen
             ContraventionWizard.Initialize();
 
             //notifications
-            NotificationManager.getMailNow(MailBox.All);
-            // Polls the mail again every MessageInterval seconds of the session's settings.
+            // Polls the mail again every MessageInterval seconds of the session's settings. It
+            // starts first: its Initialize replaces the request objects, and the fetch below must
+            // read its replies from the ones it sent.
             NotificationManager.getMailAutomatic();
+            NotificationManager.getMailNow(MailBox.All);
             // A new UserAccess is created on every load, so the handler is attached only to this
             // instance.
             getuseraccess = new UserAccess();
