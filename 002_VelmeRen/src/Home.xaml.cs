@@ -392,7 +392,8 @@ namespace VelmeRen {
         /// requested straight away.
         /// </summary>
         private void btnDisciplinaryHistory_Click(object sender, System.Windows.RoutedEventArgs e) {
-            if ((this.saveemployee != null)) {
+            // A fresh Employee means none is selected; its empty ID would match every employee's records.
+            if (((this.saveemployee != null) && this.saveemployee.EmployeeID.HasValue)) {
                 this.getcontravention = new mitedex.Contravention(null, this.saveemployee.EmployeeID);
                 this.getcontravention.RequestCompleted += new System.Net.UploadStringCompletedEventHandler(this.getcontravention_RequestCompleted);
                 this.getcontravention.Select();
