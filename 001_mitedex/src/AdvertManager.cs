@@ -149,26 +149,24 @@ namespace mitedex
         private static void presentationAnimation()
         {
             // Until the adverts have loaded, the loop waits without counting.
+            while (timeractive)
             {
-                while (timeractive)
+                if (!timerpause && 0 < advertisements.Count)
                 {
-                    if (!timerpause && 0 < advertisements.Count)
+                    // With interval 5 and progress 0, the first advert loads on the sixth
+                    // check, about 5 s in. After that progress restarts at 0 and is
+                    // incremented in the same tick, so adverts follow every 4 s.
+                    if (interval <= progress)
                     {
-                        // With interval 5 and progress 0, the first advert loads on the sixth
-                        // check, about 5 s in. After that progress restarts at 0 and is
-                        // incremented in the same tick, so adverts follow every 4 s.
-                        if (interval <= progress)
-                        {
-                            progress = 0;
+                        progress = 0;
 
-                            LoadNextAdvert();
-                        }
-                        
-                        progress++;
+                        LoadNextAdvert();
                     }
-
-                    Thread.Sleep(1000);
+                    
+                    progress++;
                 }
+
+                Thread.Sleep(1000);
             }
         }
     }
