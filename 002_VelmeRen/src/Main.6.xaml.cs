@@ -554,23 +554,16 @@ namespace VelmeRen
 
         /// <summary>
         /// Writes a report the way letters are written, into the temporary documents folder with
-        /// the employer's logo; PDFSharp_Saved_Temp shows it in the document viewer.
+        /// the employer's logo (temporaryLogoPath); PDFSharp_Saved_Temp shows it in the viewer.
         /// </summary>
         private void createReport(string Name, Action<string> Build)
         {
             this.showhide();
-            string logoPath = "";
-            if (Session.CurrentLogo != null)
-            {
-                logoPath = System.IO.Path.Combine(new DataConnection().temporaryimages, Session.CurrentLogo.ImageID + "_temp" + Session.CurrentLogo.Extension);
-                if (!System.IO.File.Exists(logoPath))
-                    System.IO.File.WriteAllBytes(logoPath, Session.CurrentLogoBytes);
-            }
             PDFSharp.filepath = System.IO.Path.Combine(new DataConnection().temporarydocumt, Name + ".pdf");
             PDFSharp.fontS = this.Font;
             PDFSharp.Saved -= new EventHandler(this.PDFSharp_Saved_Temp);
             PDFSharp.Saved += new EventHandler(this.PDFSharp_Saved_Temp);
-            Build(logoPath);
+            Build(temporaryLogoPath());
         }
 
         /// <summary>

@@ -303,33 +303,27 @@ namespace VelmeRen
             }
         }
         /// <summary>
-        /// The logo is written to the temp image folder once per ImageID and extension. If that
-        /// file already exists, it is opened and closed unchanged, so the file keeps the bytes from
-        /// its first write.
+        /// The employer's logo as the letters and reports take it: written once into the
+        /// temporary images folder from Session.CurrentLogoBytes. With no logo the path is empty
+        /// and the document has none.
+        /// </summary>
+        private string temporaryLogoPath()
+        {
+            if (Session.CurrentLogo == null)
+                return "";
+            string path = System.IO.Path.Combine(new DataConnection().temporaryimages, Session.CurrentLogo.ImageID + "_temp" + Session.CurrentLogo.Extension);
+            if (!System.IO.File.Exists(path))
+                System.IO.File.WriteAllBytes(path, Session.CurrentLogoBytes);
+            return path;
+        }
+
+        /// <summary>
+        /// The logo comes from temporaryLogoPath, written once per ImageID and extension, so the
+        /// file keeps the bytes from its first write.
         /// </summary>
         private void createAnnexures()
         {
-            string tmpimagepath = "";
-            // With no logo, tmpimagepath stays empty and the letter has no logo.
-            if (Session.CurrentLogo != null)
-            {
-                tmpimagepath = System.IO.Path.Combine(new DataConnection().temporaryimages, Session.CurrentLogo.ImageID + "_temp" + Session.CurrentLogo.Extension);
-
-                System.IO.MemoryStream ms = new System.IO.MemoryStream(Session.CurrentLogoBytes);
-
-                System.IO.FileStream fs;
-                if (System.IO.File.Exists(tmpimagepath))
-                {
-                    fs = new System.IO.FileStream(tmpimagepath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                }
-                else
-                {
-                    fs = new System.IO.FileStream(tmpimagepath, System.IO.FileMode.Create, System.IO.FileAccess.Write);
-                    ms.WriteTo(fs);
-                }
-                fs.Close();
-                ms.Close();
-            }
+            string tmpimagepath = temporaryLogoPath();
 
 
             Employee emp = Session.CurrentEmployees[ContraventionWizard.ClassifiedContraventions[currentcontravention].EmployeeID.Value];
