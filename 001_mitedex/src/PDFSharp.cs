@@ -5,6 +5,7 @@ using PdfSharpCore;
 using PdfSharpCore.Pdf;
 using PdfSharpCore.Drawing;
 using PdfSharpCore.Drawing.Layout;
+using PdfSharpCore.Drawing.Layout.enums;
 using System.Collections.Generic;
 using System.Text;
 
@@ -254,7 +255,7 @@ namespace mitedex
                 tf.Alignment = TextJustify;
                 // The formatter does its own wrapping inside rect. calcUsed only decides how far
                 // the next item moves down.
-                tf.DrawString(Text, FontG, fontColor, rect);
+                tf.DrawString(Text, FontG, fontColor, rect, new TextFormatAlignment { Horizontal = tf.Alignment, Vertical = XVerticalAlignment.Top });
             }
         }
 
@@ -315,16 +316,16 @@ namespace mitedex
             tf = new XTextFormatter(gfx);
             // Left align
             tf.Alignment = XParagraphAlignment.Left;
-            tf.DrawString(pageFooter.footer, FontG, fontColor, rect);
+            tf.DrawString(pageFooter.footer, FontG, fontColor, rect, new TextFormatAlignment { Horizontal = tf.Alignment, Vertical = XVerticalAlignment.Top });
 
             // Center align
             tf.Alignment = XParagraphAlignment.Center;
-            tf.DrawString("Page " + pagenumber, FontG, fontColor, rect);
+            tf.DrawString("Page " + pagenumber, FontG, fontColor, rect, new TextFormatAlignment { Horizontal = tf.Alignment, Vertical = XVerticalAlignment.Top });
 
             // Right align
             tf.Alignment = XParagraphAlignment.Right;
             // Trailing spaces pull the right-aligned text in from the right edge.
-            tf.DrawString("BELTARO DISCIPLINARY          ", FontG, fontColor, rect);
+            tf.DrawString("BELTARO DISCIPLINARY          ", FontG, fontColor, rect, new TextFormatAlignment { Horizontal = tf.Alignment, Vertical = XVerticalAlignment.Top });
         }
 
         static void addHeading(string Heading)

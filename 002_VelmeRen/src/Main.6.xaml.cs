@@ -567,17 +567,20 @@ namespace VelmeRen
         }
 
         /// <summary>
-        /// Opens a report's panel over the report list; the month combos offer mitedex.Month.
+        /// Opens a report's panel over the report list; the month combos offer mitedex.Month,
+        /// cboResolved the unresolved or the resolved issues.
         /// </summary>
         private void showReportPanel(Grid Panel)
         {
             grdReports.Visibility = Visibility.Hidden;
             Panel.Visibility = Visibility.Visible;
-            foreach (ComboBox c in new ComboBox[] { cboMonthReport, cboResolved, cboProcesses })
+            foreach (ComboBox c in new ComboBox[] { cboMonthReport, cboProcesses })
             {
                 c.ItemsSource = Enum.GetValues(typeof(Month));
                 c.SelectedItem = (Month)DateTime.Today.Month;
             }
+            cboResolved.ItemsSource = new string[] { "Unresolved", "Resolved" };
+            cboResolved.SelectedIndex = 0;
             dtpOTFrom.SelectedDate = DateTime.Today.AddMonths(-1);
             dtpOTTo.SelectedDate = DateTime.Today;
         }
@@ -616,9 +619,10 @@ namespace VelmeRen
 
         private void btnResolvedAccept_Click(object sender, RoutedEventArgs e)
         {
-            disciplinaryprocesses = new DisciplinaryProcesses(saveemployer, (Month)cboResolved.SelectedItem);
+            bool resolved = cboResolved.SelectedIndex == 1;
+            disciplinaryprocesses = new DisciplinaryProcesses(saveemployer);
             disciplinaryprocesses.RequestComplete += (s, a) => this.Dispatcher.BeginInvoke(new Action(() =>
-                createReport("ResolvedUnresolved", logo => PDFSharp.CreatePDFreportResolvedUnresolved(saveemployer, saveemployeraddress, saveemployercontact, logo, disciplinaryprocesses))));
+                createReport("ResolvedUnresolved", logo => PDFSharp.CreatePDFreportResolvedUnresolved(saveemployer, saveemployeraddress, saveemployercontact, logo, disciplinaryprocesses, resolved))));
             disciplinaryprocesses.Select();
         }
 
@@ -639,6 +643,15 @@ namespace VelmeRen
             reportdata.RequestComplete += (s, a) => this.Dispatcher.BeginInvoke(new Action(() =>
                 createReport(employee.Surname + "_History", logo => PDFSharp.CreatePDFreportDisciplinaryHistoryShortlist(saveemployer, saveemployeraddress, saveemployercontact, logo, employee))));
             reportdata.getDisciplinaryHistoryData();
+        }
+
+        private void btnReportCertificateOfEmployment_Click(object sender, RoutedEventArgs e)
+        {
+            Employee employee = saveemployee;
+            reportdata = new ManagementReportData(employee);
+            reportdata.RequestComplete += (s, a) => this.Dispatcher.BeginInvoke(new Action(() =>
+                createReport(employee.Surname + "_Certificate", logo => PDFSharp.CreatePDFreportCertificateOfEmployment(saveemployer, saveemployeraddress, saveemployercontact, logo, employee))));
+            reportdata.getCertificateOfEmploymentData();
         }
         #endregion
 

@@ -7,6 +7,7 @@ using PdfSharpCore;
 using PdfSharpCore.Pdf;
 using PdfSharpCore.Drawing;
 using PdfSharpCore.Drawing.Layout;
+using PdfSharpCore.Drawing.Layout.enums;
 using mitedex;
 
 namespace VelmeRen
@@ -247,7 +248,7 @@ namespace VelmeRen
                 // above.
                 tf = new XTextFormatter(gfx);
                 tf.Alignment = TextJustify;
-                tf.DrawString(Text, FontG, fontColor, rect);
+                tf.DrawString(Text, FontG, fontColor, rect, new TextFormatAlignment { Horizontal = tf.Alignment, Vertical = XVerticalAlignment.Top });
             }
         }
 
@@ -320,14 +321,14 @@ namespace VelmeRen
             tf = new XTextFormatter(gfx);
 
             tf.Alignment = XParagraphAlignment.Left;
-            tf.DrawString(pageFooter.footer, FontG, fontColor, rect);
+            tf.DrawString(pageFooter.footer, FontG, fontColor, rect, new TextFormatAlignment { Horizontal = tf.Alignment, Vertical = XVerticalAlignment.Top });
 
             tf.Alignment = XParagraphAlignment.Center;
-            tf.DrawString("Page " + pagenumber, FontG, fontColor, rect);
+            tf.DrawString("Page " + pagenumber, FontG, fontColor, rect, new TextFormatAlignment { Horizontal = tf.Alignment, Vertical = XVerticalAlignment.Top });
 
             tf.Alignment = XParagraphAlignment.Right;
             // The trailing spaces hold the right-aligned text in from the right edge.
-            tf.DrawString("BELTARO DISCIPLINARY          ", FontG, fontColor, rect);
+            tf.DrawString("BELTARO DISCIPLINARY          ", FontG, fontColor, rect, new TextFormatAlignment { Horizontal = tf.Alignment, Vertical = XVerticalAlignment.Top });
         }
 
         static void addHeading(string Heading)
