@@ -297,7 +297,7 @@ static class Service
 
     /// <summary>One Contravention per input, not stored: ID 0, the offence's category, and the
     /// offence's penalty raised by one per stored contravention of that employee in that
-    /// category, at most 4.</summary>
+    /// category, at most 4; each new one has the status "Created".</summary>
     static string Wizard(List<string[]> recs, string employer)
     {
         var e = Named("Contravention");
@@ -315,6 +315,7 @@ static class Service
             }
             c[0] = "0";
             c[6] = level.ToString();
+            c[9] = "Created";
             if (c[2] == "0" && employer != "") c[2] = employer;
             sb.Append(Frame(c));
         }

@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using mitedex;
 using Xunit;
 
@@ -39,6 +42,38 @@ namespace Tests
             List<Category> categories = Converter.ParseToCategory(Frame("x", "Bad") + Frame("1", "Time Keeping Offences"));
             Assert.Single(categories);
             Assert.Equal("Time Keeping Offences", categories[0].Description);
+        }
+
+        /// <summary>
+        /// ContraventionWizard.Request sends the category, penalty and offence searches together,
+        /// so their replies are parsed at once on pool threads.
+        /// </summary>
+        [Fact]
+        public void WizardListsParsedAtOnceKeepTheirOwnFields()
+        {
+            StringBuilder categories = new StringBuilder(), penalties = new StringBuilder(), offences = new StringBuilder();
+            for (int i = 1; i <= 300; i++)
+            {
+                categories.Append(Frame(i.ToString(), "Category " + i));
+                penalties.Append(Frame(i.ToString(), "Penalty " + i));
+                offences.Append(Frame(i.ToString(), "2", "3", "Offence " + i));
+            }
+            for (int run = 0; run < 20; run++)
+            {
+                List<Category> c = null;
+                List<Penalty> p = null;
+                List<Offence> o = null;
+                Barrier start = new Barrier(3);
+                Task.WaitAll(
+                    Task.Factory.StartNew(() => { start.SignalAndWait(); c = Converter.ParseToCategory(categories.ToString()); }, TaskCreationOptions.LongRunning),
+                    Task.Factory.StartNew(() => { start.SignalAndWait(); p = Converter.ParseToPenalty(penalties.ToString()); }, TaskCreationOptions.LongRunning),
+                    Task.Factory.StartNew(() => { start.SignalAndWait(); o = Converter.ParseToOffence(offences.ToString()); }, TaskCreationOptions.LongRunning));
+                Assert.Equal(300, c.Count);
+                Assert.Equal(300, p.Count);
+                Assert.Equal(300, o.Count);
+                Assert.Equal("Category 300", c[299].Description);
+                Assert.Equal("Offence 300", o[299].Description);
+            }
         }
 
         [Fact]

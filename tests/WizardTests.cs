@@ -35,6 +35,27 @@ namespace Tests
             Assert.All(classified, c => Assert.Equal(4UL, c.CategoryID));
         }
 
+        /// <summary>
+        /// The service classifies each contravention as "Created", and Main.7 saves it as it came
+        /// (stamping only UserFullname), so the history (Main.4.xaml.cs) offers Issue Document.
+        /// </summary>
+        [Fact]
+        public void ClassifiedWarningIsSavedCreatedAndListedSo()
+        {
+            Live.LogIn();
+            ulong employer = JobTests.NewEmployer();
+            ulong offender = NewEmployee(employer);
+            Contravention warning = Classify(employer, 4, offender)[0];
+            Assert.Equal("Created", warning.ContraventionStatus);
+            warning.UserFullname = Session.CurrentUser.FullName;
+            Contravention savecontravention = new Contravention();
+            Live.Run(savecontravention, x => x.Save(new List<Contravention> { warning }));
+
+            Contravention getcontravention = new Contravention(null, offender);
+            Live.Run(getcontravention, x => x.Select());
+            Assert.Equal("Created", Assert.Single(getcontravention.Contraventions).ContraventionStatus);
+        }
+
         private static ulong NewEmployee(ulong EmployerID)
         {
             Employee saveemployee = new Employee(null, EmployerID);

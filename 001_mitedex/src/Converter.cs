@@ -24,11 +24,13 @@ namespace mitedex
         public const char Delimiter = (char)31;
 
         /// <summary>
-        /// These buffers and the index are static state shared by every parser in the class. Two
-        /// parses must not run at the same time on different threads, or one would clear or shift
-        /// the other's fields mid-record.
+        /// These buffers and the index are kept per thread: replies that complete on different
+        /// threads at once (ContraventionWizard's category, penalty and offence searches) are
+        /// parsed each in its own buffers, and cannot clear or shift each other's fields.
         /// </summary>
+        [ThreadStatic]
         private static List<StringBuilder> properties;
+        [ThreadStatic]
         private static int propertyselector = 0;
         private static CultureInfo cultureinfo = new CultureInfo("");
 

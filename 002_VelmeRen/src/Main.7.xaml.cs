@@ -54,9 +54,11 @@ namespace VelmeRen
                                     // The Closed handler removes the control and advances
                                     // currentcontravention only when the repudiation was saved.
                                     // Next (which then saves it and shows its letter) removes it
-                                    // and goes on as the viewer's Next does.
+                                    // and goes on as the viewer's Next does; Back removes it
+                                    // and steps back as the viewer's Back does.
                                     newrep.Closed += new RoutedEventHandler(newrep_Closed);
                                     newrep.NextClicked += (s, a) => { this.Middle.Children.Remove(newrep); btnViewNext_Click(null, null); };
+                                    newrep.BackClicked += (s, a) => { this.Middle.Children.Remove(newrep); btnViewEditBack_Click(null, null); };
                                     showhide();
                                     this.Middle.Children.Add(newrep);
 

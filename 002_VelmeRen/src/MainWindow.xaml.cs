@@ -324,9 +324,10 @@ namespace VelmeRen
 
                 }
 
-                // The incident date fills both of the last two date arguments.
+                // The incident date fills both of the last two date arguments. A suspended employee's
+                // suspension starts on the precautionary suspension's start date.
                 Enquiry newenquiry = new Enquiry(null, ContraventionWizard.ClassifiedContraventions[currentcontravention].EmployeeID,
-                    saveemployer.EmployerID, ContraventionWizard.ClassifiedContraventions[currentcontravention].ContraventionID, 2, eventdate.ToString("yyyy-MM-dd"), txtArrTime.Text, (int)suspend, "", txtArrPlace.Text,
+                    saveemployer.EmployerID, ContraventionWizard.ClassifiedContraventions[currentcontravention].ContraventionID, 2, eventdate.ToString("yyyy-MM-dd"), txtArrTime.Text, (int)suspend, suspend == Suspend.NotSuspended ? "" : enquirysuspension.StartDate, txtArrPlace.Text,
                     txtArrChairperson.Text, txtArrComplainant.Text, incidentdate.ToString("yyyy-MM-dd"), incidentdate.ToString("yyyy-MM-dd"));
 
                 // A notice shown again by Back replaces its own enquiry, which keeps its ID, so the
