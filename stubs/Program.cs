@@ -168,6 +168,10 @@ static class Service
 
     // ---- dispatch ----
 
+    /// <summary>Links marked deleted ('D'), with the box they were deleted from: 'i' the
+    /// recipient's inbox, 's' the sender's sent box.</summary>
+    static readonly HashSet<(string, char)> DeletedLinks = new();
+
     /// <summary>The reply for a form POST, or null for an unknown endpoint.</summary>
     public static string? Handle(string file, Dictionary<string, string> f)
     {
@@ -194,7 +198,12 @@ static class Service
         var recs = Records(Get(f, key));
         if (key.StartsWith("Save"))
         {
-            var (ins, upd, first) = Save(e, recs.Select(r => ToCols(e, r, true)).ToList());
+            var rows = recs.Select(r => ToCols(e, r, true)).ToList();
+            // A link marked deleted leaves the box of whoever marked it: the recipient's inbox,
+            // else the sender's sent box.
+            if (e.Name == "UserNotificationLink")
+                foreach (var l in rows.Where(l => l[4] == "D")) DeletedLinks.Add((l[0], l[1] == user[0] ? 'i' : 's'));
+            var (ins, upd, first) = Save(e, rows);
             return OpResult(ins, upd, 0, first, "OK");
         }
         if (key.StartsWith("Delete"))
@@ -232,9 +241,9 @@ static class Service
                 bool HasLinks(string[] n) => links.Any(l => l[2] == n[0]);
                 return At(r, 5) switch
                 {
-                    "i" => rows.Where(n => links.Any(l => l[2] == n[0] && l[1] == uid)),
+                    "i" => rows.Where(n => links.Any(l => l[2] == n[0] && l[1] == uid && !DeletedLinks.Contains((l[0], 'i')))),
                     "O" => rows.Where(n => n[1] == uid && !HasLinks(n)),
-                    "s" => rows.Where(n => n[1] == uid && HasLinks(n)),
+                    "s" => rows.Where(n => n[1] == uid && HasLinks(n) && !links.Any(l => l[2] == n[0] && DeletedLinks.Contains((l[0], 's')))),
                     _ => rows,
                 };
             }

@@ -166,6 +166,10 @@ static class Db
 
     // ---- save / delete ----
 
+    /// <summary>The highest ID each table has held, so that a deleted row's ID is never given
+    /// again.</summary>
+    static readonly Dictionary<string, ulong> lastIds = new();
+
     /// <summary>Inserts records whose ID is empty or "0" with the next IDs, in order; replaces
     /// the row with the same ID otherwise (inserting it if absent). Sets each record's ID.</summary>
     public static (int Ins, int Upd, ulong First) Save(Ent e, IEnumerable<string[]> records)
@@ -177,7 +181,8 @@ static class Db
         {
             int at = Id(c[0]) == 0 ? -1 : t.FindIndex(x => x[0] == c[0]);
             if (at >= 0) { t[at] = c; upd++; continue; }
-            if (Id(c[0]) == 0) c[0] = (t.Select(x => Id(x[0])).DefaultIfEmpty(0UL).Max() + 1).ToString();
+            if (Id(c[0]) == 0) c[0] = (lastIds.GetValueOrDefault(e.Name) + 1).ToString();
+            lastIds[e.Name] = Math.Max(lastIds.GetValueOrDefault(e.Name), Id(c[0]));
             t.Add(c);
             ins++;
             if (first == 0) first = Id(c[0]);

@@ -343,6 +343,25 @@ namespace Tests
             Assert.Equal(saveemployer.TradingName, getemployer.Employers.Values.Single().TradingName);
         }
 
+        /// <summary>
+        /// Employees' addresses and contacts are keyed by EmployeeID, so a new employee must not
+        /// take a deleted one's ID (Main_1.cs deletes, the employer manager saves a new one).
+        /// </summary>
+        [Fact]
+        public void DeletedRecordsIdIsNotGivenAgain()
+        {
+            Live.LogIn();
+            Employee deleted = new Employee(null, NewEmployer());
+            Live.Run(deleted, x => x.Save());
+            deleted.EmployeeID = deleted.Result.InsertID;
+            Live.Run(deleted, x => x.Delete());
+            Assert.Equal(1, deleted.Result.RowsDeleted);
+
+            Employee saveemployee = new Employee(null, deleted.EmployerID);
+            Live.Run(saveemployee, x => x.Save());
+            Assert.True(saveemployee.Result.InsertID > deleted.EmployeeID);
+        }
+
         [Fact]
         public void SearchFieldsNarrowTheResult()
         {

@@ -66,6 +66,52 @@ namespace Tests
             Assert.DoesNotContain(Box('i'), n => n.NotificationID == id);
         }
 
+        private static void LogInAs(User User, string Password)
+        {
+            // txbNLogout_MouseDown logs out before Login signs the next user in.
+            Session.Logout();
+            Live.Wait(done =>
+            {
+                UploadStringCompletedEventHandler handler = null;
+                handler = (s, e) => { Session.UpdateRequest -= handler; done(); };
+                Session.UpdateRequest += handler;
+                Session.Login(User.FullName, User.UserName, Password);
+            });
+        }
+
+        /// <summary>MarkMessageAs(Deleted): the fetched link saved with 'D'.</summary>
+        private static void Delete(ulong NotificationID)
+        {
+            UserNotificationLink link = Links(NotificationID).First();
+            link.LinkStatus = 'D';
+            Live.Run(link, x => x.Save());
+        }
+
+        /// <summary>
+        /// The recipient deletes the message from the inbox after the sender logged out, and the
+        /// sender, logged in again, still has it in the sent box until deleting it there
+        /// (btnDeleteSent_Click); a deleted message is not fetched again.
+        /// </summary>
+        [Fact]
+        public void NextUserGetsOwnMailAndDeletedMessagesAreNotFetchedAgain()
+        {
+            Live.LogIn();
+            User admin = Session.CurrentUser, a = NewUser();
+            ulong id = Send(a);
+
+            LogInAs(a, "secret");
+            Assert.Equal(a.UserID, Links(id).Single().UserID);
+            Assert.Contains(Box('i'), n => n.NotificationID == id);
+            Assert.DoesNotContain(Box('s'), n => n.NotificationID == id);
+            Delete(id);
+            Assert.DoesNotContain(Box('i'), n => n.NotificationID == id);
+
+            LogInAs(admin, "admin");
+            Assert.Contains(Box('s'), n => n.NotificationID == id);
+            Delete(id);
+            Assert.DoesNotContain(Box('s'), n => n.NotificationID == id);
+        }
+
         [Fact]
         public void RecipientReadsTheMessageThenMarksItReadAndDeleted()
         {

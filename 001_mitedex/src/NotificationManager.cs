@@ -581,6 +581,25 @@ namespace mitedex
         }
 
         /// <summary>
+        /// Forgets the user who logs out: fresh request objects, so that a fetch still in flight
+        /// fills nothing, and no boxes, links, recipients or address book for the next user.
+        /// </summary>
+        public static void Logout()
+        {
+            Initialize();
+            _inbox = new List<Notification>();
+            _outbox = new List<Notification>();
+            _sentbox = new List<Notification>();
+            _messagelinks.Clear();
+            _linknotification.Clear();
+            _addressbook.Clear();
+            _maptoaddressbook.Clear();
+            recipients.Clear();
+            UserNotificationLibrary.Clear();
+            HaveMessages = false;
+        }
+
+        /// <summary>
         /// Saves the message.
         /// </summary>
         /// <param name="Message">The message.</param>

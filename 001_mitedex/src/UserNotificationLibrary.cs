@@ -61,6 +61,15 @@ namespace mitedex
             return false;
         }
         /// <summary>
+        /// Forgets every link, when the user logs out.
+        /// </summary>
+        public static void Clear()
+        {
+            library.Clear();
+            useridlookup.Clear();
+            notificationlookup.Clear();
+        }
+        /// <summary>
         /// An unknown notification returns an empty list. Otherwise receivers come in the order
         /// their links were added.
         /// </summary>

@@ -650,7 +650,18 @@ namespace VelmeRen
 
         private void txbNExit_MouseDown(object sender, MouseButtonEventArgs e)
         {
+            // Window_Closed ends the whole application.
             this.Close();
+        }
+
+        /// <summary>
+        /// Closed by Exit or by its X, the window ends the program; log out brings the Login
+        /// window back before it closes, and the program keeps running.
+        /// </summary>
+        private void Window_Closed(object sender, EventArgs e)
+        {
+            if (!L.loggedIn)
+                return;
             // The polling thread is not a background thread, so it is stopped before exit or log out.
             NotificationManager.stopGetMail();
             Session.Logout();
@@ -660,16 +671,16 @@ namespace VelmeRen
 
         private void txbNLogout_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            // Logout closes only this window. The application keeps running.
-            this.Close();
             NotificationManager.stopGetMail();
             // The next Main shows the next login's system messages; this closed one must not too.
             NotificationManager.SystemMessageRequestComplete -= new MessageNotificationDelegate(NotificationManager_SystemMessageRequestComplete);
-            // The book leaves out its own user, so the next user's getMailNow must load it anew.
-            NotificationManager.AddressBook.Clear();
-            NotificationManager.MapToAddressBook.Clear();
+            // Nothing of this user's mail is left for the next one; the book leaves out its own
+            // user, so the next user's getMailNow loads it anew.
+            NotificationManager.Logout();
             Session.Logout();
             L.loggedIn = false;
+            // Logout closes only this window. The application keeps running.
+            this.Close();
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
