@@ -45,10 +45,38 @@ namespace VelmeRen
         #endregion
 
         #region CSVImport
+        /// <summary>
+        /// Imports the employees of the open employer from three CSV files, chosen in turn: the
+        /// employees, their addresses and their contacts. A cancelled dialog imports nothing.
+        /// </summary>
+        private void btnImportEmployees_Click(object sender, RoutedEventArgs e)
+        {
+            List<string> files = new List<string>();
+            foreach (string title in new string[] { "Employees", "Employee addresses", "Employee contacts" })
+            {
+                Microsoft.Win32.OpenFileDialog csv = new Microsoft.Win32.OpenFileDialog();
+                csv.Title = title;
+                csv.Filter = "CSV files (*.csv)|*.csv|All files (*.*)|*.*";
+                csv.ShowDialog();
+                if (csv.FileName == "")
+                    return;
+                files.Add(csv.FileName);
+            }
+            CSVImport.Completed -= CSVImport_Completed;
+            CSVImport.Completed += CSVImport_Completed;
+            CSVImport.SaveEmployee(CSVImport.ImportEmployee(files[0], saveemployer.EmployerID),
+                CSVImport.ImportEmployeeAddress(files[1], saveemployer.EmployerID),
+                CSVImport.ImportEmployeeContact(files[2], saveemployer.EmployerID));
+        }
+
         void CSVImport_Completed(object sender, mitedex.NotificationEventArgs e)
         {
             // Shows only the number of inserted rows.
             MessageBox.Show(EmployeeImportResult.RowsInserted.ToString());
+            // The employee list is reloaded as after a save.
+            getemployee = new Employee(null, saveemployer.EmployerID);
+            getemployee.RequestCompleted += new UploadStringCompletedEventHandler(getemployee_RequestCompleted);
+            getemployee.Select();
         }
         #endregion
 
