@@ -26,17 +26,6 @@ namespace Tests
             return path;
         }
 
-        private static void LogInAs(string UserName, string Password)
-        {
-            Live.Wait(done =>
-            {
-                UploadStringCompletedEventHandler handler = null;
-                handler = (s, e) => { Session.UpdateRequest -= handler; done(); };
-                Session.UpdateRequest += handler;
-                Session.Login(UserName, UserName, Password);
-            });
-        }
-
         private static Employer NewEmployer()
         {
             Employer saveemployer = new Employer();
@@ -239,7 +228,7 @@ namespace Tests
 
             // getuseraccess_RequestCompleted2 loads the clerk's own accesses, which button_Click
             // reads as AccessRights.Read (1) and AccessRights.Write (2).
-            LogInAs(username, "secret");
+            Live.LogInAs(username, username, "secret");
             UserAccess getuseraccessself = new UserAccess();
             Live.Run(getuseraccessself, x => x.Select(false));
             Assert.Equal(1UL, getuseraccessself.UserAccesses.Single(a => a.EmployerID == reader).AccessLevel);
@@ -257,7 +246,7 @@ namespace Tests
             Live.Run(Session.CurrentSession, x => x.Save());
             Assert.Equal(1, Session.CurrentSession.Result.RowsUpdated);
 
-            LogInAs("admin", "admin");
+            Live.LogInAs("admin", "admin", "admin");
             Assert.Equal(120, Session.CurrentSession.EnquiryInterval);
             Assert.Equal(180, Session.CurrentSession.ContraventionInterval);
             Assert.Equal(240, Session.CurrentSession.MessageInterval);

@@ -248,13 +248,7 @@ namespace Tests
                 NotificationID = savemessage.Result.InsertID, UserID = recipient.UserID, LinkStatus = 'S', SentDateTime = DateTime.Now.ToString("yyyy-MM-dd H:m:s") } }));
             Assert.Equal(1, sendmessage.Result.RowsInserted);
 
-            Live.Wait(done =>
-            {
-                UploadStringCompletedEventHandler handler = null;
-                handler = (s, e) => { Session.UpdateRequest -= handler; done(); };
-                Session.UpdateRequest += handler;
-                Session.Login(recipient.FullName, recipient.UserName, "secret");
-            });
+            Live.LogInAs(recipient.FullName, recipient.UserName, "secret");
             UserNotificationLink getmessagelinks = new UserNotificationLink();
             Live.Run(getmessagelinks, x => x.Select());
             Assert.Contains(getmessagelinks.UserNotificationLinks, l => l.NotificationID == savemessage.Result.InsertID && l.LinkStatus == 'S');

@@ -78,12 +78,18 @@ namespace Tests
             Server.SelectedServer = BeltaroServer.LocalServer;
             if (Session.CurrentUser.UserName == "admin" && Session.CurrentUser.UserID != null && Session.CurrentSession.UserID == Session.CurrentUser.UserID)
                 return;
+            LogInAs("Administrator", "admin", "admin");
+        }
+
+        /// <summary>Logs in as Login's button does and waits for Session's UpdateRequest.</summary>
+        public static void LogInAs(string Fullname, string UserName, string Password)
+        {
             Wait(done =>
             {
                 System.Net.UploadStringCompletedEventHandler handler = null;
                 handler = (s, e) => { Session.UpdateRequest -= handler; done(); };
                 Session.UpdateRequest += handler;
-                Session.Login("Administrator", "admin", "admin");
+                Session.Login(Fullname, UserName, Password);
             });
         }
     }

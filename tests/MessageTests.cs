@@ -66,19 +66,6 @@ namespace Tests
             Assert.DoesNotContain(Box('i'), n => n.NotificationID == id);
         }
 
-        private static void LogInAs(User User, string Password)
-        {
-            // txbNLogout_MouseDown logs out before Login signs the next user in.
-            Session.Logout();
-            Live.Wait(done =>
-            {
-                UploadStringCompletedEventHandler handler = null;
-                handler = (s, e) => { Session.UpdateRequest -= handler; done(); };
-                Session.UpdateRequest += handler;
-                Session.Login(User.FullName, User.UserName, Password);
-            });
-        }
-
         /// <summary>MarkMessageAs(Deleted): the fetched link saved with 'D'.</summary>
         private static void Delete(ulong NotificationID)
         {
@@ -99,14 +86,17 @@ namespace Tests
             User admin = Session.CurrentUser, a = NewUser();
             ulong id = Send(a);
 
-            LogInAs(a, "secret");
+            // txbNLogout_MouseDown logs out before Login signs the next user in.
+            Session.Logout();
+            Live.LogInAs(a.FullName, a.UserName, "secret");
             Assert.Equal(a.UserID, Links(id).Single().UserID);
             Assert.Contains(Box('i'), n => n.NotificationID == id);
             Assert.DoesNotContain(Box('s'), n => n.NotificationID == id);
             Delete(id);
             Assert.DoesNotContain(Box('i'), n => n.NotificationID == id);
 
-            LogInAs(admin, "admin");
+            Session.Logout();
+            Live.LogInAs(admin.FullName, admin.UserName, "admin");
             Assert.Contains(Box('s'), n => n.NotificationID == id);
             Delete(id);
             Assert.DoesNotContain(Box('s'), n => n.NotificationID == id);
@@ -119,13 +109,7 @@ namespace Tests
             ulong? sender = Session.CurrentUser.UserID;
             User a = NewUser(), b = NewUser();
             ulong id = Send(a, b);
-            Live.Wait(done =>
-            {
-                UploadStringCompletedEventHandler handler = null;
-                handler = (s, e) => { Session.UpdateRequest -= handler; done(); };
-                Session.UpdateRequest += handler;
-                Session.Login(a.FullName, a.UserName, "secret");
-            });
+            Live.LogInAs(a.FullName, a.UserName, "secret");
 
             // The recipient sees only the own link, which the inbox joins to the message.
             UserNotificationLink link = Links(id).Single();
