@@ -70,8 +70,6 @@ static class Service
 {
     // ---- request body ----
 
-    /// <summary>Splits a form body on raw '&amp;' and the first '='; decodes %XX only ('+' and raw
-    /// control characters stay as they are, as cleanString sends them).</summary>
     /// <summary>Splits a multipart body by hand: the client ends its lines with
     /// Environment.NewLine, which is "\n" off Windows, so both line endings are taken. The part
     /// named "file" comes back as data, the others as text fields.</summary>
@@ -105,6 +103,8 @@ static class Service
         return f;
     }
 
+    /// <summary>Splits a form body on raw '&amp;' and the first '='; decodes %XX only ('+' and raw
+    /// control characters stay as they are, as cleanString sends them).</summary>
     public static Dictionary<string, string> ParseForm(byte[] body)
     {
         var d = new Dictionary<string, string>();

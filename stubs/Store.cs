@@ -280,10 +280,7 @@ static class Db
             if (line.Trim() == "" || line.StartsWith('#')) continue;
             var f = line.Split('\t');
             var e = Named(f[0]);
-            var c = new string[e.Cols];
-            for (int i = 0; i < e.Cols; i++) c[i] = i + 1 < f.Length ? f[i + 1] : "";
-            foreach (int i in e.Num) if (c[i] == "") c[i] = "0";
-            Save(e, [c]);
+            Save(e, [ToCols(e, f[1..], true)]);
         }
     }
 }
