@@ -32,8 +32,6 @@ namespace Tests
             saveemployer.TradingName = Live.Unique("Acme ");
             saveemployer.Reference = "REF1";
             Live.Run(saveemployer, x => x.Save());
-            if (saveemployer.EmployerID == null || saveemployer.EmployerID == 0)
-                saveemployer.EmployerID = saveemployer.Result.InsertID;
             return saveemployer;
         }
 

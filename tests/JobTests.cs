@@ -16,7 +16,7 @@ namespace Tests
     {
 
         /// <summary>A user under the signed-in user, saved as the user manager saves one.</summary>
-        private static User NewUser(string password)
+        internal static User NewUser(string password)
         {
             User saveuser = new User(null, null, null, Session.CurrentUser.UserID);
             saveuser.FullName = Live.Unique("Clerk ");
@@ -37,7 +37,7 @@ namespace Tests
             return saveemployer.EmployerID.Value;
         }
 
-        private static Employee NewEmployee(ulong EmployerID)
+        internal static Employee NewEmployee(ulong EmployerID)
         {
             Employee saveemployee = new Employee();
             saveemployee.EmployerID = EmployerID;

@@ -16,14 +16,6 @@ namespace Tests
     public class MessageTests
     {
 
-        private static User NewUser()
-        {
-            User saveuser = new User(null, null, null, Session.CurrentUser.UserID, "Clerk " + Guid.NewGuid().ToString("N"), "clerk" + Guid.NewGuid().ToString("N"), "secret");
-            Live.Run(saveuser, u => u.Save());
-            saveuser.UserID = saveuser.Result.InsertID;
-            return saveuser;
-        }
-
         /// <summary>The steps of SaveAndSendMail: the notification, then one 'S' link per recipient.</summary>
         private static ulong Send(params User[] Recipients)
         {
@@ -55,7 +47,7 @@ namespace Tests
         public void SentMessageLinksEveryRecipientAndIsFiledInTheSentBox()
         {
             Live.LogIn();
-            User a = NewUser(), b = NewUser();
+            User a = JobTests.NewUser("secret"), b = JobTests.NewUser("secret");
             ulong id = Send(a, b);
 
             List<UserNotificationLink> links = Links(id);
@@ -83,7 +75,7 @@ namespace Tests
         public void NextUserGetsOwnMailAndDeletedMessagesAreNotFetchedAgain()
         {
             Live.LogIn();
-            User admin = Session.CurrentUser, a = NewUser();
+            User admin = Session.CurrentUser, a = JobTests.NewUser("secret");
             ulong id = Send(a);
 
             // txbNLogout_MouseDown logs out before Login signs the next user in.
@@ -107,7 +99,7 @@ namespace Tests
         {
             Live.LogIn();
             ulong? sender = Session.CurrentUser.UserID;
-            User a = NewUser(), b = NewUser();
+            User a = JobTests.NewUser("secret"), b = JobTests.NewUser("secret");
             ulong id = Send(a, b);
             Live.LogInAs(a.FullName, a.UserName, "secret");
 

@@ -17,7 +17,7 @@ namespace Tests
         {
             Live.LogIn();
             ulong employer = JobTests.NewEmployer();
-            ulong repeat = NewEmployee(employer), first = NewEmployee(employer);
+            ulong repeat = JobTests.NewEmployee(employer).EmployeeID.Value, first = JobTests.NewEmployee(employer).EmployeeID.Value;
 
             // Verbal abuse (offence 4, Social, written warning), saved as SaveAndDisplayDocument does.
             Contravention earlier = Classify(employer, 4, repeat)[0];
@@ -44,7 +44,7 @@ namespace Tests
         {
             Live.LogIn();
             ulong employer = JobTests.NewEmployer();
-            ulong offender = NewEmployee(employer);
+            ulong offender = JobTests.NewEmployee(employer).EmployeeID.Value;
             Contravention warning = Classify(employer, 4, offender)[0];
             Assert.Equal("Created", warning.ContraventionStatus);
             warning.UserFullname = Session.CurrentUser.FullName;
@@ -54,13 +54,6 @@ namespace Tests
             Contravention getcontravention = new Contravention(null, offender);
             Live.Run(getcontravention, x => x.Select());
             Assert.Equal("Created", Assert.Single(getcontravention.Contraventions).ContraventionStatus);
-        }
-
-        private static ulong NewEmployee(ulong EmployerID)
-        {
-            Employee saveemployee = new Employee(null, EmployerID);
-            Live.Run(saveemployee, x => x.Save());
-            return saveemployee.Result.InsertID.Value;
         }
 
         private static List<Contravention> Classify(ulong EmployerID, ulong OffenceID, params ulong[] Offenders)
