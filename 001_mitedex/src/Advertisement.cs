@@ -440,7 +440,7 @@ namespace mitedex
 
         private void dataconnection_DownloadProgressChanged(Object sender, DownloadProgressChangedEventArgs e)
         {
-            DownloadProgressEvent(this, e);  //Send it to the caller as well
+            if (DownloadProgressEvent != null) DownloadProgressEvent(this, e);  //Send it to the caller as well
         }
 
         /// <summary>
