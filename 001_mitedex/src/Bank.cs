@@ -363,10 +363,10 @@ namespace mitedex {
 				banks = Converter.ParseToBank(e.Result);
 				// Event args are always null. Subscribers read Banks or Result from this object
 				// instead.
-				requestcompletedhandler(sender, null);
+				if (requestcompletedhandler != null) requestcompletedhandler(sender, null);
 			} else {
 				operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-				requestcompletedhandler(sender, null);
+				if (requestcompletedhandler != null) requestcompletedhandler(sender, null);
 			}
 		}
 		
@@ -376,10 +376,10 @@ namespace mitedex {
 		private void SaveBankCompleted(object sender, UploadStringCompletedEventArgs e) {
 			if (e.Error == null) {
 				this.operationresult = Converter.ParseToOperationResult(e.Result);
-				requestcompletedhandler(sender, null);
+				if (requestcompletedhandler != null) requestcompletedhandler(sender, null);
 			} else {
 				this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-				requestcompletedhandler(sender, null);
+				if (requestcompletedhandler != null) requestcompletedhandler(sender, null);
 			}
 		}
 		
@@ -408,10 +408,10 @@ namespace mitedex {
 		private void DeleteBankCompleted(object sender, UploadStringCompletedEventArgs e) {
 			if (e.Error == null) {
 				this.operationresult = Converter.ParseToOperationResult(e.Result);
-				requestcompletedhandler(sender, null);
+				if (requestcompletedhandler != null) requestcompletedhandler(sender, null);
 			} else {
 				this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-				requestcompletedhandler(sender, null);
+				if (requestcompletedhandler != null) requestcompletedhandler(sender, null);
 			}
 		}
 		
