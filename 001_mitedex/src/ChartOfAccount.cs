@@ -150,16 +150,15 @@ namespace mitedex
                 // On success the list is replaced but Result keeps whatever an earlier request
                 // left in it.
                 this.chartofaccounts = Converter.ParseToChartOfAccount(e.Result);
-                // RequestCompleted is raised without a null check and with null arguments, so the
-                // caller must subscribe before Select, Save or Delete, then read Result or
-                // ChartOfAccounts.
-                RequestCompleted(sender, null);
+                // RequestCompleted is raised with null arguments, so the caller should read Result
+                // or ChartOfAccounts.
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 // On failure the list from any earlier Select is kept.
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
@@ -168,12 +167,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
@@ -202,12 +201,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
