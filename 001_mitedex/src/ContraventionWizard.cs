@@ -261,7 +261,11 @@ namespace mitedex
                 Console.WriteLine(result.OperationState);
             }
 
-            requestcompleted.Invoke(null, null);
+            UploadStringCompletedEventHandler completedhandler = requestcompleted;
+            if(completedhandler != null)
+            {
+                completedhandler.Invoke(null, null);
+            }
         }
 
         /// <summary>
@@ -370,7 +374,11 @@ namespace mitedex
 
             // Raised on the worker thread, so subscribers that touch WPF controls must go through
             // the Dispatcher.
-            contraventionrequested.Invoke(null, new ContraventionRequestArgs(requeststate));
+            ContraventionRequest requesthandler = contraventionrequested;
+            if(requesthandler != null)
+            {
+                requesthandler.Invoke(null, new ContraventionRequestArgs(requeststate));
+            }
         }
 
         /// <summary>
