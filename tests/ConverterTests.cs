@@ -77,6 +77,15 @@ namespace Tests
         }
 
         [Fact]
+        public void DebitControlReplyKeepsItsDateRange()
+        {
+            List<DebitControl> debits = Converter.ParseToDebitControl(Frame("1", "2", "2024-03-01", "Levy", "", "D", "2024-01-01", "2024-02-29"));
+            Assert.Equal('D', debits[0].EntryType);
+            Assert.Equal("2024-01-01", debits[0].DebitDateFrom);
+            Assert.Equal("2024-02-29", debits[0].DebitDateTo);
+        }
+
+        [Fact]
         public void OperationResultReadsCountsAndInsertId()
         {
             OperationResult result = Converter.ParseToOperationResult(Frame("2", "1", "0", "17", "ok"));

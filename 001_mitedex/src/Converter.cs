@@ -1016,8 +1016,8 @@ namespace mitedex
                             try
                             {
                                 result.Add(new DebitControl((ulong)Convert.ToInt64(properties[0].ToString()), (ulong)Convert.ToInt64(properties[1].ToString()), properties[2].ToString(),
-                                                                properties[3].ToString(), dec_fintotal, fincode, properties[5].ToString(),
-                                                                properties[6].ToString()));
+                                                                properties[3].ToString(), dec_fintotal, fincode, properties[6].ToString(),
+                                                                properties[7].ToString()));
                             }
                             catch (Exception ex)
                             {
