@@ -142,14 +142,14 @@ namespace mitedex
                 this.debitcontrols = Converter.ParseToDebitControl(e.Result);
                 // Listeners get null event args on both paths, so they must read the outcome from
                 // DebitControls or Result on this object.
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 // On failure the previous DebitControls list is kept, and Result holds only the
                 // error message.
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
         private void SaveDebitControlCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -158,12 +158,12 @@ namespace mitedex
             {
                 // Save and delete report only through Result; DebitControls is not touched.
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
         private void DeleteDebitControlCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -171,12 +171,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
         #endregion
