@@ -174,7 +174,7 @@ namespace mitedex
                 // set the Department list returned from the DataConnection
                 this.departments = Converter.ParseToDepartment(e.Result);
                 // notify the subscribers that the data is ready
-                this.cr(sender, null);
+                if (this.cr != null) this.cr(sender, null);
             }
             else
             {
@@ -182,7 +182,7 @@ namespace mitedex
                 // error message. Subscribers receive null event arguments, so they must read
                 // Result or Departments.
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.cr(sender, null);
+                if (this.cr != null) this.cr(sender, null);
             }
         }
         private void SaveDepartmentCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -194,12 +194,12 @@ namespace mitedex
                 // set the operation result object returned from the DataConnection
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
                 // notify the subscribers that the data is ready
-                this.cr(sender, null);
+                if (this.cr != null) this.cr(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.cr(sender, null);
+                if (this.cr != null) this.cr(sender, null);
             }
         }
         public void Delete()
@@ -221,12 +221,12 @@ namespace mitedex
                 // set the operation result object returned from the DataConnection
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
                 // notify the subscribers that the data is ready
-                this.cr(sender, null);
+                if (this.cr != null) this.cr(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.cr(sender, null);
+                if (this.cr != null) this.cr(sender, null);
             }
         }
         #endregion
