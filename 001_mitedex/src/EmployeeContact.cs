@@ -187,17 +187,16 @@ namespace mitedex
                 // keep the old contents. Result is not reset here and may still hold an earlier
                 // outcome.
                 employeecontacts = Converter.ParseToEmployeeContact(e.Result);
-                // RequestCompleted is raised without a null check, so a listener must be
-                // subscribed before Select, Save or Delete is called. The event args are always
-                // null; listeners read EmployeeContacts or Result instead.
-                RequestCompleted(sender, null);
+                // RequestCompleted is raised only when a listener is subscribed. The event args
+                // are always null; listeners read EmployeeContacts or Result instead.
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 // On failure only the message is kept, with zeroed counts and a null fourth
                 // argument. EmployeeContacts keeps whatever an earlier Select left.
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
         #endregion Select EmployeeContact
@@ -245,12 +244,12 @@ namespace mitedex
             {
                 // A successful save replaces Result but leaves EmployeeContacts as it was.
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
         #endregion Save EmployeeContact
@@ -297,12 +296,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
         #endregion Delete EmployeeContact
