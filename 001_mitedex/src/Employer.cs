@@ -196,7 +196,7 @@ namespace mitedex
 
         private void SaveEmployerCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            Console.WriteLine("Result {0}", e.Result);
+            Console.WriteLine("Result {0}", e.Error == null ? e.Result : "None");
             Console.WriteLine("Error {0}", e.Error == null ? "None" : e.Error.Message);
 
             if (e.Error == null)
