@@ -272,7 +272,7 @@ namespace mitedex
                 // set the Employer Address list returned from the DataConnection
                 this.employeraddresses = Converter.ParseToEmployerAddress(e.Result);
                 // notify the subscribers that the data is ready
-                this.cq(sender, null);
+                if (this.cq != null) this.cq(sender, null);
             }
             else
             {
@@ -281,7 +281,7 @@ namespace mitedex
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
                 // Subscribers are called with null event arguments in both branches, so they must
                 // read Result or EmployerAddresses instead.
-                this.cq(sender, null);
+                if (this.cq != null) this.cq(sender, null);
             }
         }
         
@@ -299,12 +299,12 @@ namespace mitedex
                 // set the operation result object returned from the DataConnection
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
                 // notify the subscribers that the data is ready
-                this.cq(sender, null);
+                if (this.cq != null) this.cq(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.cq(sender, null);
+                if (this.cq != null) this.cq(sender, null);
             }
         }
 
@@ -343,12 +343,12 @@ namespace mitedex
                 // set the operation result object returned from the DataConnection
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
                 // notify the subscribers that the data is ready
-                this.cq(sender, null);
+                if (this.cq != null) this.cq(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.cq(sender, null);
+                if (this.cq != null) this.cq(sender, null);
             }
         }
         #endregion
