@@ -71,6 +71,7 @@ namespace mitedex
 
                 // The handler is attached before Save starts the request, so the completion cannot
                 // be missed.
+                contravention.RequestCompleted -= new UploadStringCompletedEventHandler(contravention_RequestCompleted);
                 contravention.RequestCompleted += new UploadStringCompletedEventHandler(contravention_RequestCompleted);
                 contravention.Details = details.ToString();
                 contravention.UserFullname = Session.CurrentUser.FullName;
@@ -99,6 +100,18 @@ namespace mitedex
         /// </summary>
         private void contravention_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
         {
+            contravention.RequestCompleted -= new UploadStringCompletedEventHandler(contravention_RequestCompleted);
+            if (!((contravention.Result.InsertID > 0) && (contravention.Result.RowsInserted > 0)))
+            {
+                this.operationresult = contravention.Result;
+                savewindow.setDescription("Failure: " + contravention.Result.OperationState);
+                if (RequestCompleted != null)
+                {
+                    RequestCompleted(sender, null);
+                }
+                savewindow.CloseSave();
+                return;
+            }
             this.reference = contravention.Result.InsertID;
             TypeReference = 2;
             dataconnection = new DataConnection();
