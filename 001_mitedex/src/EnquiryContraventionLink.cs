@@ -365,12 +365,12 @@ namespace mitedex
             if(e.Error == null)
             {
                 enquirycontraventionlinks = Converter.ParseToEnquiryContraventionLink(e.Result);
-                requestcompleted.Invoke(sender, null);
+                if (requestcompleted != null) requestcompleted.Invoke(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                requestcompleted.Invoke(sender, null);
+                if (requestcompleted != null) requestcompleted.Invoke(sender, null);
             }
         }
 
@@ -383,12 +383,12 @@ namespace mitedex
             if(e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                requestcompleted.Invoke(sender, null);
+                if (requestcompleted != null) requestcompleted.Invoke(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                requestcompleted.Invoke(sender, null);
+                if (requestcompleted != null) requestcompleted.Invoke(sender, null);
             }
         }
 
@@ -418,12 +418,12 @@ namespace mitedex
             if(e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                requestcompleted.Invoke(sender, e);
+                if (requestcompleted != null) requestcompleted.Invoke(sender, e);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                requestcompleted.Invoke(sender, null);
+                if (requestcompleted != null) requestcompleted.Invoke(sender, null);
             }
         }
 
