@@ -233,6 +233,17 @@ namespace mitedex
 
         private void SaveImageCompleted(object sender, System.Net.UploadStringCompletedEventArgs e)
         {
+            if (e != null)
+            {
+                if (e.Error == null)
+                {
+                    operationresult = Converter.ParseToOperationResult(e.Result);
+                }
+                else
+                {
+                    operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
+                }
+            }
             RequestCompleted(sender, null);
         }
 
