@@ -57,6 +57,7 @@ namespace mitedex
         /// </summary>
         public void getCertificateOfEmploymentData(string StartDate, string EndDate)
         {
+            completed = new bool[4];
             getcontravention = new Contravention(null, employee.EmployeeID, null, null, null, null, null, null, null, null, "", StartDate, EndDate);
             getrepudiation = new Repudiation(null, employee.EmployeeID);
             getenquiry = new Enquiry(null, employee.EmployeeID, null, null, 0, "", "", 0, "", "", "", "", "", "", 0, "", "", "", "", "", 0, StartDate, EndDate);
@@ -78,6 +79,7 @@ namespace mitedex
 
         public void getCertificateOfEmploymentData()
         {
+            completed = new bool[4];
             getcontravention = new Contravention(null, employee.EmployeeID);
             getrepudiation = new Repudiation(null, employee.EmployeeID);
             getenquiry = new Enquiry(null, employee.EmployeeID);
@@ -212,6 +214,7 @@ namespace mitedex
         /// </summary>
         private void populateData()
         {
+            data = new List<List<string>>();
             foreach (KeyValuePair<ulong, Contravention> contraventionpair in contraventions)
             {
                 List<string> row = new List<string>();
@@ -247,10 +250,10 @@ namespace mitedex
                         // Follows enquiry-to-enquiry references toward the contravention at the
                         // end of the chain. The 100-step cap stops a cycle of enquiries from
                         // looping forever.
-                        for (int i = 0; i < 100 && check.TypeReference == (int)ReferenceType.EnquiryReference; i++)
+                        for (int i = 0; i < 100 && check.TypeReference == (int)ReferenceType.EnquiryReference && enquiries.ContainsKey(check.Reference.Value); i++)
                         {
-                            // The indexer throws KeyNotFoundException if the referenced enquiry
-                            // was not among those loaded.
+                            // The walk stops early if the referenced enquiry was not among those
+                            // loaded.
                             check = enquiries[check.Reference.Value];
                         }
 
