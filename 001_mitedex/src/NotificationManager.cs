@@ -149,7 +149,7 @@ namespace mitedex
                     Message message = new Message(
                         (ulong)notification.NotificationID,
                         "",
-                        getSender((ulong)notification.NotificationID).Fullname,
+                        getSender((ulong)notification.UserID).Fullname,
                         notification.Subject,
                         notification.Message,
                         "");
@@ -430,13 +430,15 @@ namespace mitedex
         private static void getenquiries_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
         {
             _enquiries = getenquiries.Enquiries;
-            RequestComplete(null, new NotificationEventArgs(MailBox.Enquiries));
+            if (RequestComplete != null)
+                RequestComplete(null, new NotificationEventArgs(MailBox.Enquiries));
         }
 
         private static void getcontraventions_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
         {
             _contraventions = getcontraventions.Contraventions;
-            RequestComplete(null, new NotificationEventArgs(MailBox.Contraventions));
+            if (RequestComplete != null)
+                RequestComplete(null, new NotificationEventArgs(MailBox.Contraventions));
         }
 
         private static void getmessagelinks_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -479,19 +481,22 @@ namespace mitedex
         private static void getsentbox_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
         {
             _sentbox = getsentbox.Notifications;
-            RequestComplete(null, new NotificationEventArgs(MailBox.Sentbox));
+            if (RequestComplete != null)
+                RequestComplete(null, new NotificationEventArgs(MailBox.Sentbox));
         }
 
         private static void getoutbox_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
         {
             _outbox = getoutbox.Notifications;
-            RequestComplete(null, new NotificationEventArgs(MailBox.Outbox));
+            if (RequestComplete != null)
+                RequestComplete(null, new NotificationEventArgs(MailBox.Outbox));
         }
 
         private static void getinbox_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
         {
             _inbox = getinbox.Notifications;
-            RequestComplete(sender, new NotificationEventArgs(MailBox.Inbox));
+            if (RequestComplete != null)
+                RequestComplete(sender, new NotificationEventArgs(MailBox.Inbox));
         }
 
         private static void getcontacts_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -606,6 +611,7 @@ namespace mitedex
         public static void saveMail(Notification Message)
         {
             sendmessageid = Message.NotificationID;
+            savemessage = new Notification();
             savemessage.RequestCompleted += new UploadStringCompletedEventHandler(savemessage_RequestCompleted);
             List<Notification> notification = new List<Notification>();
             // The sender is always stamped as the current user before saving, whatever UserID the
@@ -617,7 +623,8 @@ namespace mitedex
 
         private static void savemessage_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            MessageSaveComplete(null, new MessageNotificationEventArgs(MessageStatus.Sent));
+            if (MessageSaveComplete != null)
+                MessageSaveComplete(null, new MessageNotificationEventArgs(MessageStatus.Sent));
         }
 
         /// <summary>
@@ -694,7 +701,8 @@ namespace mitedex
 
         private static void sendmessage_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            MessageSentComplete(null, new MessageNotificationEventArgs(MessageStatus.Sent));
+            if (MessageSentComplete != null)
+                MessageSentComplete(null, new MessageNotificationEventArgs(MessageStatus.Sent));
         }
 
         /// <summary>
@@ -739,7 +747,8 @@ namespace mitedex
 
         private static void savemessage_part2(object sender, UploadStringCompletedEventArgs e)
         {
-            MessageSaveAndSend(null, new MessageNotificationEventArgs(MessageStatus.Sent));
+            if (MessageSaveAndSend != null)
+                MessageSaveAndSend(null, new MessageNotificationEventArgs(MessageStatus.Sent));
         }
 
         public static void MarkMessageAs(Notification Notification, MessageStatus MessageStatus)
