@@ -20,7 +20,7 @@ namespace mitedex
         private OperationResult operationresult = new OperationResult();
         private List<Offence> offences = new List<Offence>();
         private DataConnection dataconnection;
-        private UploadStringCompletedEventHandler cp;
+        private UploadStringCompletedEventHandler cp = delegate { };
 
         // Properties
         public ulong? OffenceID
@@ -145,8 +145,8 @@ namespace mitedex
             if (e.Error == null)
             {
                 offences = Converter.ParseToOffence(e.Result);
-                // cp is invoked without a null check, so a RequestCompleted handler must be
-                // attached before the request starts. Handlers receive null event args, so they
+                // cp always holds at least an empty handler, so it is safe to invoke when no
+                // RequestCompleted handler is attached. Handlers receive null event args, so they
                 // read Result or Offences instead.
                 cp(sender, null);
             }
