@@ -158,14 +158,19 @@ namespace mitedex
             {
                 try
                 {
-                    // An IOException, such as the file being open elsewhere, moves on to a new
-                    // name and tries again. Any other exception leaves the loop and reaches the
-                    // caller. There is no limit on retries.
+                    // An IOException while the file is open elsewhere moves on to a new name and
+                    // tries again. Any other exception, including other IO errors, leaves the
+                    // loop and reaches the caller.
                     document.Save(filepath);
                     System.Threading.Thread.Sleep(1000);
                 }
                 catch (System.IO.IOException)
                 {
+                    if (!File.Exists(filepath) || !IsFileLocked(new FileInfo(filepath)))
+                    {
+                        retries = 0;
+                        throw;
+                    }
                     retries++;
                     StringBuilder build = new StringBuilder();
                     for (int x = 0; x < originalpath.Length; x++)
