@@ -294,6 +294,7 @@ namespace mitedex
             fs.Close();
             ms.Close();
 
+            savewindow.CloseSave();
             savewindow = new SaveWindow("Generating Document...", false);
             // employeeid must be non-null and be a key of Session.CurrentEmployees, otherwise this
             // throws before any document is made.
@@ -371,6 +372,8 @@ namespace mitedex
                 tmpReport = DateTime.Parse(ReportDate);
             }
             dtpSuspensionStart.SelectedDate = tmpStart;
+            dtpSuspensionEnd.SelectedDate = tmpEnd;
+            dtpSuspensionReport.SelectedDate = tmpReport;
             txtSuspensionReprotTo.Text = reportperson;
             rtbSuspensionDetails.Document = new FlowDocument();
             // The document is reset first so repeated Draw calls do not append the details twice.
@@ -389,7 +392,7 @@ namespace mitedex
             // year-month-day, always ten characters.
             DateTime Start = dtpSuspensionStart.SelectedDate.Value; this.StartDate = Start.ToString("yyyy-MM-dd");
             DateTime End = dtpSuspensionEnd.SelectedDate.Value; this.EndDate = End.ToString("yyyy-MM-dd");
-            DateTime Report = dtpSuspensionReport.SelectedDate.Value; this.ReportPerson = txtSuspensionReprotTo.Text;
+            DateTime Report = dtpSuspensionReport.SelectedDate.Value; this.ReportDate = Report.ToString("yyyy-MM-dd"); this.ReportPerson = txtSuspensionReprotTo.Text;
                 // The range covers the whole document, so paragraph breaks arrive as line endings
                 // in Details, including one at the end.
                 this.Details = (new TextRange(rtbSuspensionDetails.Document.ContentStart, rtbSuspensionDetails.Document.ContentEnd)).Text;
