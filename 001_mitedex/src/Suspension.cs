@@ -266,12 +266,14 @@ namespace mitedex
         }
         private void SelectSuspendCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            suspensions = Converter.ParseToSuspension(e.Result);
+            if (e.Error == null && !e.Cancelled)
+                suspensions = Converter.ParseToSuspension(e.Result);
             RequestCompleted(sender, e);
         }
         private void SaveSuspendCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            operationresult = Converter.ParseToOperationResult(e.Result);
+            if (e.Error == null && !e.Cancelled)
+                operationresult = Converter.ParseToOperationResult(e.Result);
             RequestCompleted(sender, e);
         }
 
@@ -289,7 +291,8 @@ namespace mitedex
         }
         private void DeleteSuspendCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            operationresult = Converter.ParseToOperationResult(e.Result);
+            if (e.Error == null && !e.Cancelled)
+                operationresult = Converter.ParseToOperationResult(e.Result);
             RequestCompleted(sender, e);
         }
 
