@@ -133,6 +133,7 @@ namespace mitedex
             dataconnection = new DataConnection();
             dataconnection.UploadStringCompleted += new System.Net.UploadStringCompletedEventHandler(dataconnection_SaveTerminationsOfServiceCompleted);
             dataconnection.SaveTerminationsOfService(TerminationsOfService);
+            savewindow = new SaveWindow("Saving Terminations...", false);
         }
         void dataconnection_SelectTerminationsCompleted(object sender, System.Net.UploadStringCompletedEventArgs e)
         {
