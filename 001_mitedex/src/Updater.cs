@@ -71,7 +71,8 @@ namespace mitedex
         }
         private void SelectUpdateCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            updaters = Converter.ParseToUpdater(e.Result);
+            if (e.Error == null && !e.Cancelled)
+                updaters = Converter.ParseToUpdater(e.Result);
             if (updaters.Count == 1)
             {
                 updateid = updaters[0].UpdateID;
@@ -141,7 +142,8 @@ namespace mitedex
         }
         private void dataconnection_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            DownloadProgress(sender, e);
+            if (DownloadProgress != null)
+                DownloadProgress(sender, e);
         }
 
         public void InstallUpdate()
