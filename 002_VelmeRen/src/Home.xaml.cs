@@ -329,7 +329,12 @@ namespace VelmeRen {
                                             && mitedex.Session.CurrentEnquiries.ContainsKey(tblenq.Reference.Value))) {
                                     if (((tblenq.EnquiryType == 4) 
                                                 || (tblenq.EnquiryType == 5))) {
-                                        PDFSharp.CreatePDFEnquiry(tblenq, Contravention, this.saveemployer, emp, logoPath, this.saveemployeraddress, this.saveemployercontact, dpt, new mitedex.Position(), System.DateTime.Now);
+                                        try {
+                                            PDFSharp.CreatePDFEnquiry(tblenq, Contravention, this.saveemployer, emp, logoPath, this.saveemployeraddress, this.saveemployercontact, dpt, new mitedex.Position(), System.DateTime.Now);
+                                        }
+                                        catch (System.IO.IOException ex) {
+                                            System.Windows.MessageBox.Show("Press OK to reload.", "Synchronization Error", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
+                                        }
                                     }
                                     else {
                                         try {
