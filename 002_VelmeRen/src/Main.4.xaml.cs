@@ -83,14 +83,14 @@ namespace VelmeRen
                     Date.Margin = Offence.Margin = RADetails.Margin = PosConsDetails.Margin = CommentDetails.Margin = new System.Windows.Thickness(0, 0, 0, 5);
                     RADetails.TextWrapping = PosConsDetails.TextWrapping = CommentDetails.TextWrapping = Comments.TextWrapping = Offence.TextWrapping = System.Windows.TextWrapping.WrapWithOverflow;
 
-                    // Shows the entry's date with a tab after the label. Later field lines use the
-                    // same tab layout.
-                    Date.Text = "Date:\t" + Session.CurrentContraventions[ObjectID].ContraventionDate;
-
                     // Buttons and detail lines for a contravention are only added when the key is
                     // present. Without it, only the status text and the empty panel remain.
                     if (Session.CurrentContraventions.ContainsKey(ObjectID))
                     {
+                        // Shows the entry's date with a tab after the label. Later field lines use the
+                        // same tab layout.
+                        Date.Text = "Date:\t" + Session.CurrentContraventions[ObjectID].ContraventionDate;
+
                         // The link request is asynchronous. Its result arrives in
                         // getcontraventiondocumentlink_RequestCompleted, not before the rest of
                         // this method runs.
