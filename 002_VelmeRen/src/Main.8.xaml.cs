@@ -121,6 +121,12 @@ namespace VelmeRen
 
         private void CurrentContravention_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
         {
+            if (Session.CurrentContravention.Result.RowsInserted + Session.CurrentContravention.Result.RowsUpdated == 0)
+            {
+                txbSaveDescription.Dispatcher.BeginInvoke(new ChangeText(changeSaveWindowDescription), "Failure - " + Session.CurrentContravention.Result.OperationState);
+                saveclosetimer.Start();
+                return;
+            }
             outcomesaveparts[0] = true;
             // Each of the two completions passes 50, so the two saves together pass 100.
             prgSaveProgress.Dispatcher.BeginInvoke(new ChangeSaveProgress(addSaveWindowProgress), 50);
@@ -135,6 +141,12 @@ namespace VelmeRen
 
         private void saveenquiryupdate_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
         {
+            if (saveenquiry.Result.RowsInserted + saveenquiry.Result.RowsUpdated == 0)
+            {
+                txbSaveDescription.Dispatcher.BeginInvoke(new ChangeText(changeSaveWindowDescription), "Failure - " + saveenquiry.Result.OperationState);
+                saveclosetimer.Start();
+                return;
+            }
             outcomesaveparts[1] = true;
             prgSaveProgress.Dispatcher.BeginInvoke(new ChangeSaveProgress(addSaveWindowProgress), 50);
             OutcomeSaveCompleted();
@@ -532,7 +544,7 @@ namespace VelmeRen
             saveadvert.AdName = txtAdvertname.Text;
             saveadvert.Details = new TextRange(rtbAdvertDescription.Document.ContentStart, rtbAdvertDescription.Document.ContentEnd).Text;
             // The chosen image's source is kept in tempadvert before the save request starts.
-            tempadvert = imgAdvertSave.Source.ToString();
+            tempadvert = (imgAdvertSave.Source == null) ? null : imgAdvertSave.Source.ToString();
             saveadvert.Save(saveadvert.Filename);
 
 
