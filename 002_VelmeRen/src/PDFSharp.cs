@@ -145,9 +145,9 @@ namespace VelmeRen
         #endregion
         #region WriteFile
         /// <summary>
-        /// Saves the document to filepath. On IOException it inserts "(n)" before the last four
-        /// characters of the original path and tries again, with n counting up. Other exceptions
-        /// propagate. There is no retry limit, and the loop ends only when a save succeeds. Each
+        /// Saves the document to filepath. On IOException for a file that is open elsewhere it
+        /// inserts "(n)" before the last four characters of the original path and tries again, with
+        /// n counting up. Other exceptions, including other IO errors, propagate. Each
         /// new name is built from originalpath, so suffixes never stack: "report.pdf" becomes
         /// "report(1).pdf", then "report(2).pdf", never "report(1)(2).pdf".
         /// </summary>
@@ -165,6 +165,11 @@ namespace VelmeRen
                 }
                 catch (IOException)
                 {
+                    if (!File.Exists(filepath) || !IsFileLocked(new FileInfo(filepath)))
+                    {
+                        retries = 0;
+                        throw;
+                    }
                     retries++;
                     StringBuilder fileNameBuilder = new StringBuilder();
                     for (int i = 0; i < originalpath.Length; i++)
