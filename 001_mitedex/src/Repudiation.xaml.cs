@@ -254,12 +254,14 @@ namespace mitedex
         private void SelectRepudiationCompleted(object sender, UploadStringCompletedEventArgs e)
         {
             // The previous list is replaced, not merged, on every select.
-            repudiations = Converter.ParseToRepudiation(e.Result);
+            if (e.Error == null && !e.Cancelled)
+                repudiations = Converter.ParseToRepudiation(e.Result);
             RequestCompleted(sender, e);
         }
         private void SaveRepudiationCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            operationresult = Converter.ParseToOperationResult(e.Result);
+            if (e.Error == null && !e.Cancelled)
+                operationresult = Converter.ParseToOperationResult(e.Result);
             if (operationresult.RowsInserted > 0 || operationresult.RowsUpdated > 0)
             {
                 // The new ID is taken only when exactly one row was inserted and the returned ID
@@ -315,7 +317,8 @@ namespace mitedex
         }
         private void SaveRepudiationsCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            operationresult = Converter.ParseToOperationResult(e.Result);
+            if (e.Error == null && !e.Cancelled)
+                operationresult = Converter.ParseToOperationResult(e.Result);
             if (operationresult.RowsInserted > 0 || operationresult.RowsUpdated > 0)
             {
                 savewindow.setDescription("Saved.");
@@ -356,7 +359,8 @@ namespace mitedex
         }
         private void DeleteRepudiationCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            operationresult = Converter.ParseToOperationResult(e.Result);
+            if (e.Error == null && !e.Cancelled)
+                operationresult = Converter.ParseToOperationResult(e.Result);
             RequestCompleted(sender, e);
         }
 

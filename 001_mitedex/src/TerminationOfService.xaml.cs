@@ -137,7 +137,8 @@ namespace mitedex
         }
         void dataconnection_SelectTerminationsCompleted(object sender, System.Net.UploadStringCompletedEventArgs e)
         {
-            terminations = Converter.ParseToTerminationOfService(e.Result);
+            if (e.Error == null && !e.Cancelled)
+                terminations = Converter.ParseToTerminationOfService(e.Result);
 
             if (RequestCompleted != null)
                 RequestCompleted(sender, e);
@@ -148,7 +149,8 @@ namespace mitedex
         /// </summary>
         void dataconnection_SaveTerminationOfServiceCompleted(object sender, System.Net.UploadStringCompletedEventArgs e)
         {
-            operationresult = Converter.ParseToOperationResult(e.Result);
+            if (e.Error == null && !e.Cancelled)
+                operationresult = Converter.ParseToOperationResult(e.Result);
 
             if (operationresult.RowsInserted > 0 || operationresult.RowsUpdated > 0)
             {
@@ -180,7 +182,8 @@ namespace mitedex
 
         void dataconnection_SaveTerminationsOfServiceCompleted(object sender, System.Net.UploadStringCompletedEventArgs e)
         {
-            operationresult = Converter.ParseToOperationResult(e.Result);
+            if (e.Error == null && !e.Cancelled)
+                operationresult = Converter.ParseToOperationResult(e.Result);
 
             if (operationresult.RowsInserted > 0 || operationresult.RowsUpdated > 0)
             {
@@ -239,7 +242,8 @@ namespace mitedex
         /// </summary>
         void dataconnection_DeleteTerminationsCompleted(object sender, System.Net.UploadStringCompletedEventArgs e)
         {
-            operationresult = Converter.ParseToOperationResult(e.Result);
+            if (e.Error == null && !e.Cancelled)
+                operationresult = Converter.ParseToOperationResult(e.Result);
 
             if (RequestCompleted != null)
                 RequestCompleted(sender, e);

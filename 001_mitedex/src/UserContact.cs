@@ -189,7 +189,8 @@ namespace mitedex
 
         private void dataconnection_UploadStringCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            this.addressbook = Converter.ParseToUserContact(e.Result);
+            if (e.Error == null && !e.Cancelled)
+                this.addressbook = Converter.ParseToUserContact(e.Result);
 
             //fire off a completed event here:
             this.cl(null, null);
