@@ -143,7 +143,7 @@ namespace mitedex
                     false);
             }
 
-            RequestCompleted(null, null);
+            if (RequestCompleted != null) RequestCompleted(null, null);
         }
 
         private static void presentationAnimation()

@@ -253,8 +253,6 @@ namespace mitedex
 
 		/// <summary>
 		/// The reply goes through SelectAdvertisementCompleted into Advertisements.
-		/// RequestCompleted must have a subscriber before the reply arrives, because the completion
-		/// handlers invoke the field directly.
 		/// </summary>
 		public void Select()
 		{
@@ -361,21 +359,21 @@ namespace mitedex
                 if (e.Error == null)
                 {
                     advertisements = Converter.ParseToAdvertisement(e.Result);
-                    RequestCompletedEvent(sender, null);
+                    if (RequestCompletedEvent != null) RequestCompletedEvent(sender, null);
                 }
                 else
                 {
                     // A failed reply keeps the previous Advertisements list and records the error
                     // message in Result.
                     operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                    RequestCompletedEvent(sender, null);
+                    if (RequestCompletedEvent != null) RequestCompletedEvent(sender, null);
                 }
             }
         }
 
 		private void SaveAdvertisementCompleted(Object sender, UploadStringCompletedEventArgs e)
 		{ 
-			RequestCompletedEvent(sender, null); //Send it to the caller as well
+			if (RequestCompletedEvent != null) RequestCompletedEvent(sender, null); //Send it to the caller as well
 		}
 
         /// <summary>
@@ -389,19 +387,19 @@ namespace mitedex
                 if (e.Error == null)
                 {
                     operationresult = Converter.ParseToOperationResult(e.Result);
-                    RequestCompletedEvent(sender, null); //Send it to the caller as well
+                    if (RequestCompletedEvent != null) RequestCompletedEvent(sender, null); //Send it to the caller as well
                 }
                 else
                 {
                     operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                    RequestCompletedEvent(sender, null); //Send it to the caller as well
+                    if (RequestCompletedEvent != null) RequestCompletedEvent(sender, null); //Send it to the caller as well
                 }
             }
         }
 
         private void AdvertisementUploadProgress(Object sender, UploadProgressChangedEventArgs e)
         {
-            UploadProgressEvent(sender, e); //Send it to the caller as well
+            if (UploadProgressEvent != null) UploadProgressEvent(sender, e); //Send it to the caller as well
         }
         
         private void AdvertisementUploadCompleted(Object sender, UploadFileCompletedEventArgs e)
@@ -412,12 +410,12 @@ namespace mitedex
                 foreach (Byte b in e.Result)
                     sb.Append((Char)b);
                 operationresult = Converter.ParseToOperationResult(sb.ToString());
-                UploadCompletedEvent(sender, null);
+                if (UploadCompletedEvent != null) UploadCompletedEvent(sender, null);
             } 
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompletedEvent(sender, null);
+                if (RequestCompletedEvent != null) RequestCompletedEvent(sender, null);
             }
         }
 
@@ -435,7 +433,7 @@ namespace mitedex
             else
                 status = "file downloaded successfully";
 
-            DownloadCompletedEvent(this, e);  //Send it to the caller as well
+            if (DownloadCompletedEvent != null) DownloadCompletedEvent(this, e);  //Send it to the caller as well
         }
 
         private void dataconnection_DownloadProgressChanged(Object sender, DownloadProgressChangedEventArgs e)

@@ -236,9 +236,8 @@ namespace mitedex
         #region Events
 
         /// <summary>
-        /// This is raised without a null check at the end of every Select, Save and Delete, so a
-        /// handler must be attached before the reply arrives. The event args passed are always
-        /// null, so read Result or Annexures instead.
+        /// This is raised at the end of every Select, Save and Delete when a handler is attached.
+        /// The event args passed are always null, so read Result or Annexures instead.
         /// </summary>
         public event UploadStringCompletedEventHandler RequestCompleted;
 
@@ -283,14 +282,14 @@ namespace mitedex
             if (e.Error == null)
             {
                 this.annexures = Converter.ParseToAnnexure(e.Result);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             else
             {
                 // On failure the list keeps what it held before, and only Result carries the error
                 // message.
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             
         }
@@ -300,12 +299,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
         }
 
@@ -332,12 +331,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
         }
         

@@ -166,7 +166,7 @@ namespace mitedex
                 auditlogs = Converter.ParseToAuditLog(e.Result);
 
                 //fire off a request completed event so that the parsed AuditLogs are available in AuditLog.AuditLogs:
-                this.cf(sender, null);
+                if (this.cf != null) this.cf(sender, null);
             }
             else
             {
@@ -174,7 +174,7 @@ namespace mitedex
                 // contents. In both branches handlers receive null event args, so they must check
                 // Result.
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.cf(sender, null);
+                if (this.cf != null) this.cf(sender, null);
             }
         }
 

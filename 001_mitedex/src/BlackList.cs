@@ -41,9 +41,7 @@ namespace mitedex
         public BlackList(ulong? BlackListID, string Description) { this.blacklistid = BlackListID; this.description = Description; }
         
         /// <summary>
-        /// Attach a handler before calling Select, Save or Delete, because every completion handler
-        /// invokes this directly. The event args are always null, so read Result or BlackLists
-        /// instead.
+        /// The event args are always null, so read Result or BlackLists instead.
         /// </summary>
         public event System.Net.UploadStringCompletedEventHandler RequestCompleted;
 
@@ -77,14 +75,14 @@ namespace mitedex
                 // delete left there.
                 blacklists = Converter.ParseToBlackList(e.Result);
 
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 // On failure the message travels in Result with the other fields zero or null, and
                 // BlackLists keeps its previous contents.
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
@@ -94,12 +92,12 @@ namespace mitedex
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
 
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
@@ -122,12 +120,12 @@ namespace mitedex
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
 
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 

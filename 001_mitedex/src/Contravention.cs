@@ -337,8 +337,7 @@ namespace mitedex
 
         /// <summary>
         /// Raised with null event args on both success and failure, so handlers must read Result or
-        /// Contraventions to tell them apart. Subscribe before calling Select, Save or Delete,
-        /// because the completion handlers invoke it without a check.
+        /// Contraventions to tell them apart.
         /// </summary>
         public event UploadStringCompletedEventHandler RequestCompleted;
 
@@ -396,14 +395,14 @@ namespace mitedex
                 // call can still be read there.
                 contraventions = Converter.ParseToContravention(e.Result);
 
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null,
                     e.Error.Message);
 
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
@@ -416,14 +415,14 @@ namespace mitedex
                 // updated from the saved records.
                 operationresult = Converter.ParseToOperationResult(e.Result);
 
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null,
                     e.Error.Message);
 
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
@@ -458,14 +457,14 @@ namespace mitedex
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
 
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null,
                     e.Error.Message);
 
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 

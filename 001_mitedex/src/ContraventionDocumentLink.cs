@@ -199,8 +199,7 @@ namespace mitedex
         #endregion
         #region public methods
         /// <summary>
-        /// This event is raised without a null check, so a handler must be attached before Select,
-        /// Save or Delete is called, or the completion callback throws. The event arguments passed
+        /// This event is raised when a handler is attached. The event arguments passed
         /// are always null; the handler reads Result or ContraventionDocumentLinks from this object
         /// instead.
         /// </summary>
@@ -252,14 +251,14 @@ namespace mitedex
                 // A successful query does not touch Result, which keeps whatever the last save or
                 // delete left there.
                 this.contraventiondocumentlinks = Converter.ParseToContraventionDocumentLink(e.Result);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             else
             {
                 // Only the error message is recorded, and the link list is left as it was. After a
                 // failed query the old entries are still readable.
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
         }
         /// <summary>
@@ -272,12 +271,12 @@ namespace mitedex
                 // The server's reply text is parsed into Result. A transport failure takes the
                 // other branch, so Result is set on both paths before the event fires.
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
         }
         /// <summary>
@@ -307,12 +306,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
         }
         /// <summary>

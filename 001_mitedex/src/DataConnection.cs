@@ -2950,7 +2950,7 @@ namespace mitedex
 
         private void connection_UploadProgressChanged(object sender, UploadProgressChangedEventArgs e)
         {
-            UploadProgressChanged(sender, e);
+            if (UploadProgressChanged != null) UploadProgressChanged(sender, e);
         }
 
         /// <summary>
@@ -3307,18 +3307,18 @@ namespace mitedex
         {
             if (!e.Cancelled)
             {
-                UploadStringCompleted(sender, e);
+                if (UploadStringCompleted != null) UploadStringCompleted(sender, e);
             }
         }
 
         private void connection_UploadFileCompleted(object sender, UploadFileCompletedEventArgs e)
         {
-            UploadFileCompleted(sender, e);
+            if (UploadFileCompleted != null) UploadFileCompleted(sender, e);
         }
 
         private void connection_UploadFileProgress(object sender, UploadProgressChangedEventArgs e)
         {
-            UploadProgressChanged(sender, e);
+            if (UploadProgressChanged != null) UploadProgressChanged(sender, e);
         }
 
         /// <summary>
@@ -3327,7 +3327,7 @@ namespace mitedex
         /// </summary>
         private void connection_DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
         {
-            DownloadProgressChanged(sender, e);
+            if (DownloadProgressChanged != null) DownloadProgressChanged(sender, e);
         }
 
         /// <summary>
@@ -3336,7 +3336,7 @@ namespace mitedex
         /// </summary>
         private void connection_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
-            DownloadCompleted(sender, e);
+            if (DownloadCompleted != null) DownloadCompleted(sender, e);
         }
     }
 }

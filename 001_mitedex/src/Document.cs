@@ -274,8 +274,7 @@ namespace mitedex
                 documentid = this.operationresult.InsertID;
                 
             }
-            // RequestCompleted is raised without a null check here and in every handler, so it
-            // needs a subscriber. Its event args are always null.
+            // RequestCompleted's event args are always null, here and in every handler.
             SaveDocumentCompleted(this, null);
         }
 
@@ -309,12 +308,12 @@ namespace mitedex
                 // Success replaces the list. An error leaves Documents as it was and puts the
                 // message into Result with zero counts.
                 documents = Converter.ParseToDocument(e.Result);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null,e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
            
         }
@@ -324,7 +323,7 @@ namespace mitedex
         /// </summary>
         void SaveDocumentCompleted(object sender, System.Net.UploadStringCompletedEventArgs e)
         {
-            this.RequestCompleted(sender, null);
+            if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
         }
 
         void DeleteDocumentCompleted(object sender, System.Net.UploadStringCompletedEventArgs e)
@@ -332,12 +331,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
 
         }
@@ -408,21 +407,19 @@ namespace mitedex
             {
                 status = "file downloaded successfully";
             }
-            // DownloadCompleted and DownloadProgress also need subscribers before Download is
-            // called.
-            DownloadCompleted(sender, e);
+            if (DownloadCompleted != null) DownloadCompleted(sender, e);
         }
 
         void dataconnection_DownloadProgressChanged(object sender, System.Net.DownloadProgressChangedEventArgs e)
         {
-            DownloadProgress(sender,e);
+            if (DownloadProgress != null) DownloadProgress(sender,e);
         }
         #endregion
         #region Uploading Document
 
         void DocumentUploadProgress(object sender, System.Net.UploadProgressChangedEventArgs e)
         {
-           UploadProgress(sender,e);
+           if (UploadProgress != null) UploadProgress(sender,e);
         }
 
         void DocumentUploadCompleted(object sender, System.Net.UploadFileCompletedEventArgs e)
@@ -437,12 +434,12 @@ namespace mitedex
 
                 operationresult = Converter.ParseToOperationResult(builder.ToString());
                 // Only this success path raises UploadCompleted.
-                UploadCompleted(sender, null);
+                if (UploadCompleted != null) UploadCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
 
         }

@@ -550,8 +550,7 @@ namespace mitedex
         /// <summary>
         /// A fresh DataConnection is created on every call, and this instance's handler is attached
         /// before the request is sent. The call returns before any data arrives, so callers must
-        /// wait for RequestCompleted before reading Employees or Result. RequestCompleted is raised
-        /// without a null check, so a handler must be attached before calling this.
+        /// wait for RequestCompleted before reading Employees or Result.
         /// </summary>
         public void Select()
         {
@@ -589,14 +588,14 @@ namespace mitedex
                 this.employees = Converter.ParseToEmployee(e.Result);
                 // Subscribers get the connection as sender and null event args. They must read the
                 // outcome from Employees or Result, never from the args.
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             else
             {
                 // On failure Employees is left as it was. Only the exception's message is carried
                 // into Result, along with fixed zero and null values.
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
         }
         /// <summary>
@@ -610,12 +609,12 @@ namespace mitedex
                 // Result is replaced outright on every completed save, so an earlier outcome is
                 // lost once a new one arrives.
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
         }
         /// <summary>
@@ -647,12 +646,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
         }   // end Select
 

@@ -328,8 +328,7 @@ namespace mitedex
         public void Select()
         {
             // The handler is attached before the request is sent, so a fast completion is not
-            // missed. Subscribe to RequestCompleted before calling, because raising an event with
-            // no subscriber throws NullReferenceException.
+            // missed.
             this.dataconnection = new DataConnection();
             this.dataconnection.UploadStringCompleted += new UploadStringCompletedEventHandler(SelectEmployeeAddressCompleted);
             this.dataconnection.RequestEmployeeAddresses(this);
@@ -368,14 +367,14 @@ namespace mitedex
                 this.employeeaddresses = Converter.ParseToEmployeeAddress(e.Result);
                 // Subscribers get null event arguments and must read EmployeeAddresses or Result
                 // instead.
-                RequestCompleted.Invoke(sender, null);
+                if (RequestCompleted != null) RequestCompleted.Invoke(sender, null);
             }
             else
             {
                 // Only the transport error message is carried. The other values are left zero or
                 // null.
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted.Invoke(sender, null);
+                if (RequestCompleted != null) RequestCompleted.Invoke(sender, null);
             }
         }
 
@@ -386,12 +385,12 @@ namespace mitedex
                 // A reply that arrives without a transport error always goes through here, and its
                 // content decides the outcome.
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted.Invoke(sender, null);
+                if (RequestCompleted != null) RequestCompleted.Invoke(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted.Invoke(sender, null);
+                if (RequestCompleted != null) RequestCompleted.Invoke(sender, null);
             }
         }
 
@@ -425,12 +424,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted.Invoke(sender, null);
+                if (RequestCompleted != null) RequestCompleted.Invoke(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted.Invoke(sender, null);
+                if (RequestCompleted != null) RequestCompleted.Invoke(sender, null);
             }
         }
 

@@ -178,11 +178,9 @@ namespace mitedex
                 // earlier call left.
                 this.employers = Converter.ParseToEmployer(e.Result);
 
-                // The handler is called without a null check and with null event args, so
-                // RequestCompleted must have a subscriber before Select, Save or Delete is called.
-                // Subscribers get the DataConnection as sender and read Result or Employers from
-                // this object.
-                requestcompleted(sender, null);
+                // The handler is called with null event args. Subscribers get the DataConnection
+                // as sender and read Result or Employers from this object.
+                if (requestcompleted != null) requestcompleted(sender, null);
             }
             else
             {
@@ -190,7 +188,7 @@ namespace mitedex
                 // subscribers are still notified.
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
 
-                requestcompleted(sender, null);
+                if (requestcompleted != null) requestcompleted(sender, null);
             }
         }
 
@@ -208,13 +206,13 @@ namespace mitedex
                 // re-inserting.
                 if (this.EmployerID == null) this.EmployerID = this.operationresult.InsertID;
 
-                this.requestcompleted(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
 
-                this.requestcompleted(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
         }
 
@@ -238,13 +236,13 @@ namespace mitedex
             {
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
 
-                this.requestcompleted(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
 
-                this.requestcompleted(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
         }
 

@@ -257,8 +257,7 @@ namespace mitedex
         public void Select()
         {
             // The handler is attached before the request is sent, so a fast completion is not
-            // missed. Subscribe to RequestCompleted before calling, because raising an event with
-            // no subscriber throws NullReferenceException.
+            // missed.
             this.dataconnection = new DataConnection();
             this.dataconnection.UploadStringCompleted += new UploadStringCompletedEventHandler(SelectEmployerContactCompleted);
             this.dataconnection.RequestEmployerContacts(this);
@@ -297,14 +296,14 @@ namespace mitedex
                 this.employercontacts = Converter.ParseToEmployerContact(e.Result);
                 // Subscribers get null event arguments and must read EmployerContacts or Result
                 // instead.
-                RequestCompleted.Invoke(sender, null);
+                if (RequestCompleted != null) RequestCompleted.Invoke(sender, null);
             }
             else
             {
                 // Only the transport error message is carried. The other values are left zero or
                 // null.
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted.Invoke(sender, null);
+                if (RequestCompleted != null) RequestCompleted.Invoke(sender, null);
             }
         }
 
@@ -315,12 +314,12 @@ namespace mitedex
                 // A reply that arrives without a transport error always goes through here, and its
                 // content decides the outcome.
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted.Invoke(sender, null);
+                if (RequestCompleted != null) RequestCompleted.Invoke(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted.Invoke(sender, null);
+                if (RequestCompleted != null) RequestCompleted.Invoke(sender, null);
             }
         }
 
@@ -353,12 +352,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted.Invoke(sender, null);
+                if (RequestCompleted != null) RequestCompleted.Invoke(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted.Invoke(sender, null);
+                if (RequestCompleted != null) RequestCompleted.Invoke(sender, null);
             }
         }
 

@@ -28,8 +28,7 @@ namespace mitedex {
 
         /// <summary>
         /// Raised once per Select, Save or Delete, on both success and failure, with null event
-        /// args. It is invoked with no null check, so subscribe before calling any of them. Read
-        /// the outcome from Result or EnquiryDocumentLinks.
+        /// args. Read the outcome from Result or EnquiryDocumentLinks.
         /// </summary>
         public event UploadStringCompletedEventHandler RequestCompleted;
 
@@ -94,21 +93,21 @@ namespace mitedex {
         private void SelectEnquiryDocumentLinkCompleted(object sender, UploadStringCompletedEventArgs e) {
             if (e.Error == null) {
                 enquirydocumentlinks = Converter.ParseToEnquiryDocumentLink(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             } else {
                 // Result is replaced by one holding only the transport error message.
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
         private void SaveEnquiryDocumentLinkCompleted(object sender, UploadStringCompletedEventArgs e) {
             if (e.Error == null) {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             } else {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
@@ -127,10 +126,10 @@ namespace mitedex {
         private void DeleteEnquiryDocumentLinkCompleted(object sender, UploadStringCompletedEventArgs e) {
             if (e.Error == null) {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             } else {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 

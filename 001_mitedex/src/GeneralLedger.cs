@@ -182,17 +182,16 @@ namespace mitedex
                 // Replaces the list rather than appending to it. Result is not reset here, so it
                 // may still hold an earlier save or delete outcome.
                 generalledgers = Converter.ParseToGeneralLedger(e.Result);
-                // RequestCompleted is raised with no null check, so subscribe before Select, Save
-                // or Delete. The args are always null and the sender is the DataConnection, so
+                // The RequestCompleted args are always null and the sender is the DataConnection, so
                 // read GeneralLedgers or Result from this instance.
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 // On failure GeneralLedgers keeps its previous contents. Only Result carries the
                 // error message, so callers of Select should check it too.
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
@@ -201,12 +200,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
@@ -232,12 +231,12 @@ namespace mitedex
             if (e.Error == null)
             {
                  operationresult = Converter.ParseToOperationResult(e.Result);
-                 RequestCompleted(sender, null);
+                 if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                  operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                 RequestCompleted(sender, null);
+                 if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 

@@ -9,8 +9,7 @@ namespace mitedex
 {
     /// <summary>
     /// Picture record of an employer. Each operation builds a fresh DataConnection and reports back
-    /// through the events below. Subscribe to them before calling an operation, since they are
-    /// raised without a null check.
+    /// through the events below.
     /// </summary>
     public class Image
     {
@@ -221,12 +220,12 @@ namespace mitedex
                 if (e.Error == null)
                 {
                     images = Converter.ParseToImage(e.Result);
-                    RequestCompleted(sender, null);
+                    if (RequestCompleted != null) RequestCompleted(sender, null);
                 }
                 else
                 {
                     operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                    RequestCompleted(sender, null);
+                    if (RequestCompleted != null) RequestCompleted(sender, null);
                 }
             }
         }
@@ -244,7 +243,7 @@ namespace mitedex
                     operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
                 }
             }
-            RequestCompleted(sender, null);
+            if (RequestCompleted != null) RequestCompleted(sender, null);
         }
 
         /// <summary>
@@ -258,12 +257,12 @@ namespace mitedex
                 if (e.Error == null)
                 {
                     operationresult = Converter.ParseToOperationResult(e.Result);
-                    RequestCompleted(sender, null);
+                    if (RequestCompleted != null) RequestCompleted(sender, null);
                 }
                 else
                 {
                     operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                    RequestCompleted(sender, null);
+                    if (RequestCompleted != null) RequestCompleted(sender, null);
                 }
 
             }
@@ -271,7 +270,7 @@ namespace mitedex
 
         void ImageUploadProgress(object sender, UploadProgressChangedEventArgs e)
         {
-            UploadProgress(sender, e);
+            if (UploadProgress != null) UploadProgress(sender, e);
         }
 
         /// <summary>
@@ -289,12 +288,12 @@ namespace mitedex
                     str.Append((char)b);
                 }
                 operationresult = Converter.ParseToOperationResult(str.ToString());
-                UploadCompleted(sender, null);
+                if (UploadCompleted != null) UploadCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
@@ -314,12 +313,12 @@ namespace mitedex
             {
                 status = "file downloaded successfully";
             }
-            DownloadCompleted(sender, e);
+            if (DownloadCompleted != null) DownloadCompleted(sender, e);
         }
 
         private void dataconnection_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            DownloadProgress(sender, e);
+            if (DownloadProgress != null) DownloadProgress(sender, e);
         }
 
         #endregion

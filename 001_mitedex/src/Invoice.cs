@@ -154,9 +154,8 @@ namespace mitedex
         public OperationResult Result { get { return this.operationresult; } }
         public List<Invoice> Invoices { get { return this.invoices; } }
         /// <summary>
-        /// This event is raised after every select, save and delete with null event args, and there
-        /// is no subscriber check, so subscribe before calling. Read Result or Invoices in the
-        /// handler.
+        /// This event is raised after every select, save and delete with null event args. Read
+        /// Result or Invoices in the handler.
         /// </summary>
         public event UploadStringCompletedEventHandler RequestCompleted;
         public void Select()
@@ -190,14 +189,14 @@ namespace mitedex
                 // This replaces the list instance, so a reference taken earlier from Invoices
                 // keeps the old rows. Result is left as it was.
                 invoices = Converter.ParseToInvoice(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 // On failure only the message is kept, with zeroed counts, and Invoices keeps the
                 // rows from the last successful select.
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
         private void SaveInvoiceCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -206,12 +205,12 @@ namespace mitedex
             {
                 // The reply to a save is parsed as an operation result, not as invoices.
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
         public void Delete()
@@ -232,12 +231,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
         public override string ToString()

@@ -272,16 +272,15 @@ namespace mitedex
                 // taken earlier from Notifications keeps pointing at the old list.
                 notifications = Converter.ParseToNotification(e.Result);
                 // The handler gets null event args. Subscribers must read Notifications or Result
-                // on this instance instead. The event must have at least one subscriber before the
-                // reply arrives, because et is invoked without a null check.
-                et((object)sender, null);
+                // on this instance instead.
+                if (et != null) et(sender, null);
                 return;
             }
 
             // On failure the notification list is left unchanged, and the transport error message
             // is carried in Result.
             operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-            et((object)sender, null);
+            if (et != null) et(sender, null);
         }
 
         private void SaveNotificationCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -291,12 +290,12 @@ namespace mitedex
                 // Save and delete replies are parsed into Result only. The Notifications list is
                 // left untouched.
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                et((object)sender, null);
+                if (et != null) et(sender, null);
                 return;
             }
 
             operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-            et((object)sender, null);
+            if (et != null) et(sender, null);
         }
 
         public void Delete()
@@ -318,12 +317,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                et((object)sender, null);
+                if (et != null) et(sender, null);
                 return;
             }
 
             operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-            et((object)sender, null);
+            if (et != null) et(sender, null);
         }
 
         public override string ToString()

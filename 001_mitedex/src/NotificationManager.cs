@@ -475,7 +475,7 @@ namespace mitedex
 
             // This is raised even when the server returned no links, so the boxes are still
             // fetched against whatever link maps are already held.
-            MessageLinkRequest(null, new NotificationEventArgs(_mailbox));
+            if (MessageLinkRequest != null) MessageLinkRequest(null, new NotificationEventArgs(_mailbox));
         }
 
         private static void getsentbox_RequestCompleted(object sender, UploadStringCompletedEventArgs e)

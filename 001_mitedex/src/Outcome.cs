@@ -106,8 +106,6 @@ namespace mitedex
 		//manage the encapsulated event
 		public event UploadStringCompletedEventHandler RequestCompleted
 		{
-			// Attach handlers before calling Select, Save or Delete, because the completion
-			// methods invoke the delegate without checking for subscribers.
 			add{ RequestCompletedHandler += value; }
 
 			remove{ RequestCompletedHandler -= value; }
@@ -327,12 +325,12 @@ namespace mitedex
 				outcomes = Converter.ParseToOutcome(e.Result);
 				// The event args are always null. Listeners read Outcomes or Result from this
 				// object rather than from the event.
-				RequestCompletedHandler(sender, null);
+				if (RequestCompletedHandler != null) RequestCompletedHandler(sender, null);
 			}
 			else
 			{
 				operationresult = new OperationResult(0 ,0, 0, null, e.Error.Message);
-				RequestCompletedHandler(sender, null);
+				if (RequestCompletedHandler != null) RequestCompletedHandler(sender, null);
 			}
 		}
 		/// <summary>
@@ -344,12 +342,12 @@ namespace mitedex
 			if(e.Error == null)
 			{
 				operationresult = Converter.ParseToOperationResult(e.Result);
-				RequestCompletedHandler(sender, null);
+				if (RequestCompletedHandler != null) RequestCompletedHandler(sender, null);
 			}
 			else
 			{
 				operationresult = new OperationResult(0 ,0, 0, null, e.Error.Message);
-				RequestCompletedHandler(sender, null);
+				if (RequestCompletedHandler != null) RequestCompletedHandler(sender, null);
 			}
 		}
 
@@ -383,12 +381,12 @@ namespace mitedex
 			if(e.Error == null)
 			{
 				operationresult = Converter.ParseToOperationResult(e.Result);
-				RequestCompletedHandler(sender, null);
+				if (RequestCompletedHandler != null) RequestCompletedHandler(sender, null);
 			}
 			else
 			{
 				operationresult = new OperationResult(0 ,0, 0, null, e.Error.Message);
-				RequestCompletedHandler(sender, null);
+				if (RequestCompletedHandler != null) RequestCompletedHandler(sender, null);
 			}
 		}
 

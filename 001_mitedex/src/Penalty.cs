@@ -110,12 +110,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 penalties = Converter.ParseToPenalty(e.Result);
-                cp(sender, null);
+                if (cp != null) cp(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                cp(sender, null);
+                if (cp != null) cp(sender, null);
             }
         }
         private void ResultPenaltyCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -123,12 +123,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                cp(sender, null);
+                if (cp != null) cp(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                cp(sender, null);
+                if (cp != null) cp(sender, null);
             }
         }
 

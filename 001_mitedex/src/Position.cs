@@ -122,12 +122,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 positions = Converter.ParseToPosition(e.Result);
-                cp(sender, null);
+                if (cp != null) cp(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                cp(sender, null);
+                if (cp != null) cp(sender, null);
             }
         }
         private void ResultPositionCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -135,12 +135,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                cp(sender, null);
+                if (cp != null) cp(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                cp(sender, null);
+                if (cp != null) cp(sender, null);
             }
         }
 

@@ -158,8 +158,7 @@ namespace mitedex
         private SaveWindow savewindow;
         /// <summary>
         /// Every request creates a new DataConnection and stores it in the shared field, replacing
-        /// the reference to any earlier one. RequestCompleted is raised without a null check, so
-        /// attach a handler before calling any request method.
+        /// the reference to any earlier one.
         /// </summary>
         public void Select()
         {
@@ -189,14 +188,14 @@ namespace mitedex
                 // The list is replaced only on success. On an error it keeps its previous contents
                 // and only Result changes.
                 this.precautionarysuspensions = Converter.ParseToPrecautionarySuspension(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 // A transport error leaves only its message in Result. The numeric fields are
                 // zero, so InsertID is 0.
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
         private void SavePrecautionarySuspensionCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -211,13 +210,13 @@ namespace mitedex
                     PrecautionID = Result.InsertID;
                 }
                 // Listeners are notified before the save window shows the outcome and closes.
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
                 savewindow.setDescription("Complete");
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
                 savewindow.setDescription("Failure: "+operationresult.OperationState);
             }
             savewindow.CloseSave();
@@ -231,12 +230,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
         public void Delete()
@@ -257,12 +256,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
         private ViewPDF viewpdf;

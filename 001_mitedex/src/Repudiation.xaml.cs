@@ -256,7 +256,7 @@ namespace mitedex
             // The previous list is replaced, not merged, on every select.
             if (e.Error == null && !e.Cancelled)
                 repudiations = Converter.ParseToRepudiation(e.Result);
-            RequestCompleted(sender, e);
+            if (RequestCompleted != null) RequestCompleted(sender, e);
         }
         private void SaveRepudiationCompleted(object sender, UploadStringCompletedEventArgs e)
         {
@@ -330,7 +330,7 @@ namespace mitedex
             savewindow.CloseSave();
             // Subscribers receive a null sender and null args after a list save, unlike a single
             // select or delete, which pass the connection's event data.
-            RequestCompleted(null, null);
+            if (RequestCompleted != null) RequestCompleted(null, null);
         }
 
         private void PDFSharp_Saved(object sender, EventArgs e)
@@ -361,7 +361,7 @@ namespace mitedex
         {
             if (e.Error == null && !e.Cancelled)
                 operationresult = Converter.ParseToOperationResult(e.Result);
-            RequestCompleted(sender, e);
+            if (RequestCompleted != null) RequestCompleted(sender, e);
         }
 
         #endregion PUBLIC METHODS

@@ -497,18 +497,14 @@ namespace mitedex
 
         static void updater_DownloadProgress(object sender, System.Net.DownloadProgressChangedEventArgs e)
         {
-            DownloadCounterEventHandler(sender, e);
+            if (DownloadCounterEventHandler != null) DownloadCounterEventHandler(sender, e);
         }
 
         static void updater_DownloadCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
-            DownloadCompletedEventHandler(sender, e);
+            if (DownloadCompletedEventHandler != null) DownloadCompletedEventHandler(sender, e);
         }
 
-        /// <summary>
-        /// UpdateRequest must have a handler before login, because it is invoked directly after
-        /// every check.
-        /// </summary>
         static void updater_RequestCompleted(object sender, System.Net.UploadStringCompletedEventArgs e)
         {
             if (updater.Version > currentversion)
@@ -521,7 +517,7 @@ namespace mitedex
             }
 
             // Raised after updateavailable is set, so subscribers can read UpdateAvailable.
-            UpdateCompletedEventHandler(sender, e);
+            if (UpdateCompletedEventHandler != null) UpdateCompletedEventHandler(sender, e);
         }
         #endregion
     }

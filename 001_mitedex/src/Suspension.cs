@@ -268,13 +268,13 @@ namespace mitedex
         {
             if (e.Error == null && !e.Cancelled)
                 suspensions = Converter.ParseToSuspension(e.Result);
-            RequestCompleted(sender, e);
+            if (RequestCompleted != null) RequestCompleted(sender, e);
         }
         private void SaveSuspendCompleted(object sender, UploadStringCompletedEventArgs e)
         {
             if (e.Error == null && !e.Cancelled)
                 operationresult = Converter.ParseToOperationResult(e.Result);
-            RequestCompleted(sender, e);
+            if (RequestCompleted != null) RequestCompleted(sender, e);
         }
 
         public void Delete()
@@ -293,7 +293,7 @@ namespace mitedex
         {
             if (e.Error == null && !e.Cancelled)
                 operationresult = Converter.ParseToOperationResult(e.Result);
-            RequestCompleted(sender, e);
+            if (RequestCompleted != null) RequestCompleted(sender, e);
         }
 
         public event UploadStringCompletedEventHandler RequestCompleted;

@@ -107,20 +107,20 @@ namespace mitedex {
         private void SelectSystemMessageCompleted(object sender, UploadStringCompletedEventArgs e) {
             if (e.Error == null) {
                 systemmessages = Converter.ParseToSystemMessage(e.Result);
-                SelectCompleted(sender, null);
+                if (SelectCompleted != null) SelectCompleted(sender, null);
             } else {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                SelectCompleted(sender, null);
+                if (SelectCompleted != null) SelectCompleted(sender, null);
             }
         }
         
         private void SaveSystemMessageCompleted(object sender, UploadStringCompletedEventArgs e) {
             if (e.Error == null) {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                SaveCompleted(sender, null);
+                if (SaveCompleted != null) SaveCompleted(sender, null);
             } else {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                SaveCompleted(sender, null);
+                if (SaveCompleted != null) SaveCompleted(sender, null);
             }
         }
         
@@ -139,10 +139,10 @@ namespace mitedex {
         private void DeleteSystemMessageCompleted(object sender, UploadStringCompletedEventArgs e) {
             if (e.Error == null) {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                DeleteCompleted(sender, null);
+                if (DeleteCompleted != null) DeleteCompleted(sender, null);
             } else {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                DeleteCompleted(sender, null);
+                if (DeleteCompleted != null) DeleteCompleted(sender, null);
             }
         }
         

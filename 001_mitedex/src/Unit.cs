@@ -153,10 +153,6 @@ namespace mitedex
             }
         }
 
-        /// <summary>
-        /// RequestCompleted must have a subscriber before the reply arrives, because every
-        /// completion handler invokes the field directly.
-        /// </summary>
         public void Select()
         {
             dataconnection = new DataConnection();
@@ -193,12 +189,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 units = Converter.ParseToUnit(e.Result);
-                RequestCompletedEvent(sender, null);
+                if (RequestCompletedEvent != null) RequestCompletedEvent(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompletedEvent(sender, null);
+                if (RequestCompletedEvent != null) RequestCompletedEvent(sender, null);
             }
         }
         
@@ -211,12 +207,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompletedEvent(sender, null);
+                if (RequestCompletedEvent != null) RequestCompletedEvent(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompletedEvent(sender, null);
+                if (RequestCompletedEvent != null) RequestCompletedEvent(sender, null);
             }
         }
          
@@ -243,12 +239,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompletedEvent(sender, null);
+                if (RequestCompletedEvent != null) RequestCompletedEvent(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompletedEvent(sender, null);
+                if (RequestCompletedEvent != null) RequestCompletedEvent(sender, null);
             }
         }
 

@@ -79,7 +79,7 @@ namespace mitedex
                 version = updaters[0].Version;
                 filepath = updaters[0].FilePath;
             }
-            RequestCompleted(sender, e);
+            if (RequestCompleted != null) RequestCompleted(sender, e);
         }
 
         public event UploadStringCompletedEventHandler RequestCompleted;
@@ -138,7 +138,7 @@ namespace mitedex
             {
                 status = "file downloaded successfully";
             }
-            DownloadCompleted(sender, e);
+            if (DownloadCompleted != null) DownloadCompleted(sender, e);
         }
         private void dataconnection_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {

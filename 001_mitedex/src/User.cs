@@ -31,9 +31,7 @@ namespace mitedex
         private DataConnection dataconnection;
 
         /// <summary>
-        /// Attach a handler before calling Select, Save or Delete. The completion methods invoke
-        /// this event without a null check and always pass null event args, so handlers must not
-        /// read them.
+        /// The completion methods always pass null event args, so handlers must not read them.
         /// </summary>
         public event UploadStringCompletedEventHandler RequestCompleted;
 
@@ -241,14 +239,14 @@ namespace mitedex
                         userdictionary.Add(user.UserID.Value, user);
                     }
                 }
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 // A transport failure produces a result holding only the error message, with zeros
                 // and null in the other slots.
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
@@ -258,12 +256,12 @@ namespace mitedex
             {
                 // The parsed reply replaces any earlier result on this instance.
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
@@ -272,12 +270,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 

@@ -105,7 +105,7 @@ namespace mitedex
                 this.useraccesses = Converter.ParseToUserAccess(e.Result);
                 // The event args are always null; handlers must read UserAccesses or Result from
                 // this instance.
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             // Error
             else
@@ -113,7 +113,7 @@ namespace mitedex
                 // A transport error becomes a zeroed OperationResult that carries only the
                 // exception message.
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
         }
 
@@ -123,13 +123,13 @@ namespace mitedex
             if (e.Error == null)
             {
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             // Error
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
         }
 
@@ -156,13 +156,13 @@ namespace mitedex
             if (e.Error == null)
             {
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             // Error
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
         }
 

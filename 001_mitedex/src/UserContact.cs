@@ -193,7 +193,7 @@ namespace mitedex
                 this.addressbook = Converter.ParseToUserContact(e.Result);
 
             //fire off a completed event here:
-            this.cl(null, null);
+            if (this.cl != null) this.cl(null, null);
         }
     }
 }

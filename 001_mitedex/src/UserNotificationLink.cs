@@ -83,9 +83,7 @@ namespace mitedex
         }
 
         /// <summary>
-        /// Attach a handler before calling Select, Save or Delete, because the completion handlers
-        /// invoke this event with no null check. The args are null, so read Result or
-        /// UserNotificationLinks instead.
+        /// The args are null, so read Result or UserNotificationLinks instead.
         /// </summary>
         public event UploadStringCompletedEventHandler RequestCompleted;
 
@@ -183,14 +181,14 @@ namespace mitedex
             if (e.Error == null)
             {
                 usernotificationlinks = Converter.ParseToUserNotificationLink(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 // An OperationResult of zeros with only the message marks a transport failure, as
                 // distinct from a parsed server reply.
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
@@ -200,12 +198,12 @@ namespace mitedex
             {
                 // The server reply overwrites any previous Result, including an earlier error.
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
         }
 
@@ -228,12 +226,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                RequestCompleted(sender, null);
+                if (RequestCompleted != null) RequestCompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                RequestCompleted(sender, null);                
+                if (RequestCompleted != null) RequestCompleted(sender, null);                
             }
         }
 

@@ -210,9 +210,7 @@ namespace mitedex
         #endregion
         #region public method
         /// <summary>
-        /// A handler must be attached before any request starts, because this event is raised
-        /// without a null check. The event arguments are always null; read Sessions or Result from
-        /// this object.
+        /// The event arguments are always null; read Sessions or Result from this object.
         /// </summary>
         public event UploadStringCompletedEventHandler RequestCompleted;//用于通知应用程序请求完成的事件
         /// <summary>
@@ -260,13 +258,13 @@ namespace mitedex
                 this.sessions = Converter.ParseToUserSession(e.Result);
                 // Here sender is null as well, while the save path forwards the connection as
                 // sender. A handler shared by both paths must not rely on sender.
-                this.RequestCompleted(null, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(null, null);
             }
             else
             {
                 // On failure only the message is kept, and Sessions keeps its previous contents.
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(null, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(null, null);
             }
         }
         /// <summary>
@@ -279,12 +277,12 @@ namespace mitedex
                 // Both branches set Result before raising the event, so the handler sees the
                 // outcome of the request that just finished.
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                this.RequestCompleted(sender, null);
+                if (this.RequestCompleted != null) this.RequestCompleted(sender, null);
             }
         }
         /// <summary>
