@@ -113,36 +113,37 @@ namespace mitedex
             }
         }
 
-        private UploadStringCompletedEventHandler cf;
+        private UploadStringCompletedEventHandler requestcompleted;
 
         /// <summary>
         /// Add and remove are lock-free. Delegates are immutable, so each pass builds a new
-        /// combined delegate, and CompareExchange stores it only if cf still holds the value read.
-        /// If another thread changed cf in between, the loop retries with the newer value.
+        /// combined delegate, and CompareExchange stores it only if requestcompleted still holds
+        /// the value read. If another thread changed requestcompleted in between, the loop retries
+        /// with the newer value.
         /// </summary>
         public event UploadStringCompletedEventHandler RequestCompleted
         {
             add
             {
                 UploadStringCompletedEventHandler cft;
-                UploadStringCompletedEventHandler tmp = this.cf;
+                UploadStringCompletedEventHandler tmp = this.requestcompleted;
                 do
                 {
                     cft = tmp;
                     UploadStringCompletedEventHandler tmp2 = (UploadStringCompletedEventHandler)Delegate.Combine(cft, value);
-                    tmp = System.Threading.Interlocked.CompareExchange(ref this.cf, tmp2, cft);
+                    tmp = System.Threading.Interlocked.CompareExchange(ref this.requestcompleted, tmp2, cft);
                 } while (tmp != cft);
             }
 
             remove
             {
                 UploadStringCompletedEventHandler cft;
-                UploadStringCompletedEventHandler tmp = this.cf;
+                UploadStringCompletedEventHandler tmp = this.requestcompleted;
                 do
                 {
                     cft = tmp;
                     UploadStringCompletedEventHandler tmp2 = (UploadStringCompletedEventHandler)Delegate.Remove(cft, value);
-                    tmp = System.Threading.Interlocked.CompareExchange(ref this.cf, tmp2, cft);
+                    tmp = System.Threading.Interlocked.CompareExchange(ref this.requestcompleted, tmp2, cft);
                 } while (tmp != cft);
             }
         }
@@ -166,7 +167,7 @@ namespace mitedex
                 auditlogs = Converter.ParseToAuditLog(e.Result);
 
                 //fire off a request completed event so that the parsed AuditLogs are available in AuditLog.AuditLogs:
-                if (this.cf != null) this.cf(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
             else
             {
@@ -174,7 +175,7 @@ namespace mitedex
                 // contents. In both branches handlers receive null event args, so they must check
                 // Result.
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                if (this.cf != null) this.cf(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
         }
 

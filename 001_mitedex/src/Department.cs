@@ -16,7 +16,7 @@ namespace mitedex
         // Local copies of object parameters
         private DataConnection dataconnection;                  // DataConnection object for Department
 
-        private UploadStringCompletedEventHandler cr;           // Notification for Department request query
+        private UploadStringCompletedEventHandler requestcompleted;           // Notification for Department request query
 
         private Nullable<ulong> departmentid = null;                      // Department ID parameter
         private Nullable<ulong> employerid = null;                      // Employer ID parameter
@@ -106,34 +106,35 @@ namespace mitedex
         #endregion
         #region Event Handler
         /// <summary>
-        /// Lock-free add and remove on cr. The new delegate is swapped in only if cr still holds
-        /// the value that was read, and otherwise the loop retries with the newer value.
+        /// Lock-free add and remove on requestcompleted. The new delegate is swapped in only if
+        /// requestcompleted still holds the value that was read, and otherwise the loop retries
+        /// with the newer value.
         /// </summary>
         public event UploadStringCompletedEventHandler RequestCompleted
         {
             add
             {
-                UploadStringCompletedEventHandler eventhandler = cr;
+                UploadStringCompletedEventHandler eventhandler = requestcompleted;
                 UploadStringCompletedEventHandler newhandler;
                 UploadStringCompletedEventHandler contextvalue;
                 do
                 {
                     contextvalue = eventhandler;
                     newhandler = (UploadStringCompletedEventHandler)System.Delegate.Combine(contextvalue, value);
-                    eventhandler = System.Threading.Interlocked.CompareExchange<UploadStringCompletedEventHandler>(ref cr, newhandler, contextvalue);
+                    eventhandler = System.Threading.Interlocked.CompareExchange<UploadStringCompletedEventHandler>(ref requestcompleted, newhandler, contextvalue);
                 }
                 while (eventhandler != contextvalue);
             }
             remove
             {
-                UploadStringCompletedEventHandler eventhandler = cr;
+                UploadStringCompletedEventHandler eventhandler = requestcompleted;
                 UploadStringCompletedEventHandler newhandler;
                 UploadStringCompletedEventHandler contextvalue;
                 do
                 {
                     contextvalue = eventhandler;
                     newhandler = (UploadStringCompletedEventHandler)System.Delegate.Remove(contextvalue, value);
-                    eventhandler = System.Threading.Interlocked.CompareExchange<UploadStringCompletedEventHandler>(ref cr, newhandler, contextvalue);
+                    eventhandler = System.Threading.Interlocked.CompareExchange<UploadStringCompletedEventHandler>(ref requestcompleted, newhandler, contextvalue);
                 }
                 while (eventhandler != contextvalue);
             }
@@ -174,7 +175,7 @@ namespace mitedex
                 // set the Department list returned from the DataConnection
                 this.departments = Converter.ParseToDepartment(e.Result);
                 // notify the subscribers that the data is ready
-                if (this.cr != null) this.cr(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
             else
             {
@@ -182,7 +183,7 @@ namespace mitedex
                 // error message. Subscribers receive null event arguments, so they must read
                 // Result or Departments.
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                if (this.cr != null) this.cr(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
         }
         private void SaveDepartmentCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -194,12 +195,12 @@ namespace mitedex
                 // set the operation result object returned from the DataConnection
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
                 // notify the subscribers that the data is ready
-                if (this.cr != null) this.cr(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                if (this.cr != null) this.cr(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
         }
         public void Delete()
@@ -221,12 +222,12 @@ namespace mitedex
                 // set the operation result object returned from the DataConnection
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
                 // notify the subscribers that the data is ready
-                if (this.cr != null) this.cr(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                if (this.cr != null) this.cr(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
         }
         #endregion

@@ -17,7 +17,7 @@ namespace mitedex
         private DataConnection dataconnection;
 
         // Notification variable for request completion
-        private UploadStringCompletedEventHandler cq;
+        private UploadStringCompletedEventHandler requestcompleted;
 
         // Local copies of object parameters
         private Nullable<ulong> addressid = null;       // Address ID in Employer address section
@@ -184,15 +184,16 @@ namespace mitedex
 
         #region Event Handler
         /// <summary>
-        /// Updates cq without a lock. It reads the current delegate, builds the combined one, and
-        /// swaps it in only if cq still holds what was read. If another thread changed cq in
-        /// between, the loop retries with that newer value.
+        /// Updates requestcompleted without a lock. It reads the current delegate, builds the
+        /// combined one, and swaps it in only if requestcompleted still holds what was read. If
+        /// another thread changed requestcompleted in between, the loop retries with that newer
+        /// value.
         /// </summary>
         public event UploadStringCompletedEventHandler RequestCompleted
         {
             add
             {
-                UploadStringCompletedEventHandler eventhandler = cq;
+                UploadStringCompletedEventHandler eventhandler = requestcompleted;
                 UploadStringCompletedEventHandler newhandler;
                 UploadStringCompletedEventHandler contextvalue;
 
@@ -200,14 +201,14 @@ namespace mitedex
                 {
                     contextvalue = eventhandler;
                     newhandler = (UploadStringCompletedEventHandler)System.Delegate.Combine(contextvalue, value);
-                    eventhandler = System.Threading.Interlocked.CompareExchange<UploadStringCompletedEventHandler>(ref cq, newhandler, contextvalue);
+                    eventhandler = System.Threading.Interlocked.CompareExchange<UploadStringCompletedEventHandler>(ref requestcompleted, newhandler, contextvalue);
                 } while (eventhandler != contextvalue);
             }
             // Uses the same compare-and-swap retry as add. Removing a handler that was never added
-            // leaves cq unchanged.
+            // leaves requestcompleted unchanged.
             remove
             {
-                UploadStringCompletedEventHandler eventhandler = cq;
+                UploadStringCompletedEventHandler eventhandler = requestcompleted;
                 UploadStringCompletedEventHandler newhandler;
                 UploadStringCompletedEventHandler contextvalue;
 
@@ -215,7 +216,7 @@ namespace mitedex
                 {
                     contextvalue = eventhandler;
                     newhandler = (UploadStringCompletedEventHandler)System.Delegate.Remove(contextvalue, value);
-                    eventhandler = System.Threading.Interlocked.CompareExchange<UploadStringCompletedEventHandler>(ref cq, newhandler, contextvalue);
+                    eventhandler = System.Threading.Interlocked.CompareExchange<UploadStringCompletedEventHandler>(ref requestcompleted, newhandler, contextvalue);
                 } while (eventhandler != contextvalue);
             }
         }
@@ -272,7 +273,7 @@ namespace mitedex
                 // set the Employer Address list returned from the DataConnection
                 this.employeraddresses = Converter.ParseToEmployerAddress(e.Result);
                 // notify the subscribers that the data is ready
-                if (this.cq != null) this.cq(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
             else
             {
@@ -281,7 +282,7 @@ namespace mitedex
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
                 // Subscribers are called with null event arguments in both branches, so they must
                 // read Result or EmployerAddresses instead.
-                if (this.cq != null) this.cq(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
         }
         
@@ -299,12 +300,12 @@ namespace mitedex
                 // set the operation result object returned from the DataConnection
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
                 // notify the subscribers that the data is ready
-                if (this.cq != null) this.cq(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                if (this.cq != null) this.cq(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
         }
 
@@ -343,12 +344,12 @@ namespace mitedex
                 // set the operation result object returned from the DataConnection
                 this.operationresult = Converter.ParseToOperationResult(e.Result);
                 // notify the subscribers that the data is ready
-                if (this.cq != null) this.cq(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
             else
             {
                 this.operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                if (this.cq != null) this.cq(sender, null);
+                if (this.requestcompleted != null) this.requestcompleted(sender, null);
             }
         }
         #endregion

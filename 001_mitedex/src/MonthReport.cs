@@ -337,23 +337,23 @@ namespace mitedex {
             // it, so no subscription is lost.
             add {
                 EventHandler handler = this.requestComplete;
-                EventHandler temp1;
+                EventHandler previous;
                 do {
-                    temp1 = handler;
-                    EventHandler temp2 = (EventHandler)System.Delegate.Combine(temp1, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.requestComplete, temp2, temp1);
-                } while(handler != temp1);
+                    previous = handler;
+                    EventHandler combined = (EventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.requestComplete, combined, previous);
+                } while(handler != previous);
             }
             // Uses the same compare-and-swap loop as add, with Delegate.Remove. Removing a handler
             // that was never added leaves the list as it was.
             remove {
                 EventHandler handler = this.requestComplete;
-                EventHandler temp1;
+                EventHandler previous;
                 do {
-                    temp1 = handler;
-                    EventHandler temp2 = (EventHandler)Delegate.Remove(temp1, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.requestComplete, temp2, temp1);
-                } while(handler != temp1);
+                    previous = handler;
+                    EventHandler combined = (EventHandler)Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.requestComplete, combined, previous);
+                } while(handler != previous);
             }
         }
 

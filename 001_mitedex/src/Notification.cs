@@ -213,22 +213,22 @@ namespace mitedex
 
         #region Events
         DataConnection dataconnection;
-        private UploadStringCompletedEventHandler et;
+        private UploadStringCompletedEventHandler requestcompleted;
 
         /// <summary>
-        /// Handlers are combined into the private delegate et, so the completion handlers can
-        /// invoke it directly.
+        /// Handlers are combined into the private delegate requestcompleted, so the completion
+        /// handlers can invoke it directly.
         /// </summary>
         public event UploadStringCompletedEventHandler RequestCompleted
         {
             add
             {
-                et = (UploadStringCompletedEventHandler)System.Delegate.Combine(et, value);
+                requestcompleted = (UploadStringCompletedEventHandler)System.Delegate.Combine(requestcompleted, value);
             }
 
             remove
             {
-                et = (UploadStringCompletedEventHandler)System.Delegate.Remove(et, value);
+                requestcompleted = (UploadStringCompletedEventHandler)System.Delegate.Remove(requestcompleted, value);
             }
         }
         #endregion
@@ -273,14 +273,14 @@ namespace mitedex
                 notifications = Converter.ParseToNotification(e.Result);
                 // The handler gets null event args. Subscribers must read Notifications or Result
                 // on this instance instead.
-                if (et != null) et(sender, null);
+                if (requestcompleted != null) requestcompleted(sender, null);
                 return;
             }
 
             // On failure the notification list is left unchanged, and the transport error message
             // is carried in Result.
             operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-            if (et != null) et(sender, null);
+            if (requestcompleted != null) requestcompleted(sender, null);
         }
 
         private void SaveNotificationCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -290,12 +290,12 @@ namespace mitedex
                 // Save and delete replies are parsed into Result only. The Notifications list is
                 // left untouched.
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                if (et != null) et(sender, null);
+                if (requestcompleted != null) requestcompleted(sender, null);
                 return;
             }
 
             operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-            if (et != null) et(sender, null);
+            if (requestcompleted != null) requestcompleted(sender, null);
         }
 
         public void Delete()
@@ -317,12 +317,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                if (et != null) et(sender, null);
+                if (requestcompleted != null) requestcompleted(sender, null);
                 return;
             }
 
             operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-            if (et != null) et(sender, null);
+            if (requestcompleted != null) requestcompleted(sender, null);
         }
 
         public override string ToString()

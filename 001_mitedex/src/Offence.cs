@@ -20,7 +20,7 @@ namespace mitedex
         private OperationResult operationresult = new OperationResult();
         private List<Offence> offences = new List<Offence>();
         private DataConnection dataconnection;
-        private UploadStringCompletedEventHandler cp = delegate { };
+        private UploadStringCompletedEventHandler requestcompleted = delegate { };
 
         // Properties
         public ulong? OffenceID
@@ -82,10 +82,10 @@ namespace mitedex
         {
             add
             {
-                // Lock-free add: if another thread replaced cp between the read and the swap,
-                // CompareExchange returns that newer list and the loop merges again. No handler is
-                // lost.
-                UploadStringCompletedEventHandler eh = cp;
+                // Lock-free add: if another thread replaced requestcompleted between the read and
+                // the swap, CompareExchange returns that newer list and the loop merges again. No
+                // handler is lost.
+                UploadStringCompletedEventHandler eh = requestcompleted;
                 UploadStringCompletedEventHandler eh_prev;
 
                 do
@@ -93,14 +93,14 @@ namespace mitedex
                     eh_prev = eh;
                     UploadStringCompletedEventHandler eh_new = (UploadStringCompletedEventHandler)Delegate.Combine(eh_prev, value);
 
-                    eh = Interlocked.CompareExchange(ref cp, eh_new, eh_prev);
+                    eh = Interlocked.CompareExchange(ref requestcompleted, eh_new, eh_prev);
                 }
                 while (eh != eh_prev);
             }
             remove
             {
                 // Same retry loop as add, so a concurrent add or remove is never overwritten.
-                UploadStringCompletedEventHandler eh = cp;
+                UploadStringCompletedEventHandler eh = requestcompleted;
                 UploadStringCompletedEventHandler eh_prev;
 
                 do
@@ -108,7 +108,7 @@ namespace mitedex
                     eh_prev = eh;
                     UploadStringCompletedEventHandler eh_new = (UploadStringCompletedEventHandler)Delegate.Remove(eh_prev, value);
 
-                    eh = Interlocked.CompareExchange(ref cp, eh_new, eh_prev);
+                    eh = Interlocked.CompareExchange(ref requestcompleted, eh_new, eh_prev);
                 }
                 while (eh != eh_prev);
             }
@@ -145,15 +145,15 @@ namespace mitedex
             if (e.Error == null)
             {
                 offences = Converter.ParseToOffence(e.Result);
-                // cp always holds at least an empty handler, so it is safe to invoke when no
-                // RequestCompleted handler is attached. Handlers receive null event args, so they
+                // requestcompleted always holds at least an empty handler, so it is safe to invoke
+                // when no RequestCompleted handler is attached. Handlers receive null event args, so they
                 // read Result or Offences instead.
-                cp(sender, null);
+                requestcompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                cp(sender, null);
+                requestcompleted(sender, null);
             }
         }
         private void SaveOffenceCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -161,12 +161,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                cp(sender, null);
+                requestcompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                cp(sender, null);
+                requestcompleted(sender, null);
             }
         }
 
@@ -187,12 +187,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                cp(sender, null);
+                requestcompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                cp(sender, null);
+                requestcompleted(sender, null);
             }
         }
 

@@ -18,7 +18,7 @@ namespace mitedex
         private OperationResult operationresult = new OperationResult();
         private List<Penalty> penalties = new List<Penalty>();
         private DataConnection dataconnection;
-        private UploadStringCompletedEventHandler cp;
+        private UploadStringCompletedEventHandler requestcompleted;
 
         // Properties
         public ulong? PenaltyID
@@ -56,7 +56,7 @@ namespace mitedex
         {
             add
             {
-                UploadStringCompletedEventHandler eh = cp;
+                UploadStringCompletedEventHandler eh = requestcompleted;
                 UploadStringCompletedEventHandler eh_prev;
 
                 do
@@ -64,13 +64,13 @@ namespace mitedex
                     eh_prev = eh;
                     UploadStringCompletedEventHandler eh_new = (UploadStringCompletedEventHandler)Delegate.Combine(eh_prev, value);
 
-                    eh = Interlocked.CompareExchange(ref cp, eh_new, eh_prev);
+                    eh = Interlocked.CompareExchange(ref requestcompleted, eh_new, eh_prev);
                 }
                 while (eh != eh_prev);
             }
             remove
             {
-                UploadStringCompletedEventHandler eh = cp;
+                UploadStringCompletedEventHandler eh = requestcompleted;
                 UploadStringCompletedEventHandler eh_prev;
 
                 do
@@ -78,7 +78,7 @@ namespace mitedex
                     eh_prev = eh;
                     UploadStringCompletedEventHandler eh_new = (UploadStringCompletedEventHandler)Delegate.Remove(eh_prev, value);
 
-                    eh = Interlocked.CompareExchange(ref cp, eh_new, eh_prev);
+                    eh = Interlocked.CompareExchange(ref requestcompleted, eh_new, eh_prev);
                 }
                 while (eh != eh_prev);
             }
@@ -110,12 +110,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 penalties = Converter.ParseToPenalty(e.Result);
-                if (cp != null) cp(sender, null);
+                if (requestcompleted != null) requestcompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                if (cp != null) cp(sender, null);
+                if (requestcompleted != null) requestcompleted(sender, null);
             }
         }
         private void ResultPenaltyCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -123,12 +123,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                if (cp != null) cp(sender, null);
+                if (requestcompleted != null) requestcompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                if (cp != null) cp(sender, null);
+                if (requestcompleted != null) requestcompleted(sender, null);
             }
         }
 

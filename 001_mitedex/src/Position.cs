@@ -19,7 +19,7 @@ namespace mitedex
         private OperationResult operationresult = new OperationResult();
         private List<Position> positions = new List<Position>();
         private DataConnection dataconnection;
-        private UploadStringCompletedEventHandler cp;
+        private UploadStringCompletedEventHandler requestcompleted;
 
         // Properties
         public ulong? PositionID
@@ -68,7 +68,7 @@ namespace mitedex
         {
             add
             {
-                UploadStringCompletedEventHandler eh = cp;
+                UploadStringCompletedEventHandler eh = requestcompleted;
                 UploadStringCompletedEventHandler eh_prev;
 
                 do
@@ -76,13 +76,13 @@ namespace mitedex
                     eh_prev = eh;
                     UploadStringCompletedEventHandler eh_new = (UploadStringCompletedEventHandler)Delegate.Combine(eh_prev, value);
 
-                    eh = Interlocked.CompareExchange(ref cp, eh_new, eh_prev);
+                    eh = Interlocked.CompareExchange(ref requestcompleted, eh_new, eh_prev);
                 }
                 while (eh != eh_prev);
             }
             remove
             {
-                UploadStringCompletedEventHandler eh = cp;
+                UploadStringCompletedEventHandler eh = requestcompleted;
                 UploadStringCompletedEventHandler eh_prev;
 
                 do
@@ -90,7 +90,7 @@ namespace mitedex
                     eh_prev = eh;
                     UploadStringCompletedEventHandler eh_new = (UploadStringCompletedEventHandler)Delegate.Remove(eh_prev, value);
 
-                    eh = Interlocked.CompareExchange(ref cp, eh_new, eh_prev);
+                    eh = Interlocked.CompareExchange(ref requestcompleted, eh_new, eh_prev);
                 }
                 while (eh != eh_prev);
             }
@@ -122,12 +122,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 positions = Converter.ParseToPosition(e.Result);
-                if (cp != null) cp(sender, null);
+                if (requestcompleted != null) requestcompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                if (cp != null) cp(sender, null);
+                if (requestcompleted != null) requestcompleted(sender, null);
             }
         }
         private void ResultPositionCompleted(object sender, UploadStringCompletedEventArgs e)
@@ -135,12 +135,12 @@ namespace mitedex
             if (e.Error == null)
             {
                 operationresult = Converter.ParseToOperationResult(e.Result);
-                if (cp != null) cp(sender, null);
+                if (requestcompleted != null) requestcompleted(sender, null);
             }
             else
             {
                 operationresult = new OperationResult(0, 0, 0, null, e.Error.Message);
-                if (cp != null) cp(sender, null);
+                if (requestcompleted != null) requestcompleted(sender, null);
             }
         }
 

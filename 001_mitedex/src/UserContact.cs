@@ -144,7 +144,7 @@ namespace mitedex
             }
         }
 
-        private UploadStringCompletedEventHandler cl;
+        private UploadStringCompletedEventHandler requestcompleted;
 
         /// <summary>
         /// Same lock-free compare-and-swap pattern as the add and remove accessors in AuditLog.
@@ -153,26 +153,26 @@ namespace mitedex
         {
             add
             {
-                UploadStringCompletedEventHandler cft;
-                UploadStringCompletedEventHandler tmp = this.cl;
+                UploadStringCompletedEventHandler previous;
+                UploadStringCompletedEventHandler current = this.requestcompleted;
                 do
                 {
-                    cft = tmp;
-                    UploadStringCompletedEventHandler tmp2 = (UploadStringCompletedEventHandler)Delegate.Combine(cft, value);
-                    tmp = System.Threading.Interlocked.CompareExchange(ref this.cl, tmp2, cft);
-                } while (tmp != cft);
+                    previous = current;
+                    UploadStringCompletedEventHandler combined = (UploadStringCompletedEventHandler)Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.requestcompleted, combined, previous);
+                } while (current != previous);
             }
 
             remove
             {
-                UploadStringCompletedEventHandler cft;
-                UploadStringCompletedEventHandler tmp = this.cl;
+                UploadStringCompletedEventHandler previous;
+                UploadStringCompletedEventHandler current = this.requestcompleted;
                 do
                 {
-                    cft = tmp;
-                    UploadStringCompletedEventHandler tmp2 = (UploadStringCompletedEventHandler)Delegate.Remove(cft, value);
-                    tmp = System.Threading.Interlocked.CompareExchange(ref this.cl, tmp2, cft);
-                } while (tmp != cft);
+                    previous = current;
+                    UploadStringCompletedEventHandler combined = (UploadStringCompletedEventHandler)Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.requestcompleted, combined, previous);
+                } while (current != previous);
             }
         }
 
@@ -193,7 +193,7 @@ namespace mitedex
                 this.addressbook = Converter.ParseToUserContact(e.Result);
 
             //fire off a completed event here:
-            if (this.cl != null) this.cl(null, null);
+            if (this.requestcompleted != null) this.requestcompleted(null, null);
         }
     }
 }
