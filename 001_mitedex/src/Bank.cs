@@ -423,32 +423,32 @@ namespace mitedex {
 			// the eleven fields, ETX closes. Fields are positional, so reordering or inserting one
 			// changes the layout.
 			StringBuilder sb = new StringBuilder();
-			sb.Append((char)2);
+			sb.Append(Converter.Start);
 			// A null BankID, EntryType or Posted appends nothing, leaving an empty field between
 			// its separators.
 			sb.Append(this.BankID);
-			sb.Append((char)31);
+			sb.Append(Converter.Delimiter);
 			sb.Append(this.BookDate);
-			sb.Append((char)31);
+			sb.Append(Converter.Delimiter);
 			sb.Append(this.Description);
-			sb.Append((char)31);
+			sb.Append(Converter.Delimiter);
 			sb.Append(this.AccountReference);
-			sb.Append((char)31);
+			sb.Append(Converter.Delimiter);
 			// Amount and Balance go through the shared formatter rather than decimal.ToString.
 			sb.Append(BeltaroFormatter.ConvertDecimalToString(this.Amount));
-			sb.Append((char)31);
+			sb.Append(Converter.Delimiter);
 			sb.Append(this.EntryType);
-			sb.Append((char)31);
+			sb.Append(Converter.Delimiter);
 			sb.Append(BeltaroFormatter.ConvertDecimalToString(this.Balance));
-			sb.Append((char)31);
+			sb.Append(Converter.Delimiter);
 			sb.Append(this.AccountType);
-			sb.Append((char)31);
+			sb.Append(Converter.Delimiter);
 			sb.Append(this.Posted);
-			sb.Append((char)31);
+			sb.Append(Converter.Delimiter);
 			sb.Append(this.BookDateFrom);
-			sb.Append((char)31);
+			sb.Append(Converter.Delimiter);
 			sb.Append(this.BookDateTo);
-			sb.Append((char)3);
+			sb.Append(Converter.End);
 			return sb.ToString();
 		}
 		

@@ -224,18 +224,18 @@ namespace mitedex
             // Values are written without escaping, so a value holding 0x1F or 0x03 would shift the
             // fields or end the record early when it is read back.
             StringBuilder str = new StringBuilder();
-            str.Append((char)0x02); //STX
+            str.Append(Converter.Start); //STX
             // A null ChartID or AccountType appends nothing, leaving that field empty between its
             // separators. For example, ChartID 5, AccountNumber "1000", Description "Cash" and a
             // null type give STX "5" US "1000" US "Cash" US ETX.
             str.Append(this.ChartID);
-            str.Append((char)0x1F); //US
+            str.Append(Converter.Delimiter); //US
             str.Append(this.AccountNumber);
-            str.Append((char)0x1F); //US
+            str.Append(Converter.Delimiter); //US
             str.Append(this.Description);
-            str.Append((char)0x1F); //US
+            str.Append(Converter.Delimiter); //US
             str.Append(this.AccountType);
-            str.Append((char)0x03); //ETX
+            str.Append(Converter.End); //ETX
             return str.ToString();
         }
     }

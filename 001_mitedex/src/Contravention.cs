@@ -478,35 +478,35 @@ namespace mitedex
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.Append((char)2);
+            sb.Append(Converter.Start);
             sb.Append(ContraventionID);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(EmployeeID);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(EmployerID);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(Reference);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(OffenceID);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(CategoryID);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(PenaltyLevel);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(ContraventionDate);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(Details);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(ContraventionStatus);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             // UserFullname must not be null here. Unlike the other fields, it is dereferenced
             // rather than appended directly.
             sb.Append(UserFullname.ToString());
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(ContraventionDateFrom);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(ContraventionDateTo);
-            sb.Append((char)3);
+            sb.Append(Converter.End);
 
             return (sb.ToString());
         }

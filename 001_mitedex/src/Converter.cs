@@ -15,10 +15,6 @@ namespace mitedex
     /// </summary>
     public static class Converter
     {
-        /// <summary>
-        /// The switch statements below match the literal values 2, 31 and 3, not these constants.
-        /// Changing a constant here does not change how responses are parsed.
-        /// </summary>
         public const char Start = (char)02;
         public const char End = (char)03;
         public const char Delimiter = (char)31;
@@ -68,16 +64,16 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             StartSign = true;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 // The three row counts go through ulong and are then cast to int,
@@ -131,15 +127,15 @@ namespace mitedex
                         // Start only resets the index and does not clear the buffers. Characters
                         // after the previous End, or before the first Start, therefore stay at the
                         // front of field 0 of the next record.
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             char? dir_teamcuid = null;
                             // Only the first character of field 6 is kept, and an empty field
                             // gives null. The empty check guards the [0] index, so this line
@@ -197,15 +193,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new Repudiation((ulong)Convert.ToInt64(properties[0].ToString()), (ulong)Convert.ToInt64(properties[1].ToString()), (ulong)Convert.ToInt64(properties[2].ToString()),
@@ -245,15 +241,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new SystemMessage((ulong)Convert.ToInt64(properties[0].ToString()), properties[1].ToString(), properties[2].ToString(),
@@ -292,15 +288,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             // Convert.ToChar(string) needs a string of exactly one character; "AB"
                             // throws FormatException. These calls sit before the try, so such a
                             // value ends the whole parse instead of skipping one record. The other
@@ -358,15 +354,15 @@ namespace mitedex
                 {
                     switch (proccess)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 // Fields 6 to 10 use ToInt32. A value outside the int range, or an
@@ -408,15 +404,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             decimal dec_creditlimit = 0;
                             // An empty credit limit gives 0. The conversion runs outside the try,
                             // so anything it throws leaves the method instead of skipping the
@@ -463,15 +459,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new Advertisement((ulong)Convert.ToInt64(properties[0].ToString()), properties[1].ToString(), properties[2].ToString(),
@@ -507,15 +503,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             char? dircuid = null;
                             if (properties[4].ToString() != "")
                             {
@@ -561,15 +557,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new AuditLog((ulong)Convert.ToInt64(properties[0].ToString()), (ulong)Convert.ToInt64(properties[1].ToString()), (ulong)Convert.ToInt64(properties[2].ToString()),
@@ -605,15 +601,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new BlackList((ulong)Convert.ToInt64(properties[0].ToString()), properties[1].ToString()));
@@ -649,15 +645,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             char? transtype = null;
                             // The first character of field 3, or null when the field is empty.
                             if (properties[3].ToString() != "") { transtype = Convert.ToChar(properties[3].ToString()[0]); }
@@ -697,15 +693,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             // Empty balance fields stay 0. The conversions run outside the try, so
                             // anything they throw leaves the method.
                             decimal dec_statbalance = 0, dec_bookbalance = 0;
@@ -754,15 +750,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new Category((ulong)Convert.ToInt64(properties[0].ToString()), properties[1].ToString()));
@@ -798,15 +794,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new TerminationOfService(Convert.ToUInt64(properties[0].ToString()), Convert.ToUInt64(properties[1].ToString()), Convert.ToUInt64(properties[2].ToString()),
@@ -842,15 +838,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new PrecautionarySuspension(Convert.ToUInt64(properties[0].ToString()), Convert.ToUInt64(properties[1].ToString()), Convert.ToUInt64(properties[2].ToString()),
@@ -889,15 +885,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             // An empty field 3 gives a null offence id. A non-empty value is
                             // parsed with ToUInt64 before the try, so negative or non-numeric text
                             // throws out of the method instead of skipping the record.
@@ -945,15 +941,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             char? dircuid = null;
                             if (properties[5].ToString() != "") { dircuid = Convert.ToChar(properties[5].ToString()[0]); }
 
@@ -996,15 +992,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             decimal dec_fintotal = 0;
                             char? fincode = null;
 
@@ -1049,15 +1045,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new Department((ulong)Convert.ToInt64(properties[0].ToString()), (ulong)Convert.ToInt64(properties[1].ToString()), properties[2].ToString()));
@@ -1092,15 +1088,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 // Field 1 is cast to ushort and wraps modulo 65536, so "70000"
@@ -1143,15 +1139,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             char? docuid = null;
                             // Each of fields 5, 11 and 12 keeps only its first character, and an
                             // empty field gives null. The empty check guards the [0] index.
@@ -1204,15 +1200,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new EmployeeAddress((ulong)Convert.ToInt64(properties[0].ToString()), (ulong)Convert.ToInt64(properties[1].ToString()),
@@ -1250,15 +1246,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new EmployerAddress((ulong)Convert.ToInt64(properties[0].ToString()), (ulong)Convert.ToInt64(properties[1].ToString()),
@@ -1296,15 +1292,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new EmployeeContact((ulong)Convert.ToInt64(properties[0].ToString()), (ulong)Convert.ToInt64(properties[1].ToString()), properties[2].ToString(),
@@ -1341,15 +1337,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new EmployerContact((ulong)Convert.ToInt64(properties[0].ToString()), (ulong)Convert.ToInt64(properties[1].ToString()), properties[2].ToString(),
@@ -1387,15 +1383,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             // An empty field 3 gives a null offence id. A non-empty value is
                             // parsed with ToUInt64 outside the try, so a bad value is not caught
                             // by the catch below.
@@ -1464,15 +1460,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new Outcome((ulong)Convert.ToInt64(properties[0].ToString()), (ulong)Convert.ToInt64(properties[1].ToString()), properties[2].ToString(),
@@ -1511,15 +1507,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             char? dircuid = null;
                             if (properties[5].ToString() != "") { dircuid = Convert.ToChar(properties[5].ToString()[0]); }
 
@@ -1562,15 +1558,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             char? dircuid = null;
                             if (properties[5].ToString() != "") { dircuid = Convert.ToChar(properties[5].ToString()[0]); }
 
@@ -1613,15 +1609,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             char? fintype = null;
                             decimal dec_totalamt = 0;
                             // An empty total stays 0 and an empty type gives null. Otherwise the
@@ -1669,15 +1665,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new Image((ulong)Convert.ToInt64(properties[0].ToString()), (ulong)Convert.ToInt64(properties[1].ToString()), properties[2].ToString(),
@@ -1714,15 +1710,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             // An empty total stays 0. Fields 6 and 7 keep their first character,
                             // or give null when empty.
                             decimal dec_invtotal = 0;
@@ -1767,15 +1763,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             char? notitype = null;
                             // The first character of field 3, or null when the field is empty.
                             if (properties[3].ToString() != "") { notitype = Convert.ToChar(properties[3].ToString()[0]); }
@@ -1815,15 +1811,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new Offence((ulong)Convert.ToInt64(properties[0].ToString()), (ulong)Convert.ToInt64(properties[1].ToString()), (ulong)Convert.ToInt64(properties[2].ToString()), 
@@ -1860,15 +1856,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new Penalty((ulong)Convert.ToInt64(properties[0].ToString()), properties[1].ToString()));
@@ -1903,15 +1899,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new Position((ulong)Convert.ToInt64(properties[0].ToString()), (ulong)Convert.ToInt64(properties[1].ToString()), properties[2].ToString()));
@@ -1947,15 +1943,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             decimal dec_costlxp = 0;
                             char? calctype = null;
                             // An empty cost stays 0, and an empty type gives null. The decimal
@@ -2000,15 +1996,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new UserAccess(Convert.ToUInt64(properties[0].ToString()), Convert.ToUInt64(properties[1].ToString()), Convert.ToUInt64(properties[2].ToString()),
@@ -2045,15 +2041,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             char? dir_readuser = null;
                             // The first character of field 4, or null when the field is empty.
                             if (properties[4].ToString() != "") { dir_readuser = Convert.ToChar(properties[4].ToString()[0]); }
@@ -2095,15 +2091,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 result.Add(new UserContact((ulong)Convert.ToInt64(properties[0].ToString()), properties[1].ToString(), properties[2].ToString(),
@@ -2139,15 +2135,15 @@ namespace mitedex
                 {
                     switch (process)
                     {
-                        case (char)02:
+                        case Start:
                             propertyselector = 0;
                             break;
 
-                        case (char)31:
+                        case Delimiter:
                             propertyselector++;
                             break;
 
-                        case (char)03:
+                        case End:
                             try
                             {
                                 // ToInt32 then a cast to uint: "-1" becomes 4294967295. Text above

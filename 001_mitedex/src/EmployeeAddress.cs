@@ -446,25 +446,25 @@ namespace mitedex
             // empty. For example, ID 7, employee 3 and unit "4B" give
             // (2)7(31)3(31)4B(31)(31)(31)(31)(31)(31)(3).
             StringBuilder returnval = new StringBuilder();
-            returnval.Append((char)2);
+            returnval.Append(Converter.Start);
             returnval.Append(this.AddressID);
-            returnval.Append((char)31);
+            returnval.Append(Converter.Delimiter);
             returnval.Append(this.EmployeeID);
-            returnval.Append((char)31);
+            returnval.Append(Converter.Delimiter);
             returnval.Append(this.UnitNumber);
-            returnval.Append((char)31);
+            returnval.Append(Converter.Delimiter);
             returnval.Append(this.ComplexName);
-            returnval.Append((char)31);
+            returnval.Append(Converter.Delimiter);
             returnval.Append(this.StreetNumber);
-            returnval.Append((char)31);
+            returnval.Append(Converter.Delimiter);
             returnval.Append(this.StreetName);
-            returnval.Append((char)31);
+            returnval.Append(Converter.Delimiter);
             returnval.Append(this.Suburb);
-            returnval.Append((char)31);
+            returnval.Append(Converter.Delimiter);
             returnval.Append(this.City);
-            returnval.Append((char)31);
+            returnval.Append(Converter.Delimiter);
             returnval.Append(this.PostalCode);
-            returnval.Append((char)3);
+            returnval.Append(Converter.End);
             return returnval.ToString();
             #endregion
             // ReturnValue

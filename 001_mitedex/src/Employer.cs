@@ -254,25 +254,25 @@ namespace mitedex
             // character 31 between fields. The field order here is the record layout, so moving a
             // field changes what the receiver reads. Field text holding any of these three
             // characters would shift the split.
-            sb.Append((char)2);
+            sb.Append(Converter.Start);
             // A null ID appends nothing, so the field is empty between its separators rather than
             // absent.
             sb.Append(this.EmployerID);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(this.CreatorID);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(this.TradingName);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(this.RegisterNumber);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(this.PAYENumber);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(this.Reference);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             // Rate is written with the current culture's decimal format, and a null rate leaves
             // the field empty.
             sb.Append(this.Rate);
-            sb.Append((char)3);
+            sb.Append(Converter.End);
 
             return sb.ToString();
         }

@@ -374,21 +374,21 @@ namespace mitedex
             // example, ID 5, employer null and email "a@b" give
             // (2)5(31)(31)a@b(31)(31)(31)(31)(3).
             StringBuilder returnval = new StringBuilder();
-            returnval.Append((char)2);
+            returnval.Append(Converter.Start);
             returnval.Append(this.ContactID);
-            returnval.Append((char)31);
+            returnval.Append(Converter.Delimiter);
             returnval.Append(this.EmployerID);
-            returnval.Append((char)31);
+            returnval.Append(Converter.Delimiter);
             returnval.Append(this.Email);
-            returnval.Append((char)31);
+            returnval.Append(Converter.Delimiter);
             returnval.Append(this.TelNumber);
-            returnval.Append((char)31);
+            returnval.Append(Converter.Delimiter);
             returnval.Append(this.WorkNumber);
-            returnval.Append((char)31);
+            returnval.Append(Converter.Delimiter);
             returnval.Append(this.CellNumber);
-            returnval.Append((char)31);
+            returnval.Append(Converter.Delimiter);
             returnval.Append(this.FaxNumber);
-            returnval.Append((char)3);
+            returnval.Append(Converter.End);
             return returnval.ToString();
             #endregion
             // ReturnValue

@@ -144,27 +144,27 @@ namespace mitedex {
         /// </summary>
         public override string ToString() {
             StringBuilder stringbuilder = new StringBuilder();
-            stringbuilder.Append((char)2);
+            stringbuilder.Append(Converter.Start);
             stringbuilder.Append(LinkID);
-            stringbuilder.Append((char)31);
+            stringbuilder.Append(Converter.Delimiter);
             stringbuilder.Append(EnquiryID);
-            stringbuilder.Append((char)31);
+            stringbuilder.Append(Converter.Delimiter);
             stringbuilder.Append(DocumentID);
-            stringbuilder.Append((char)31);
+            stringbuilder.Append(Converter.Delimiter);
             stringbuilder.Append(Phase);
-            stringbuilder.Append((char)31);
+            stringbuilder.Append(Converter.Delimiter);
             stringbuilder.Append(Details);
-            stringbuilder.Append((char)31);
+            stringbuilder.Append(Converter.Delimiter);
             stringbuilder.Append(LinkDate);
-            stringbuilder.Append((char)31);
+            stringbuilder.Append(Converter.Delimiter);
             stringbuilder.Append(LinkDateFrom);
-            stringbuilder.Append((char)31);
+            stringbuilder.Append(Converter.Delimiter);
             stringbuilder.Append(LinkDateTo);
-            stringbuilder.Append((char)31);
+            stringbuilder.Append(Converter.Delimiter);
             stringbuilder.Append(EnquiryCollection);
-            stringbuilder.Append((char)31);
+            stringbuilder.Append(Converter.Delimiter);
             stringbuilder.Append(DocumentCollection);
-            stringbuilder.Append((char)3);
+            stringbuilder.Append(Converter.End);
             return stringbuilder.ToString();
         }
 

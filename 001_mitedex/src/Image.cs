@@ -330,19 +330,19 @@ namespace mitedex
             // Record layout is char 2, then six fields split by char 31, then char 3. A null field
             // becomes an empty field. For example, 7, 3, "logo", ".png", 100 and 50 give \x02
             // 7\x1F3\x1Flogo\x1F.png\x1F100\x1F50 \x03 (without the spaces).
-            element.Append((char)2);
+            element.Append(Converter.Start);
             element.Append(ImageID);
-            element.Append((char)31);
+            element.Append(Converter.Delimiter);
             element.Append(EmployerID);
-            element.Append((char)31);
+            element.Append(Converter.Delimiter);
             element.Append(Filename);
-            element.Append((char)31);
+            element.Append(Converter.Delimiter);
             element.Append(Extension);
-            element.Append((char)31);
+            element.Append(Converter.Delimiter);
             element.Append(Width);
-            element.Append((char)31);
+            element.Append(Converter.Delimiter);
             element.Append(Height);
-            element.Append((char)3);
+            element.Append(Converter.End);
             return element.ToString();
         }
 

@@ -205,15 +205,15 @@ namespace mitedex
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.Append((char)02);
+            sb.Append(Converter.Start);
             sb.Append(this.OffenceID);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(this.CategoryID);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(this.PenaltyID);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(this.Description);
-            sb.Append((char)03);
+            sb.Append(Converter.End);
 
             return (sb.ToString());
         }

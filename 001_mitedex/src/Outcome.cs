@@ -405,33 +405,33 @@ namespace mitedex
 			// one of these characters shifts every later field for a reader that splits on 0x1F.
 			StringBuilder outcomeString = new StringBuilder();
 
-			outcomeString.Append((char) 0x02);
+			outcomeString.Append(Converter.Start);
 			// The order of these appends is the field order a reader depends on. Reordering them
 			// changes what each position means.
 			outcomeString.Append(this.OutcomeID);
-			outcomeString.Append((char) 0x1F);
+			outcomeString.Append(Converter.Delimiter);
 			outcomeString.Append(this.EnquiryID);
-			outcomeString.Append((char) 0x1F);
+			outcomeString.Append(Converter.Delimiter);
 			outcomeString.Append(this.MitigatingFactorsDate);
-			outcomeString.Append((char) 0x1F);
+			outcomeString.Append(Converter.Delimiter);
 			outcomeString.Append(this.MitigatingFactorsTime);
-			outcomeString.Append((char) 0x1F);
+			outcomeString.Append(Converter.Delimiter);
 			outcomeString.Append(this.MitigatingFactorsPlace);
-			outcomeString.Append((char) 0x1F);
+			outcomeString.Append(Converter.Delimiter);
 			outcomeString.Append(this.InEffectFrom);
-			outcomeString.Append((char) 0x1F);
+			outcomeString.Append(Converter.Delimiter);
 			outcomeString.Append(this.LastWorkingDay);
-			outcomeString.Append((char) 0x1F);
+			outcomeString.Append(Converter.Delimiter);
 			outcomeString.Append(this.HumanResourceManager);
-			outcomeString.Append((char) 0x1F);
+			outcomeString.Append(Converter.Delimiter);
 			outcomeString.Append(this.HumanResourceManager);
-			outcomeString.Append((char) 0x1F);
+			outcomeString.Append(Converter.Delimiter);
 			outcomeString.Append(this.EmployerID);
-			outcomeString.Append((char) 0x1F);
+			outcomeString.Append(Converter.Delimiter);
 			outcomeString.Append(this.EmployeeID);
 			// ETX closes the record, so several records can be concatenated and still be split
 			// apart.
-			outcomeString.Append((char) 0x03);
+			outcomeString.Append(Converter.End);
 
 			return outcomeString.ToString();
 		}

@@ -313,33 +313,33 @@ namespace mitedex
         public override string ToString()
         {
             StringBuilder txt = new StringBuilder();
-            txt.Append((char)2);
+            txt.Append(Converter.Start);
             txt.Append((ulong?)this.PrecautionID);
-            txt.Append((char)31);
+            txt.Append(Converter.Delimiter);
             txt.Append((ulong?)this.EmployeeID);
-            txt.Append((char)31);
+            txt.Append(Converter.Delimiter);
             txt.Append((ulong?)this.EmployerID);
-            txt.Append((char)31);
+            txt.Append(Converter.Delimiter);
             txt.Append((ulong?)this.ContraventionID);
-            txt.Append((char)31);
+            txt.Append(Converter.Delimiter);
             txt.Append(this.StartDate);
-            txt.Append((char)31);
+            txt.Append(Converter.Delimiter);
             txt.Append(this.EndDate);
-            txt.Append((char)31);
+            txt.Append(Converter.Delimiter);
             txt.Append(this.ReportDate);
-            txt.Append((char)31);
+            txt.Append(Converter.Delimiter);
             txt.Append(this.ReportPerson);
-            txt.Append((char)31);
+            txt.Append(Converter.Delimiter);
             txt.Append(this.Details);
-            txt.Append((char)31);
+            txt.Append(Converter.Delimiter);
             txt.Append(this.Status);
-            txt.Append((char)31);
+            txt.Append(Converter.Delimiter);
             txt.Append(this.SearchFrom);
-            txt.Append((char)31);
+            txt.Append(Converter.Delimiter);
             txt.Append(this.SearchTo);
-            txt.Append((char)31);
+            txt.Append(Converter.Delimiter);
             txt.Append(this.SearchSwitch);
-            txt.Append((char)3);
+            txt.Append(Converter.End);
             return txt.ToString();
         }
         #endregion

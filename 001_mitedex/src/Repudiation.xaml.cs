@@ -500,31 +500,31 @@ namespace mitedex
             // Fields are written in a fixed order, starting with char 2, separated by char 31 and
             // ending with char 3. A null ID, null date or null SearchByDate appends nothing, which
             // leaves that field empty rather than dropping it.
-            result.Append((char)2);
+            result.Append(Converter.Start);
             result.Append(RepudiationID);
-            result.Append((char)31);
+            result.Append(Converter.Delimiter);
             result.Append(EmployeeID);
-            result.Append((char)31);
+            result.Append(Converter.Delimiter);
             result.Append(EmployerID);
-            result.Append((char)31);
+            result.Append(Converter.Delimiter);
             result.Append(ContraventionID);
-            result.Append((char)31);
+            result.Append(Converter.Delimiter);
             result.Append(RepDate);
-            result.Append((char)31);
+            result.Append(Converter.Delimiter);
             result.Append(FinalDate);
-            result.Append((char)31);
+            result.Append(Converter.Delimiter);
             result.Append(Detail);
-            result.Append((char)31);
+            result.Append(Converter.Delimiter);
             result.Append(RepStatus);
-            result.Append((char)31);
+            result.Append(Converter.Delimiter);
             result.Append(RepStatus);
-            result.Append((char)31);
+            result.Append(Converter.Delimiter);
             result.Append(SearchFrom);
-            result.Append((char)31);
+            result.Append(Converter.Delimiter);
             result.Append(SearchTo);
-            result.Append((char)31);
+            result.Append(Converter.Delimiter);
             result.Append(SearchByDate);
-            result.Append((char)3);
+            result.Append(Converter.End);
             return result.ToString();
         }
 

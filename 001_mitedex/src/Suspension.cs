@@ -301,33 +301,33 @@ namespace mitedex
         public override string ToString()
         {
             StringBuilder csvline = new StringBuilder();
-            csvline.Append((char)2);
+            csvline.Append(Converter.Start);
             csvline.Append(SuspendID);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(EmployeeID);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(EmployerID);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(ContraventionID);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(StartDate);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(EndDate);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(Pay);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(ReportDate);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(ReportTime);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(Person);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(Details);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(SusStatus);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(SearchByDate);
-            csvline.Append((char)3);
+            csvline.Append(Converter.End);
             return csvline.ToString();
         }
     }

@@ -156,15 +156,15 @@ namespace mitedex
         public override string ToString()
         {
             StringBuilder csvline = new StringBuilder();
-            csvline.Append((char)2);
+            csvline.Append(Converter.Start);
             csvline.Append(UpdateID);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(Version);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(FilePath);
-            csvline.Append((char)31);
+            csvline.Append(Converter.Delimiter);
             csvline.Append(Changes);
-            csvline.Append((char)3);
+            csvline.Append(Converter.End);
             return csvline.ToString();
         }
     }

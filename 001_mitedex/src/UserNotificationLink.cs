@@ -244,21 +244,21 @@ namespace mitedex
             StringBuilder sb = new StringBuilder();
             // A null field appends nothing, so it shows as an empty slot. For example, LinkID 5
             // with every other field null gives STX, "5", six separators, then ETX.
-            sb.Append((char)2);
+            sb.Append(Converter.Start);
             sb.Append(LinkID);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(UserID);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(NotificationID);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(SentDateTime);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(LinkStatus);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(SentDateTimeFrom);
-            sb.Append((char)31);
+            sb.Append(Converter.Delimiter);
             sb.Append(SentDateTimeTo);
-            sb.Append((char)3);
+            sb.Append(Converter.End);
             return sb.ToString();
         }
     }
