@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     // The employee's disciplinary history and its documents, through the calls that the
-    // history screen (Home.xaml.cs, Main.3-5.xaml.cs) makes, and the CSV import of employees.
+    // history screen (Main.HistoryDocuments.cs, Main.EmployeeListAndHistory.cs, Main.HistoryDetailsAndOutcomes.cs, Main.IssueVerifyAndUpload.cs) makes, and the CSV import of employees.
     // Each test uses its own employer and employee IDs.
     public class HistoryTests
     {

@@ -184,7 +184,7 @@ namespace Tests
         /// <summary>
         /// ContraventionWizard's own statics hold lists of WPF controls (Enquiry, Repudiation), so
         /// its steps are taken here through the same classes: the three lists Initialize loads,
-        /// then ClassifyContraventions' request and parse, then the save of Main.7.
+        /// then ClassifyContraventions' request and parse, then the save in Main.WizardResults.cs.
         /// </summary>
         [Fact]
         public void ContraventionIsClassifiedAndARepeatIsPenalisedHarder()
@@ -339,7 +339,7 @@ namespace Tests
 
         /// <summary>
         /// Employees' addresses and contacts are keyed by EmployeeID, so a new employee must not
-        /// take a deleted one's ID (Main_1.cs deletes, the employer manager saves a new one).
+        /// take a deleted one's ID (Main.EmployerManager.cs deletes, the employer manager saves a new one).
         /// </summary>
         [Fact]
         public void DeletedRecordsIdIsNotGivenAgain()

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The saves that follow an outcome in Main (Main.8.xaml.cs, Main.4.xaml.cs), as far as they
+    // The saves that follow an outcome in Main (Main.EnquiryOutcomeFormsAndAdverts.cs, Main.HistoryDetailsAndOutcomes.cs), as far as they
     // touch no WPF type: Enquiry and TerminationOfService are UserControls and cannot load here.
     public class OutcomeTests
     {

@@ -34,7 +34,7 @@ namespace Tests
             return employer;
         }
 
-        /// <summary>Home.xaml.cs: the suspension letter of a history entry.</summary>
+        /// <summary>Main.HistoryDocuments.cs: the suspension letter of a history entry.</summary>
         [Fact]
         public void SuspensionLetterHoldsLetterheadAndTwoLineDetails()
         {

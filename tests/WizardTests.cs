@@ -9,7 +9,7 @@ namespace Tests
         /// <summary>
         /// btnContraventionAccept_Click sends one contravention per offender for the chosen
         /// offence, and ContraventionWizard_RequestCompleted opens a form per reply by index and
-        /// PenaltyLevel, saving each as Main.7 does. ContraventionWizard's statics hold WPF
+        /// PenaltyLevel, saving each as Main.WizardResults.cs does. ContraventionWizard's statics hold WPF
         /// controls, so its request and parse are made here through the same classes.
         /// </summary>
         [Fact]
@@ -36,8 +36,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// The service classifies each contravention as "Created", and Main.7 saves it as it came
-        /// (stamping only UserFullname), so the history (Main.4.xaml.cs) offers Issue Document.
+        /// The service classifies each contravention as "Created", and Main.WizardResults.cs saves it as it came
+        /// (stamping only UserFullname), so the history (Main.HistoryDetailsAndOutcomes.cs) offers Issue Document.
         /// </summary>
         [Fact]
         public void ClassifiedWarningIsSavedCreatedAndListedSo()

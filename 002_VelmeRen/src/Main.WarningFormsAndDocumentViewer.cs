@@ -14,7 +14,7 @@ using System.Text;
 namespace VelmeRen
 {
     /// <summary>
-    /// Interaction logic for MainWindow.xaml
+    /// Interaction logic for Main.xaml
     /// </summary>
     public partial class Main : Window
     {
