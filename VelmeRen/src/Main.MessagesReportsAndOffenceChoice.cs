@@ -534,12 +534,12 @@ namespace VelmeRen
             Session.CurrentPrecautionarySuspensions = new Dictionary<ulong, PrecautionarySuspension>();
 
             // DateTime.Parse throws if LastActive is not a parseable date string.
-            DateTime tmp=DateTime.Parse(Session.CurrentSession.LastActive);
+            DateTime lastactive=DateTime.Parse(Session.CurrentSession.LastActive);
 
-            dtpContravention.SelectedDate=tmp;
+            dtpContravention.SelectedDate=lastactive;
             // Capping DisplayDateEnd at the same date stops a contravention being dated later than
             // the session's last active time.
-            dtpContravention.DisplayDateEnd=tmp;
+            dtpContravention.DisplayDateEnd=lastactive;
         }
 
         private void btnShowReports_Click(object sender, RoutedEventArgs e)

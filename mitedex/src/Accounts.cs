@@ -529,7 +529,7 @@ namespace mitedex
             {
                 response+=banksave.Result.RowsInserted+ " Bank entries inserted.";
                 response+=banksave.Result.RowsUpdated+" Bank entries updated.";
-                int quitecommon = 0;//finds the beginning of the saved row-id's
+                int rowoffset = 0;//finds the beginning of the saved row-id's
                 foreach (Bank item in banksavelist)
                 {
 
@@ -540,9 +540,9 @@ namespace mitedex
                         // banksavelist order. With InsertID 500 and three new rows, they become
                         // 500, 501 and 502. Reordering banksavelist or the server's insert order
                         // would tie ledger rows to the wrong bank entries.
-                        item.BankID = banksave.Result.InsertID + ((ulong)quitecommon);
+                        item.BankID = banksave.Result.InsertID + ((ulong)rowoffset);
                         CreateLedgerEntries(item);
-                        quitecommon++;
+                        rowoffset++;
                     }
                     else
                     {
@@ -704,7 +704,7 @@ namespace mitedex
         }
         private static void invoicesave_RequestCompleted(object sender, UploadStringCompletedEventArgs e)
         {
-            int quitecommon = 0;//0 index, just a number to add onto the insertid (which is index 1)
+            int rowoffset = 0;//0 index, just a number to add onto the insertid (which is index 1)
             if (invoicesave.Result.RowsInserted > 0 && invoicesave.Result.InsertID > 0)
             {
                 foreach (Invoice item in invoicesavelist)
@@ -712,8 +712,8 @@ namespace mitedex
                     // Same positional rule as for bank rows: the k-th invoice in invoicesavelist
                     // is taken to be InsertID + k. The ids must be set before CreateLedgerEntries,
                     // because the ledger rows carry InvoiceID.
-                    item.InvoiceID = invoicesave.Result.InsertID + ((ulong)quitecommon);
-                    quitecommon++;
+                    item.InvoiceID = invoicesave.Result.InsertID + ((ulong)rowoffset);
+                    rowoffset++;
                     CreateLedgerEntries(item);
                     invoicesaveddictionary.Add((ulong)item.InvoiceID, item);
                 }

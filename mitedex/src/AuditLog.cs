@@ -125,26 +125,26 @@ namespace mitedex
         {
             add
             {
-                UploadStringCompletedEventHandler cft;
-                UploadStringCompletedEventHandler tmp = this.requestcompleted;
+                UploadStringCompletedEventHandler previous;
+                UploadStringCompletedEventHandler current = this.requestcompleted;
                 do
                 {
-                    cft = tmp;
-                    UploadStringCompletedEventHandler tmp2 = (UploadStringCompletedEventHandler)Delegate.Combine(cft, value);
-                    tmp = System.Threading.Interlocked.CompareExchange(ref this.requestcompleted, tmp2, cft);
-                } while (tmp != cft);
+                    previous = current;
+                    UploadStringCompletedEventHandler combined = (UploadStringCompletedEventHandler)Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.requestcompleted, combined, previous);
+                } while (current != previous);
             }
 
             remove
             {
-                UploadStringCompletedEventHandler cft;
-                UploadStringCompletedEventHandler tmp = this.requestcompleted;
+                UploadStringCompletedEventHandler previous;
+                UploadStringCompletedEventHandler current = this.requestcompleted;
                 do
                 {
-                    cft = tmp;
-                    UploadStringCompletedEventHandler tmp2 = (UploadStringCompletedEventHandler)Delegate.Remove(cft, value);
-                    tmp = System.Threading.Interlocked.CompareExchange(ref this.requestcompleted, tmp2, cft);
-                } while (tmp != cft);
+                    previous = current;
+                    UploadStringCompletedEventHandler combined = (UploadStringCompletedEventHandler)Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.requestcompleted, combined, previous);
+                } while (current != previous);
             }
         }
 
