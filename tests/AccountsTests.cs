@@ -117,6 +117,9 @@ namespace Tests
             // The last row, without a line end, carries the closing balance.
             Assert.Equal("OTHER", Assert.Single(Accounts.Import(0, Statement(rows))).Description);
             Assert.Equal("OTHER", Assert.Single(Accounts.UnAssigned, b => b.AccountType == "B" + tag).Description);
+
+            // Rows may end in a line feed alone.
+            Assert.Equal("OTHER", Assert.Single(Accounts.Import(0, Statement(rows.Replace("\r\n", "\n")))).Description);
         }
 
         [Fact]

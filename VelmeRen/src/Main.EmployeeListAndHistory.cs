@@ -320,8 +320,9 @@ namespace VelmeRen {
             txtEmployeeNumber.Text = Employee.EmployeeNumber;
             txtEmployeeName.Text = Employee.Names;
             txtEmployeeSurname.Text = Employee.Surname;
-            cboEmployeeTitle.SelectedIndex = 0;
-            cboEmployeeGender.SelectedIndex = 0;
+            // The items are Mr., Ms., Mrs. and Dr.; another title shows the first.
+            cboEmployeeTitle.SelectedIndex = Math.Max(0, Array.IndexOf(new[] { "Mr.", "Ms.", "Mrs.", "Dr." }, Employee.Title));
+            cboEmployeeGender.SelectedIndex = Employee.Gender == 'M' ? 0 : 1;
 
             // Address and contact come from the last replies received for the shown employee, not
             // from the Employee parameter.

@@ -261,10 +261,10 @@ namespace VelmeRen
                 showhide();
                 Deselect();
                 clearEmployeeEdit();
-                populateEmployeeEditDepartment();
                 saveemployee = new Employee();
                 saveemployeeaddress = new EmployeeAddress();
                 saveemployeecontact = new EmployeeContact();
+                populateEmployeeEditDepartment();
                 populateEmployeeEditPosition();
                 grdEmployeeManager.Visibility = Visibility.Visible;
             }
@@ -606,6 +606,7 @@ namespace VelmeRen
                 saveemployeecontact.CellNumber = txtEmployeeContact_Cell.Text;
                 saveemployeecontact.FaxNumber = txtEmployeeContact_Fax.Text;
                 // Saving the Employee Details First
+                saveemployee.RequestCompleted -= new UploadStringCompletedEventHandler(saveemployee_RequestCompleted);
                 saveemployee.RequestCompleted += new UploadStringCompletedEventHandler(saveemployee_RequestCompleted);
                 saveemployee.Save();
                 // The three flags are employee (0), contact (1) and address (2), all starting

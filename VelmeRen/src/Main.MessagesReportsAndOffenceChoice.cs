@@ -796,6 +796,9 @@ namespace VelmeRen
                 // The new lists start at their first entry, also after a run closed part-way.
                 currentcontravention = 0;
                 currentenquiry = 0;
+                // The wizard keys suspensions by EmployeeID; the history's list is keyed by
+                // PrecautionID and is loaded again when the history opens.
+                Session.CurrentPrecautionarySuspensions = new Dictionary<ulong, PrecautionarySuspension>();
                 ContraventionWizard.ClassifyContraventions((ulong)saveemployer.EmployerID, Classifications);
             }
             else

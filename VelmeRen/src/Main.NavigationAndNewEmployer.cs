@@ -339,10 +339,9 @@ namespace VelmeRen
                         btnemployer.Visibility = Visibility.Visible;
                         btnemployer.FontSize = 14;
                         btnemployer.Name = "btnemployer_" + emp.Value.EmployerID;
-                        // Keying by trading name makes the buttons appear alphabetically. Two
-                        // listed employers with the same trading name make Add throw
-                        // ArgumentException.
-                        sBtnList.Add(emp.Value.TradingName, btnemployer);
+                        // Keying by trading name makes the buttons appear alphabetically; the
+                        // employer ID after it keeps employers with the same trading name apart.
+                        sBtnList.Add(emp.Value.TradingName + "\0" + emp.Value.EmployerID, btnemployer);
                     }
                 }
 
@@ -682,7 +681,7 @@ namespace VelmeRen
 
             saveemployer.Save();
             // There are four completion flags. Index 0 is set when the employer saves and index 1
-            // only when a logo save completes. employersavecomplete reports success only once all
+            // when a logo save completes, or at once when there is no logo. employersavecomplete reports success only once all
             // four are true.
             employersaveparts = new Boolean[] { false, false, false, false };
             initSaveWindow("Saving Employer...", true);
@@ -770,6 +769,8 @@ namespace VelmeRen
                 saveimage.RequestCompleted += new UploadStringCompletedEventHandler(saveimage_RequestCompleted);
                 saveimage.Save(saveimage.Filename);
             }
+            else
+                employersaveparts[1] = true;
 
             saveemployeraddress.EmployerID = saveemployer.EmployerID;
             saveemployeraddress.RequestCompleted += new UploadStringCompletedEventHandler(saveemployeraddress_RequestCompleted);

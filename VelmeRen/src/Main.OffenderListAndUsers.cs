@@ -59,9 +59,6 @@ namespace VelmeRen
                     // the inbox is refetched once per update, not once per past click.
                     NotificationManager.UpdateComplete -= new RequestCompleteDelegate(NotificationManager_UpdateComplete);
                     NotificationManager.UpdateComplete += new RequestCompleteDelegate(NotificationManager_UpdateComplete);
-                    // The message is marked read and then deleted, so it does not return to the
-                    // inbox on the next refetch.
-                    NotificationManager.MarkMessageAs(m, MessageStatus.Deleted);
                     CurrentMessage = m;
                 }
             }

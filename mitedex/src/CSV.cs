@@ -60,7 +60,6 @@ namespace mitedex
                 // Rows whose first field does not start with eight digits, such as a header, are
                 // skipped.
                 Regex r = new Regex(@"^\d{8}");
-                bool CRtoken = false;
                 if (result != string.Empty)
                 {
                     // Fields are 0 date as yyyyMMdd, 1 description, 2 credit and 3 debit. Commas
@@ -71,11 +70,9 @@ namespace mitedex
                         switch (item)
                         {
                             case '\r':
-                                CRtoken = true;
                                 break;
-                            // A row is emitted at LF only if a CR came since the last LF.
+                            // A row is emitted at every LF, with or without a CR before it.
                             case '\n':
-                                if (CRtoken)
                                 {
                                     decimal credit = 0, debit = 0;
                                     if (properties[2].ToString() != "")
@@ -136,7 +133,6 @@ namespace mitedex
                                     counter = 0;
                                     properties = new StringBuilder[4] { new StringBuilder(), new StringBuilder(), new StringBuilder(), new StringBuilder() };
                                 }
-                                CRtoken = false;
                                 break;
                             case ',':
                                 counter++;

@@ -65,6 +65,8 @@ Completed
             if (File.Exists(FilePath))
             {
                 string temp = File.ReadAllText(FilePath);
+                // A final row without a line break gets one, so it is taken like the others.
+                if (!temp.EndsWith("\n")) temp += "\r\n";
                 Regex numbers = new Regex(@"^\d{8}");
                 bool isFirstCharTwoNumbers = true;
 
@@ -76,8 +78,7 @@ Completed
                     {
                         switch (c)
                         {
-                            // A row is only taken when its '\n' arrives, so a final line without a
-                            // line break is not imported.
+                            // A row is only taken when its '\n' arrives.
                             case '\r':
                                 isFirstCharTwoNumbers = true;
                                 break;
@@ -173,6 +174,8 @@ Completed
             if (File.Exists(FilePath))
             {
                 string temp = File.ReadAllText(FilePath);
+                // A final row without a line break gets one, so it is taken like the others.
+                if (!temp.EndsWith("\n")) temp += "\r\n";
                 Regex numbers = new Regex(@"^\d{8}");
                 bool isFirstCharTwoNumbers = true;
 
@@ -234,6 +237,8 @@ Completed
             if (File.Exists(FilePath))
             {
                 string temp = File.ReadAllText(FilePath);
+                // A final row without a line break gets one, so it is taken like the others.
+                if (!temp.EndsWith("\n")) temp += "\r\n";
                 Regex numbers = new Regex(@"^\d{8}");
                 bool isFirstCharTwoNumbers = true;
 

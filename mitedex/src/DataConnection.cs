@@ -721,7 +721,7 @@ namespace mitedex
         /// <param name="EnquiryContraventionLink">EnquiryContraventionLink to be Deleted.</param>
         public void DeleteEnquiryContraventionLinks(EnquiryContraventionLink EnquiryContraventionLink)
         {
-            this.sendRequest(this.uriEnqConLink, "DeleteEnquiryContraventionLink*=" + cleanString(EnquiryContraventionLink.ToString()) + "&CurrentUser=" + this.cleanString(Session.CurrentUser.ToString()) + "&CurrentSession=" + this.cleanString(Session.CurrentSession.ToString()));
+            this.sendRequest(this.uriEnqConLink, "DeleteEnquiryContraventionLink=" + cleanString(EnquiryContraventionLink.ToString()) + "&CurrentUser=" + this.cleanString(Session.CurrentUser.ToString()) + "&CurrentSession=" + this.cleanString(Session.CurrentSession.ToString()));
         }
 
         /// <summary>
@@ -1858,7 +1858,7 @@ namespace mitedex
         /// <param name="Outcome">Outcome to be Saved.</param>
         public void SaveOutcomes(Outcome Outcome)
         {
-            this.sendRequest(this.uriOutcome, "SaveOutcomey=" + cleanString(Outcome.ToString()) + "&CurrentUser=" + this.cleanString(Session.CurrentUser.ToString()) + "&CurrentSession=" + this.cleanString(Session.CurrentSession.ToString()));
+            this.sendRequest(this.uriOutcome, "SaveOutcome=" + cleanString(Outcome.ToString()) + "&CurrentUser=" + this.cleanString(Session.CurrentUser.ToString()) + "&CurrentSession=" + this.cleanString(Session.CurrentSession.ToString()));
         }
 
         /// <summary>
