@@ -681,8 +681,8 @@ namespace VelmeRen
 
             saveemployer.Save();
             // There are four completion flags. Index 0 is set when the employer saves and index 1
-            // when a logo save completes, or at once when there is no logo. employersavecomplete reports success only once all
-            // four are true.
+            // when a logo save completes, or at once when there is no logo. employersavecomplete
+            // reports success only once all four are true.
             employersaveparts = new Boolean[] { false, false, false, false };
             initSaveWindow("Saving Employer...", true);
         }
