@@ -120,6 +120,9 @@ namespace Tests
 
             // Rows may end in a line feed alone.
             Assert.Equal("OTHER", Assert.Single(Accounts.Import(0, Statement(rows.Replace("\r\n", "\n")))).Description);
+
+            // Columns past the fourth, such as a reference, are not read.
+            Assert.Equal("OTHER", Assert.Single(Accounts.Import(0, Statement(rows + ",ref 7,x"))).Description);
         }
 
         [Fact]

@@ -141,9 +141,10 @@ namespace Tests
             string folder = Path.Combine(Path.GetTempPath(), "historytests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string employees = Path.Combine(folder, "employees.csv"), addresses = Path.Combine(folder, "addresses.csv"), contacts = Path.Combine(folder, "contacts.csv");
-            // Windows line ends, none after each file's last row; a header row is skipped.
+            // Windows line ends, none after each file's last row; a header row is skipped, and
+            // columns past the sixteenth are not read.
             File.WriteAllText(employees, "key,employer,department,number,nature,id,passport,names,surname,title,gender,status,born,employed,resigned\r\n"
-                + "1,0,3,E100,A,8001015009087,,Ann,Smith,Ms.,F,A,1980-01-01,2010-02-01,\r\n"
+                + "1,0,3,E100,A,8001015009087,,Ann,Smith,Ms.,F,A,1980-01-01,2010-02-01,,,from payroll\r\n"
                 + "2,0,3,E101,A,8102025009088,,Bob,Jones,Mr.,M,A,1981-02-02,2011-03-01,");
             File.WriteAllText(addresses, "1,1,4,Oak Court,12,Main Road,Central,Pretoria,0001\r\n2,2,,,7,Long Street,Gardens,Cape Town,8001");
             File.WriteAllText(contacts, "1,1,ann@example.com,0120000001,,0820000001,\r\n2,2,bob@example.com,0210000002,,0830000002,");

@@ -63,8 +63,8 @@ namespace mitedex
                 if (result != string.Empty)
                 {
                     // Fields are 0 date as yyyyMMdd, 1 description, 2 credit and 3 debit. Commas
-                    // split fields with no quote handling. A fifth field indexes past the four
-                    // builders and throws out of ReadCSV.
+                    // split fields with no quote handling. Text past the fourth field has no
+                    // builder and is dropped.
                     foreach (var item in result)
                     {
                         switch (item)
@@ -138,7 +138,7 @@ namespace mitedex
                                 counter++;
                                 break;
                             default:
-                                properties[counter].Append(item);
+                                if (counter < properties.Length) properties[counter].Append(item);
                                 break;
                         }
                     }

@@ -142,13 +142,12 @@ Completed
                                 properties = new StringBuilder[] { new StringBuilder(), new StringBuilder(), new StringBuilder(), new StringBuilder() , new StringBuilder(), new StringBuilder(), new StringBuilder(), new StringBuilder() , new StringBuilder(), new StringBuilder(), new StringBuilder(), new StringBuilder() , new StringBuilder(), new StringBuilder(), new StringBuilder(), new StringBuilder() };
                                 break;
                                 
-                            // A row may hold at most 16 fields, because columncounter indexes
-                            // properties directly.
+                            // Text past the 16th field has no builder and is dropped.
                             case ',':
                                 columncounter++;
                                 break;
                             default:
-                                properties[columncounter].Append(c);
+                                if (columncounter < properties.Length) properties[columncounter].Append(c);
                                 break;
                         }
                     }
@@ -213,7 +212,7 @@ Completed
                                 columncounter++;
                                 break;
                             default:
-                                properties[columncounter].Append(c);
+                                if (columncounter < properties.Length) properties[columncounter].Append(c);
                                 break;
                         }
                     }
@@ -277,7 +276,7 @@ Completed
                                 columncounter++;
                                 break;
                             default:
-                                properties[columncounter].Append(c);
+                                if (columncounter < properties.Length) properties[columncounter].Append(c);
                                 break;
                         }
                     }

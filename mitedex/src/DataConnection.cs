@@ -3256,11 +3256,11 @@ namespace mitedex
         }
 
         /// <summary>
-        /// Only five characters are escaped here. '&amp;' and '=' would otherwise split or rename
-        /// form fields, '%' would start an escape, and '?' and '$' are escaped too. Every other
-        /// character, spaces and '+' included, goes out unchanged. For example, "a=b&amp;c" becomes
-        /// "a%3Db%26c". An empty string returns an empty string. A null argument throws
-        /// NullReferenceException in the foreach.
+        /// Only six characters are escaped here. '&amp;' and '=' would otherwise split or rename
+        /// form fields, '%' would start an escape, '+' would be read as a space, and '?' and '$'
+        /// are escaped too. Every other character, spaces included, goes out unchanged. For
+        /// example, "a=b&amp;c" becomes "a%3Db%26c". An empty string returns an empty string. A
+        /// null argument throws NullReferenceException in the foreach.
         /// </summary>
         private string cleanString(string DirtyString)
         {
@@ -3289,6 +3289,9 @@ namespace mitedex
                         break;
                     case '?':
                         sb.Append("%3F");
+                        break;
+                    case '+':
+                        sb.Append("%2B");
                         break;
                     default:
                         sb.Append(a);
